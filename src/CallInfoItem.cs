@@ -1,0 +1,36 @@
+using System;
+using UnityEngine;
+
+public class CallInfoItem : ResItem
+{
+    public int nCallNo =        0;
+    public int nHeroNo =        0;    
+    public int nPrice =         0;
+    public string strName =     string.Empty;
+    
+    public CallInfoItem()
+    {
+        strResType = "CallInfoItem";
+    }
+    
+    public string strHeroName
+    {
+        get
+        {
+            return ResManager.shared().HeroInfoItems[nHeroNo].strName;
+        }
+    }
+    
+    public void FromDataString(string a_strData)
+    {
+        string[] oneDefData = a_strData.Split(new char[] { '`' });
+        if (oneDefData.Length > 0)
+        {
+            nResNo = HString.ToAtoi(oneDefData[0]);
+            nCallNo = HString.ToAtoi(oneDefData[1]);
+            nHeroNo = HString.ToAtoi(oneDefData[2]);
+            strName = oneDefData[3];
+            nPrice = HString.ToAtoi(oneDefData[4]);
+        }
+    }
+}
