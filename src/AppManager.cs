@@ -141,7 +141,7 @@ public class AppManager : MonoBehaviour
 	
 	void OnAppLaunch()
 	{
-		m_appData.server.InitBcats(OnAppLaunchResult);
+		m_appData.server.InitRenleto(OnAppLaunchResult);
 	}
 	
 	public void OnResume()

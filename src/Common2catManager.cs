@@ -1,7 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using DataManager;
+using static DataManager;
 
 /// <summary>
 /// Fetches cross-promotion ads for app start (FAD) and exit (QAD) and downloads their images.
@@ -23,7 +23,7 @@ public class Common2catManager : MonoBehaviour
 
     void Start()
     {
-        m_appData = DataManager.DataManager.shared().appData;
+        m_appData = DataManager.shared().appData;
     }
 
     void Update()
@@ -98,10 +98,10 @@ public class Common2catManager : MonoBehaviour
 
         try
         {
-            string apiUrl = m_appData.appValue.strBCatsApiHJURL;
+            string apiUrl = m_appData.appValue.strRenleToApiHJURL;
             HURLRequest r = new HURLRequest(apiUrl);
             r.AddArgument("f", "GetFadData");
-            r.AddArgument("t", (DataManager.DataManager.bIsIOS) ? "IOS" : "AND");
+            r.AddArgument("t", (DataManager.bIsIOS) ? "IOS" : "AND");
             r.AddArgument("pkgname", Language.GetString("APP_PACKAGE_NAME"));
 
             if (DEBUG_MODE)
@@ -154,7 +154,7 @@ public class Common2catManager : MonoBehaviour
                     string strIosUrl = text.ParsingXml("iosUrl", 0, -1, string.Empty).ToString();
                     string strReg = text.ParsingXml("reg", 0, -1, string.Empty).ToString();
 
-                    if (DataManager.DataManager.bIsIOS)
+                    if (DataManager.bIsIOS)
                     {
                         // An ad qualifies when its platform flag is 1 or equals this app's package
                         // name. A non-numeric value that is not "1" makes int.Parse throw, which
@@ -218,10 +218,10 @@ public class Common2catManager : MonoBehaviour
 
         try
         {
-            string apiUrl = m_appData.appValue.strBCatsApiHJURL;
+            string apiUrl = m_appData.appValue.strRenleToApiHJURL;
             HURLRequest r = new HURLRequest(apiUrl);
             r.AddArgument("f", "GetQadData");
-            r.AddArgument("t", (DataManager.DataManager.bIsIOS) ? "IOS" : "AND");
+            r.AddArgument("t", (DataManager.bIsIOS) ? "IOS" : "AND");
 
             if (DEBUG_MODE)
             {
@@ -271,7 +271,7 @@ public class Common2catManager : MonoBehaviour
                     string strIosUrl = text.ParsingXml("iosUrl", 0, -1, string.Empty).ToString();
                     string strReg = text.ParsingXml("reg", 0, -1, string.Empty).ToString();
 
-                    if (DataManager.DataManager.bIsIOS)
+                    if (DataManager.bIsIOS)
                     {
                         // Unlike FAD, only a flag of exactly 1 qualifies here; there is no
                         // package-name match.

@@ -2,7 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 
-using DataManager;
+using static DataManager;
 
 /// <summary>
 /// Bridge between game code and the native Android plugin: static Call* methods only enqueue
@@ -103,7 +103,7 @@ public class NativeManager : MonoBehaviour
     {
         // Reads app data only once Start runs; native callbacks that arrive before that find
         // m_appData null.
-        m_appData = DataManager.DataManager.shared().appData;
+        m_appData = DataManager.shared().appData;
         
         // Clearing here runs before the load-complete request is queued, so that request is always
         // the first item sent.
@@ -478,13 +478,13 @@ public class NativeManager : MonoBehaviour
 
     public static void CallKakaoLink(string a_strParams)
     {
-        DataManager.DataManager.ReportStatistics("KAKAO_LINK_TOTAL");
+        DataManager.ReportStatistics("KAKAO_LINK_TOTAL");
         m_ltNativeItems.Add(new NativeManagerItem("CallKakaoLink", a_strParams));
     }
 
     public static void CallKakaoStory(string a_strMessage, string a_strImageURL)
     {
-        DataManager.DataManager.ReportStatistics("KAKAO_STORY_TOTAL");
+        DataManager.ReportStatistics("KAKAO_STORY_TOTAL");
         string strParam = "<Root>";
         strParam += "<Message>" + a_strMessage + "</Message>";
         strParam += "<ImageURL>" + a_strImageURL + "</ImageURL>";
@@ -494,7 +494,7 @@ public class NativeManager : MonoBehaviour
 
     public static void CallKakaoStory(string a_strParams)
     {
-        DataManager.DataManager.ReportStatistics("KAKAO_STORY_TOTAL");
+        DataManager.ReportStatistics("KAKAO_STORY_TOTAL");
         m_ltNativeItems.Add(new NativeManagerItem("CallKakaoStory", a_strParams));
     }
 	
@@ -630,7 +630,7 @@ public class NativeManager : MonoBehaviour
     {
         // Native calls are made only on Android and only while CallExternFunc is true; elsewhere
         // queued items are consumed silently.
-        if (DataManager.DataManager.bIsAndroid && CallExternFunc)
+        if (DataManager.bIsAndroid && CallExternFunc)
         {
 
             // The Java class handle is disposed after each call.
@@ -643,7 +643,7 @@ public class NativeManager : MonoBehaviour
 
     static void CallNative(string a_strClassName, string a_strArgument)
     {
-        if (DataManager.DataManager.bIsAndroid && CallExternFunc)
+        if (DataManager.bIsAndroid && CallExternFunc)
         {
             using (AndroidJavaClass pluginClass = new AndroidJavaClass("com.common.appdata.AppDataManager"))
             {

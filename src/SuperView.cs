@@ -483,7 +483,7 @@ public class SuperView : HSuperView {
 		popup.Callback = a_cb;
 		PushPopup(popup);
 	}
-	public void	PushPopupAlert2(string a_strMessage, UIPopupAlert2.CallbackFunc a_cb = null, string a_strTextOK = "확인", string a_strTextCancel = "", object a_objArg = null) {
+	public void	PushPopupAlert(string a_strMessage, UIPopupAlert2.CallbackFunc a_cb = null, string a_strTextOK = "확인", string a_strTextCancel = "", object a_objArg = null) {
 		UIPopupAlert2		popup = null;
 		popup = Instantiate(m_objViewPopupAlert2) as UIPopupAlert2;
 		popup.AlertMessage = a_strMessage;

@@ -291,7 +291,7 @@ public class UIUpdate : HView {
 			this.m_bDownloadEnd = true;
 			Debug.Log("OnProgress Error => "+m_fProgressPercentCur);
 			string buttonName = "확인";
-			SuperView.current.PushPopupAlert(Language.GetString("UPDATE_FAILED_MESSAGE"), new UIPopupAlert.CallbackFunc(this.OnFailedPopupAlert), buttonName, string.Empty);
+			SuperView.current.PushPopupAlert(Language.GetString("UPDATE_FAILED_MESSAGE"), new UIPopupAlert2.CallbackFunc(this.OnFailedPopupAlert), buttonName, string.Empty);
 			return;
 		}
 		
