@@ -1,9 +1,202 @@
-// Stand-in for the phone's native plugin (com.common.appdata.AppDataManager), reached through AndroidJavaClass.CallStatic.
-// Placeholder: the services part fills it in.
+// Stand-in for the phone's native plugin (com.common.appdata.AppDataManager), reached through AndroidJavaClass.CallStatic:
+// it answers the way the phone would, with GameObject.Find("NativeManager").SendMessage(...) on the next frame.
+// The store answers unpaid and the offer walls grant nothing unless a test's own call says otherwise.
+// Also holds StandInPump, the hidden object whose Update delivers the queued answers of every service stand-in.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+
 public static class NativePluginStandIn
 {
+	// Settings a test may change (Reset restores them).
+	public static string GoogleEmail = DEFAULT_GOOGLE_EMAIL;
+	public static string PushKey = DEFAULT_PUSH_KEY;
+	public static string PushUUID = DEFAULT_PUSH_UUID;
+	public static bool PushEnabled = true;
+	public static bool YesNoAnswer = true;
+	/// <summary>When set, the next CallBuyItemIAB is paid (rc 0 with pid, orderid and ptoken); one purchase consumes it.</summary>
+	public static bool NextPurchasePaid = false;
+
+	/// <summary>Every call, "Method" or "Method arg", in order.</summary>
+	public static List<string> Calls = new List<string>();
+
+	public const string DEFAULT_GOOGLE_EMAIL = "tester@example.com";
+	public const string DEFAULT_PUSH_KEY = "test-push-key";
+	public const string DEFAULT_PUSH_UUID = "test-uuid-0001";
+
+	const string TARGET_OBJECT = "NativeManager";
+	// Google Play billing's "user cancelled" code: AppManager.OnReceiveIAB queues only 0 and 7777.
+	const int IAB_RC_USER_CANCELED = 1;
+
+	static int m_nOrderCount = 0;
+
 	public static void CallStatic(string a_strClass, string a_strMethod, object[] a_args)
 	{
-		System.Console.WriteLine("[native] " + a_strClass + "." + a_strMethod);
+		string strArg = (a_args != null && a_args.Length > 0 && a_args[0] != null) ? a_args[0].ToString() : null;
+		string strCall = (strArg != null) ? a_strMethod + " " + strArg : a_strMethod;
+		Calls.Add(strCall);
+		Debug.Log("[native] " + strCall);
+
+		switch (a_strMethod)
+		{
+		case "CallGoogleLogin":
+			Send("OnGoogleLoginResult", "<rc>1</rc><email>" + GoogleEmail + "</email>");
+			break;
+		case "CallGoogleLogout":
+			Send("OnGoogleLogoutResult", "<rc>1</rc>");
+			break;
+		case "CallGoogleWithdraw":
+			Send("OnGoogleWithdrawResult", "<rc>1</rc>");
+			break;
+		case "CallGetPushInfo":
+			Send("OnPushInfo", "<enable>" + (PushEnabled ? "Y" : "N") + "</enable><key>" + PushKey + "</key><uuid>" + PushUUID + "</uuid>");
+			break;
+		case "CallSetPushEnable":
+			PushEnabled = (strArg == "Y");
+			break;
+		case "CallBuyItemIAB":
+			Send("OnProcessIABResult", BuyItem(strArg));
+			break;
+		case "CallNAS":
+		case "CallAdPOPcorn":
+		case "CallTapjoy":
+		case "CallTNK":
+			// The offer wall opens and closes again; the app comes back to the front.
+			Send("OnResume", string.Empty);
+			break;
+		case "CallYesNoAlert":
+			AnswerYesNoAlert(strArg);
+			break;
+		case "CallSelectImage":
+			Send("OnSelectImage", "<p>" + Path.Combine(Application.persistentDataPath, "select_image.png") + "</p>");
+			break;
+		case "CallBackButtonInMain":
+			Application.Quit();
+			break;
+		}
+	}
+
+	/// <summary>The offer wall reports a reward: NativeManager.OnReceiveFreeCash gets a_strData as it is
+	/// (AppManager queues it and hands it to the server's procFreecharge as "data").</summary>
+	public static void GrantFreeCash(string a_strData)
+	{
+		Send("OnReceiveFreeCash", a_strData);
+	}
+
+	public static void Reset()
+	{
+		GoogleEmail = DEFAULT_GOOGLE_EMAIL;
+		PushKey = DEFAULT_PUSH_KEY;
+		PushUUID = DEFAULT_PUSH_UUID;
+		PushEnabled = true;
+		YesNoAnswer = true;
+		NextPurchasePaid = false;
+		Calls.Clear();
+		m_nOrderCount = 0;
+		StandInPump.Reset();
+	}
+
+	static string BuyItem(string a_strPID)
+	{
+		if (NextPurchasePaid == false)
+			return "<rc>" + IAB_RC_USER_CANCELED + "</rc><pid>" + a_strPID + "</pid>";
+
+		NextPurchasePaid = false;
+		m_nOrderCount++;
+		return "<rc>0</rc><pid>" + a_strPID + "</pid><orderid>GPA.TEST-" + m_nOrderCount + "</orderid><ptoken>test-ptoken-" + m_nOrderCount + "</ptoken>";
+	}
+
+	// Payload: target object`reply method`yes label`no label`message.
+	static void AnswerYesNoAlert(string a_strArg)
+	{
+		string[] arr = (a_strArg ?? string.Empty).Split('`');
+		string strObject = (arr.Length > 1) ? arr[0] : TARGET_OBJECT;
+		string strMethod = (arr.Length > 1) ? arr[1] : "OnReceiveYesNoAlert";
+		Send(strObject, strMethod, YesNoAnswer ? "1" : "0");
+	}
+
+	static void Send(string a_strMethod, string a_strArg)
+	{
+		Send(TARGET_OBJECT, a_strMethod, a_strArg);
+	}
+
+	static void Send(string a_strObject, string a_strMethod, string a_strArg)
+	{
+		StandInPump.Post(() =>
+		{
+			GameObject go = GameObject.Find(a_strObject);
+			if (go == null)
+			{
+				Debug.Log("[native] no object " + a_strObject + " for " + a_strMethod);
+				return;
+			}
+			go.SendMessage(a_strMethod, a_strArg);
+		});
+	}
+}
+
+/// <summary>
+/// Hidden object that runs the service stand-ins' queued answers from its Update, one frame after they were posted
+/// (answers posted while it runs wait for the next frame). Made on first use; Post may be called from any thread.
+/// </summary>
+public class StandInPump : MonoBehaviour
+{
+	static StandInPump m_pump = null;
+	static readonly List<Action> m_ltQueue = new List<Action>();
+	static readonly object m_lock = new object();
+
+	public static void Post(Action a_action)
+	{
+		lock (m_lock)
+		{
+			m_ltQueue.Add(a_action);
+		}
+
+		if (m_pump == null)
+		{
+			GameObject go = new GameObject();
+			go.name = "StandInPump";
+			DontDestroyOnLoad(go);
+			m_pump = go.AddComponent(typeof(StandInPump)) as StandInPump;
+		}
+	}
+
+	/// <summary>Drops the answers not yet delivered.</summary>
+	public static void Reset()
+	{
+		lock (m_lock)
+		{
+			m_ltQueue.Clear();
+		}
+	}
+
+	void Update()
+	{
+		Action[] arr;
+		lock (m_lock)
+		{
+			arr = m_ltQueue.ToArray();
+			m_ltQueue.Clear();
+		}
+
+		// Each answer is its own message: one that throws is logged and the others still run.
+		for (int i = 0; i < arr.Length; i++)
+		{
+			try
+			{
+				arr[i]();
+			}
+			catch (Exception e)
+			{
+				Debug.Log(e);
+			}
+		}
+	}
+
+	void OnDestroy()
+	{
+		if (m_pump == this)
+			m_pump = null;
 	}
 }

@@ -1,0 +1,6 @@
+/// <summary>
+/// A view that HSuperView keeps on its popup stack, above the views.
+/// </summary>
+public class HPopup : HView
+{
+}

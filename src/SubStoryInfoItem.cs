@@ -1,0 +1,25 @@
+using System;
+
+/// <summary>
+/// A side story: its resource number (also the shop item that unlocks it) and its hero.
+/// </summary>
+public class SubStoryInfoItem : ResItem
+{
+	public int nHeroNo =			0;
+
+	public SubStoryInfoItem()
+	{
+		strResType = "SubStoryInfoItem";
+	}
+
+	/// <summary>
+	/// Row: resNo`heroNo
+	/// </summary>
+	public void FromDataString(string a_strData)
+	{
+		string[] oneDefData = a_strData.Split(new char[] { '`' });
+		nResNo = HString.ToAtoi(oneDefData[0]);
+		if (oneDefData.Length > 1)
+			nHeroNo = HString.ToAtoi(oneDefData[1]);
+	}
+}

@@ -1,0 +1,86 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Story player: shows the lines of the current scene of the selected hero one by one (the side
+/// story's hero when gameData holds a sub story). After the last line of a main-story scene the
+/// hero moves on to the next scene and the hero selection comes back.
+/// </summary>
+public class UIGame : HView
+{
+	public static UIGame current = null;
+	public SaveDataItem gameData;
+	public Text m_textGold;
+	public Text m_textName;
+	public Text m_textSelect;
+	public PreviewActor[] m_actors;
+	private DataManager.AppData m_appData;
+	private HDecTree m_treeStory;
+	private StorydataItem m_curLine;
+	private int m_nHeroNo;
+	private int m_nScene;
+	private int m_nLine = 0;
+
+	void Awake() {
+		m_appData = DataManager.shared().appData;
+		current = this;
+		InitCanvas();
+	}
+
+	void Start() {
+		UpdateView();
+		// gameData is set after Awake, so the script is loaded here.
+		m_nHeroNo = (gameData != null && gameData.subStoryItem != null) ? gameData.subStoryItem.nHeroNo : m_appData.game.nHeroIndex;
+		m_nScene = (m_nHeroNo >= 1 && m_nHeroNo <= m_appData.game.HeroInfos.Length) ? m_appData.game.HeroInfos[m_nHeroNo - 1].nScene : 1;
+		m_treeStory = StoryManager.LoadStory(m_nScene, m_nHeroNo);
+		ShowNext();
+	}
+
+	void OnDestroy() {
+		if(current == this)
+			current = null;
+	}
+
+	public void UpdateView() {
+		m_textGold.text = HString.ToItoa(m_appData.user.nUserGold);
+	}
+
+	public void ShowNext() {
+		m_nLine++;
+		m_curLine = (StorydataItem)m_treeStory.Get(m_nLine);
+		if(m_curLine == null) {
+			OnSceneEnd();
+			return;
+		}
+
+		for(int i = 0; i < m_actors.Length; i++) {
+			bool bShow = i < m_curLine.nActor.Length;
+			m_actors[i].gameObject.SetActive(bShow);
+			if(bShow)
+				m_actors[i].SetAvatar(m_curLine.nActor[i], m_curLine.nFace[i] + 1, true);
+		}
+		m_textName.text = (m_curLine.nDiologActor > 0) ? Language.GetString("HERO_" + m_curLine.nDiologActor + "_NAME") : m_appData.game.strPlayerName;
+		m_textSelect.text = m_curLine.strSelect;
+	}
+
+	void OnSceneEnd() {
+		bool bMainStory = gameData == null || gameData.subStoryItem == null;
+		if(bMainStory && m_nLine > 1 && m_nHeroNo >= 1 && m_nHeroNo <= m_appData.game.HeroInfos.Length) {
+			HeroInfo heroInfo = m_appData.game.HeroInfos[m_nHeroNo - 1];
+			if(heroInfo.nScene < m_appData.resManager.HeroInfoItems[m_nHeroNo - 1].nLastScene)
+				heroInfo.nScene++;
+			m_appData.game.SaveData();
+		}
+		SuperView.current.PushSelectHeroView();
+		SuperView.current.PopView(this);
+	}
+
+	public void OnBtnNext() {
+		ShowNext();
+	}
+
+	public void OnBtnBack() {
+		SuperView.current.PushSelectHeroView();
+		SuperView.current.PopView(this);
+	}
+}

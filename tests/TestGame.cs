@@ -1,0 +1,103 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using GameServer;
+
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+// Test helper: every test starts from a clean process state, its own data folder, the server stand-in
+// in process and the scene built by the start's set-up, as the program itself would run.
+public static class TestGame
+{
+	public static ServerStandIn Server;
+	static Dictionary<FieldInfo, object> s_dicInitialStatics;
+
+	// Clears what a previous test left: the engine, the stand-ins' settings and the game's statics.
+	public static void Fresh(bool a_bServer = true, bool a_bScene = true, string a_strFolder = null)
+	{
+		if (s_dicInitialStatics == null)
+			s_dicInitialStatics = SnapshotStatics();
+		if (Server != null) { Server.Stop(); Server = null; }
+		EngineHost.DataFolder = a_strFolder ?? Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(EngineHost.DataFolder);
+		EngineHost.Reset();
+		RestoreStatics();
+		foreach (Type t in typeof(EngineHost).Assembly.GetTypes())
+		{
+			MethodInfo reset = t.GetMethod("Reset", BindingFlags.Public | BindingFlags.Static, null, Type.EmptyTypes, null);
+			if (reset != null && t != typeof(EngineHost)) reset.Invoke(null, null);
+		}
+		if (a_bServer)
+		{
+			Server = ServerStandIn.Start(0);
+			EngineHost.ServerUrl = Server.Url;
+		}
+		else
+			EngineHost.ServerUrl = "http://127.0.0.1:1";
+		if (a_bScene)
+			SceneSetup.Build();
+	}
+
+	// A restart of the game on the same data folder and server.
+	public static void Restart()
+	{
+		ServerStandIn server = Server;
+		Server = null;
+		string strFolder = EngineHost.DataFolder;
+		EngineHost.Reset();
+		RestoreStatics();
+		EngineHost.DataFolder = strFolder;
+		Server = server;
+		EngineHost.ServerUrl = server.Url;
+		SceneSetup.Build();
+	}
+
+	public static bool RunUntil(Func<bool> a_cond, float a_fSeconds = 20f)
+	{
+		return EngineHost.RunUntil(a_cond, a_fSeconds);
+	}
+
+	public static void RunFrames(int a_nCount)
+	{
+		for (int i = 0; i < a_nCount; i++)
+			EngineHost.RunFrame();
+	}
+
+	static IEnumerable<FieldInfo> GameStatics()
+	{
+		foreach (Type t in typeof(AppManager).Assembly.GetTypes())
+		{
+			if (t.IsGenericTypeDefinition) continue;
+			foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				if (!f.IsLiteral && !f.IsInitOnly) yield return f;
+		}
+	}
+
+	static Dictionary<FieldInfo, object> SnapshotStatics()
+	{
+		Dictionary<FieldInfo, object> dic = new Dictionary<FieldInfo, object>();
+		foreach (FieldInfo f in GameStatics())
+		{
+			object v = f.GetValue(null);
+			dic[f] = v is Array ? ((Array)v).Clone() : v;
+		}
+		return dic;
+	}
+
+	// Every static field goes back to its first value; collections start empty again.
+	static void RestoreStatics()
+	{
+		foreach (KeyValuePair<FieldInfo, object> kv in s_dicInitialStatics)
+		{
+			object v = kv.Value;
+			if (v is Array)
+				v = ((Array)v).Clone();
+			else if (v is ICollection)
+				v = Activator.CreateInstance(v.GetType());
+			kv.Key.SetValue(null, v);
+		}
+	}
+}
