@@ -24,7 +24,7 @@ namespace UnityEngine
 		public WWW(string a_strUrl, byte[] a_postData, Dictionary<string, string> a_headers)
 		{
 			url = a_strUrl;
-			m_task = Task.Run(() => Send(Rewrite(a_strUrl), a_postData, a_headers));
+			m_task = Task.Run(() => Send(a_strUrl, a_postData, a_headers));
 		}
 
 		public string url { get; private set; }
@@ -55,7 +55,7 @@ namespace UnityEngine
 		{
 			try
 			{
-				HttpRequestMessage req = new HttpRequestMessage(a_postData == null ? HttpMethod.Get : HttpMethod.Post, a_strUrl);
+				HttpRequestMessage req = new HttpRequestMessage(a_postData == null ? HttpMethod.Get : HttpMethod.Post, Rewrite(a_strUrl));
 				if (a_postData != null)
 				{
 					req.Content = new ByteArrayContent(a_postData);
