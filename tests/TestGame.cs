@@ -55,6 +55,29 @@ public static class TestGame
 		SceneSetup.Build();
 	}
 
+	// The launch up to the logo view, then a guest log-in as the login view's button does it.
+	public static void StartLoggedIn()
+	{
+		Fresh();
+		Assert(RunUntil(() => SuperView.current != null && SuperView.current.GetCurView() != null), "launch");
+		bool bDone = false, bResult = false;
+		AppManager.current.TryGuestLogin(b => { bDone = true; bResult = b; });
+		Assert(RunUntil(() => bDone) && bResult, "guest log-in");
+		RunFrames(3);
+	}
+
+	// The message of the alert on top, or null when the top popup is not an alert.
+	public static string Alert()
+	{
+		UIPopupAlert2 alert = SuperView.current.GetCurPopup() as UIPopupAlert2;
+		return alert != null ? alert.AlertMessage : null;
+	}
+
+	static void Assert(bool a_b, string a_strWhat)
+	{
+		if (!a_b) throw new Exception("TestGame: " + a_strWhat + " did not finish");
+	}
+
 	public static bool RunUntil(Func<bool> a_cond, float a_fSeconds = 20f)
 	{
 		return EngineHost.RunUntil(a_cond, a_fSeconds);
