@@ -5,18 +5,8 @@ using UnityEngine;
 /// </summary>
 public class UIFADManager : HPopup
 {
-	public static UIFADManager current = null;
-	private DataManager.AppData m_appData;
-
 	void Awake() {
-		m_appData = DataManager.shared().appData;
-		current = this;
 		InitCanvas();
-	}
-
-	void OnDestroy() {
-		if(current == this)
-			current = null;
 	}
 
 	public void OnBtnClose() {
