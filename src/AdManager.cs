@@ -147,7 +147,10 @@ public class AdManager : MonoBehaviour
 		if(m_bUseFad == false)
 			return;
 
-		interstitialAd.LoadAd (adRequestInterstitialAd);
+		if(interstitialAd.IsLoaded())
+			interstitialAd.Show();
+		else
+			interstitialAd.LoadAd (adRequestInterstitialAd);
 	}
 
 	private void OnFadCloseCB(object sender, EventArgs args)
@@ -176,6 +179,12 @@ public class AdManager : MonoBehaviour
 
 		RewardBasedVideoAd.Instance.OnAdFailedToLoad += (sender, args) =>
 		{
+			// A show waiting for this load reports -1 (not ready) instead of waiting for ever.
+			if(m_bPlayAfterLoadAdmobVideoAd)
+			{
+				m_bPlayAfterLoadAdmobVideoAd = false;
+				if(MovieAdCallback != null)	MovieAdCallback(-1);
+			}
 		};
 
 		RewardBasedVideoAd.Instance.OnAdOpening += (sender, args) =>

@@ -263,7 +263,7 @@ public class AppManager : MonoBehaviour
 		}
 
 		m_cbInAppBilling = a_cb;
-		m_strInAppBillingIdCur = a_strIabID;
+		m_strInAppBillingIdCur = iabItem.strPID;
 		NativeManager.CallBuyItemIAB(m_strInAppBillingIdCur);
 	}
 
@@ -352,6 +352,7 @@ public class AppManager : MonoBehaviour
 	
 	public bool IsActor5Hidden()
 	{
+		if(PlayerPrefs.HasKey("DEV_ACTOR5_HIDDEN"))	return DataManager.GetBool("DEV_ACTOR5_HIDDEN");
 		bool bHidden = false;
 		for(int i=0;i<4;i++)
 		{
@@ -877,7 +878,7 @@ public class AppManager : MonoBehaviour
 
 			if(m_bBuyItemSilentSuccess == false)
 			{
-				if(nItemNo / 1000 == 6)
+				if(nItemNo / 10000 == 6)
 				{
 					SuperView.current.PushPopupAlert(Language.GetString("BUY_ITEM_SUCCESS_SUBSTORY")
 				                                         ,null,"확인",string.Empty);

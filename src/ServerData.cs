@@ -1467,12 +1467,12 @@ public class ServerData
 					{
 						string beforeMessages = DataManager.GetString ("MSG_" + endId, string.Empty);
 
-						DataManager.SetString ("MSG_" + endId , beforeMessages + res.ToString() );
+						DataManager.SetString ("MSG_" + endId , beforeMessages + "<message>" + node.ToString() + "</message>" );
 					}
 
 					if( k == Avatars.Count-1 )
 					{
-						DataManager.SetInt("MSG_ver", Avatars[Avatars.Count-1].msgNo );
+						DataManager.SetInt("MSG_ver", node.ParsingXml("MessageNo").ToAtoi() );
 					}
 				}
 

@@ -58,9 +58,9 @@ public class UIPromotionPopup : HPopup
 				if( eventItem == null )
 					continue;
 				// Key of the stored attempt count; limit type 2 adds today's date so the count
-				// resets daily. Example: type 2, event 7 gives
-				// "EVENT_REWARD_STATUS_2_7_20240101"-style keys.
-				string keyEventResultStatus = "EVENT_REWARD_STATUS_" + eventItem.nLimitType + "_" + nEventNo; // 이벤트별 도전 횟수
+				// resets daily. Example: user 1001, type 2, event 7 gives
+				// "EVENT_REWARD_STATUS_1001_2_7_20240101"-style keys (AppManager.EventReward counts them).
+				string keyEventResultStatus = "EVENT_REWARD_STATUS_" + m_appData.user.nUserNo + "_" + eventItem.nLimitType + "_" + nEventNo; // 이벤트별 도전 횟수
 				if( eventItem.nLimitType == 2 )
 				{
 					string reward_time = System.DateTime.Now.ToString("yyyyMMdd");
@@ -114,7 +114,7 @@ public class UIPromotionPopup : HPopup
 			AppValues.EventItem eventItem = m_appData.appValue.GetEventItem(nEventNo);
 			if( eventItem != null )
 			{
-				string keyEventResultStatus = "EVENT_REWARD_STATUS_" + eventItem.nLimitType + "_" + nEventNo; // 이벤트별 도전 횟수
+				string keyEventResultStatus = "EVENT_REWARD_STATUS_" + m_appData.user.nUserNo + "_" + eventItem.nLimitType + "_" + nEventNo; // 이벤트별 도전 횟수
 				if( eventItem.nLimitType == 2 )
 				{
 					string reward_time = System.DateTime.Now.ToString("yyyyMMdd");

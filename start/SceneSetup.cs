@@ -13,13 +13,13 @@ using UnityEngine;
 /// </summary>
 public static class SceneSetup
 {
-	// {type, array field, size, component on each element (null = by element type)}
+	// {type, array field, size, component on each element (null = by element type); for strings, the name format ({0} = 1..size)}
 	static readonly object[][] s_arrArraySizes = new object[][] {
 		new object[] { "UIAlbum", "CGBtns", 5, null },
 		new object[] { "UIAlbum", "VoiceBtns", 6, null },
 		new object[] { "UIAlbum", "CharaImagesResName", 20, null },
-		new object[] { "UIAlbum", "AlbumSumnailResName", 25, null },
-		new object[] { "UIAlbum", "AlbumSumnailLockResName", 25, null },
+		new object[] { "UIAlbum", "AlbumSumnailResName", 25, "illust{0}" },
+		new object[] { "UIAlbum", "AlbumSumnailLockResName", 25, "album_lock" },
 		new object[] { "UIAlbum", "VoiceImages", 12, null },
 		new object[] { "UIAlbum", "HiddenSprites", 8, null },
 		new object[] { "UISelectHero", "Btns", 5, null },
@@ -160,7 +160,7 @@ public static class SceneSetup
 			if(ft.IsArray) {
 				object[] row = FindRow(s_arrArraySizes, type, fi.Name);
 				if(row != null)
-					fi.SetValue(a_c, MakeArray(a_c.transform, fi.Name, ft.GetElementType(), (int)row[2], (Type)row[3]));
+					fi.SetValue(a_c, MakeArray(a_c.transform, fi.Name, ft.GetElementType(), (int)row[2], row[3]));
 			} else if(IsGameComponent(ft) && !ft.IsAbstract) {
 				fi.SetValue(a_c, IsPrefabType(ft) ? GetPrefab(ft) : AddChild(a_c.transform, fi.Name, ft));
 			}
@@ -200,12 +200,13 @@ public static class SceneSetup
 		return c;
 	}
 
-	static Array MakeArray(Transform a_parent, string a_strName, Type a_elemType, int a_nSize, Type a_compType) {
+	static Array MakeArray(Transform a_parent, string a_strName, Type a_elemType, int a_nSize, object a_extra) {
+		Type a_compType = a_extra as Type;
 		Array arr = Array.CreateInstance(a_elemType, a_nSize);
 		for(int i = 0; i < a_nSize; i++) {
 			string strName = a_strName + "_" + i;
 			object value = null;
-			if(a_elemType == typeof(string))					value = string.Empty;
+			if(a_elemType == typeof(string))					value = (a_extra is string) ? string.Format((string)a_extra, i + 1) : string.Empty;
 			else if(a_elemType == typeof(Sprite))				value = s_blank.spr;
 			else if(a_elemType == typeof(AudioClip))			value = s_blank.clip;
 			else if(typeof(Texture).IsAssignableFrom(a_elemType))	value = s_blank.tex;

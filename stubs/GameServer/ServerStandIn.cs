@@ -117,6 +117,8 @@ namespace GameServer
 		public List<string> Logs { get; } = new List<string>();
 		/// <summary>Purchases reported with reportIAB: "pid`orderId".</summary>
 		public List<string> ReportedPurchases { get; } = new List<string>();
+		/// <summary>File names (e.g. a bundle's) that a test has dropped: they answer 404.</summary>
+		public HashSet<string> DroppedFiles { get; } = new HashSet<string>();
 
 		public List<User> Users { get { lock(m_lock) return new List<User>(m_ltUsers); } }
 
@@ -886,8 +888,10 @@ namespace GameServer
 				return Tag("rc", 102) + UserBlock(user);
 			m_setProcessedFreeCharges.Add(strData);
 			user.nGold += nGold;
+			// The reply carries the mission count before this one: the client adds it itself (AppManager.OnReceiveFreeChargeResult).
+			string strReply = Tag("rc", 1) + Tag("agamt", nGold) + Tag("from", Between(strData, "from")) + UserBlock(user);
 			PlusMission(user, 15001);
-			return Tag("rc", 1) + Tag("agamt", nGold) + Tag("from", Between(strData, "from")) + UserBlock(user);
+			return strReply;
 		}
 
 		string UpdatePushInfo(Request a_req)
@@ -1195,6 +1199,8 @@ namespace GameServer
 		byte[] ServeFile(Request a_req, ref string a_strType)
 		{
 			string strName = a_req.strName;
+			if(DroppedFiles.Contains(strName))
+				return null;
 			if(strName == "resinfo.txt")
 				return Encoding.UTF8.GetBytes(string.Join("\n", Lines("resinfo").Select(Self)) + "\n");
 			if(strName == "appinfo.db")

@@ -111,7 +111,7 @@ namespace UnityEngine
 			ProcessDestroys();
 			Input.EndFrame();
 			foreach (Coroutine co in s_coroutines.ToArray())
-				if (co.m_wait is WWW www && !www.isDone) { www.Wait(5); break; }
+				if (co.m_wait is WWW www && !www.isDone) { www.Wait(200); break; }
 		}
 
 		private static void CallAll(string a_strMethod)

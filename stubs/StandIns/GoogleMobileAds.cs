@@ -45,16 +45,7 @@ namespace GoogleMobileAds.Api
 
 	public class AdSize
 	{
-		public static readonly AdSize Banner = new AdSize(320, 50);
-
-		public int Width { get; private set; }
-		public int Height { get; private set; }
-
-		public AdSize(int a_nWidth, int a_nHeight)
-		{
-			Width = a_nWidth;
-			Height = a_nHeight;
-		}
+		public static readonly AdSize Banner = new AdSize();
 	}
 
 	public enum AdPosition
@@ -79,14 +70,11 @@ namespace GoogleMobileAds.Api
 		public event EventHandler<EventArgs> OnAdLoaded;
 		public event EventHandler<EventArgs> OnAdClosed;
 
-		public string AdUnitId { get; private set; }
-		public bool Loaded { get; private set; }
 		public bool Visible { get; private set; }
 		public bool Destroyed { get; private set; }
 
 		public BannerView(string a_strAdUnitId, AdSize a_size, AdPosition a_position)
 		{
-			AdUnitId = a_strAdUnitId;
 			AdStandIn.LastBanner = this;
 		}
 
@@ -96,7 +84,6 @@ namespace GoogleMobileAds.Api
 			{
 				if (Destroyed || AdStandIn.FailToLoad)
 					return;
-				Loaded = true;
 				Visible = true;
 				if (OnAdLoaded != null)
 					OnAdLoaded(this, EventArgs.Empty);
@@ -120,13 +107,11 @@ namespace GoogleMobileAds.Api
 	{
 		public event EventHandler<EventArgs> OnAdClosed;
 
-		public string AdUnitId { get; private set; }
 		public bool Showing { get; private set; }
 		bool m_bLoaded = false;
 
 		public InterstitialAd(string a_strAdUnitId)
 		{
-			AdUnitId = a_strAdUnitId;
 			AdStandIn.LastInterstitial = this;
 		}
 

@@ -16,13 +16,6 @@ public static class SocialServiceStandIn
 	/// <summary>Every request, "Name" or "Name arg", in order.</summary>
 	public static List<string> Requests = new List<string>();
 
-	static bool m_bFacebookLoggedIn = false;
-
-	public static bool FacebookLoggedIn
-	{
-		get { return m_bFacebookLoggedIn; }
-	}
-
 	public static void InitFacebook()
 	{
 		Log("InitFacebook");
@@ -42,7 +35,6 @@ public static class SocialServiceStandIn
 		{
 			if (bRefuse)
 				return "<rc>0</rc>";
-			m_bFacebookLoggedIn = true;
 			return "<rc>1</rc><userid>" + strUserId + "</userid>";
 		});
 	}
@@ -50,7 +42,6 @@ public static class SocialServiceStandIn
 	public static void FacebookLogout()
 	{
 		Log("FacebookLogout");
-		m_bFacebookLoggedIn = false;
 	}
 
 	public static void FacebookFeedShare(string a_strParams, Action<string> a_cb)
@@ -72,7 +63,6 @@ public static class SocialServiceStandIn
 		UserId = DEFAULT_USER_ID;
 		Refuse = false;
 		Requests.Clear();
-		m_bFacebookLoggedIn = false;
 	}
 
 	static void Log(string a_strRequest)

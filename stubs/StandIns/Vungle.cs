@@ -19,13 +19,7 @@ public class Vungle
 	public static event Action onInitializeEvent;
 
 	static bool m_bInitialized = false;
-	static bool m_bPaused = false;
 	static readonly HashSet<string> m_setPlayable = new HashSet<string>();
-
-	public static bool Paused
-	{
-		get { return m_bPaused; }
-	}
 
 	public static void init(string a_strAppId, string[] a_arrPlacements)
 	{
@@ -77,12 +71,10 @@ public class Vungle
 
 	public static void onPause()
 	{
-		m_bPaused = true;
 	}
 
 	public static void onResume()
 	{
-		m_bPaused = false;
 	}
 
 	internal static void ResetStandIn()
@@ -93,7 +85,6 @@ public class Vungle
 		onLogEvent = null;
 		onInitializeEvent = null;
 		m_bInitialized = false;
-		m_bPaused = false;
 		m_setPlayable.Clear();
 	}
 }

@@ -1,0 +1,225 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+// Issue 9, items 1-5: log-in, log-out, coupon, buying with gold, in-app purchase.
+public class AccountTests
+{
+	static UserData User { get { return DataManager.shared().appData.user; } }
+
+	// The launch up to the login view, its button, the download up to the main view; the alert closed.
+	static void LogInWith(Action<UILogin> a_btn)
+	{
+		TestGame.Fresh();
+		Assert.True(TestGame.RunUntil(() => UILogin.current != null));
+		a_btn(UILogin.current);
+		Assert.True(TestGame.RunUntil(() => UIMain.current != null && TestGame.Alert() == Language.GetString("DOWNLOAD_COMPLETE_POPUP_MESSAGE")));
+		Ok();
+	}
+
+	// Waits for the alert on top to open, then presses its OK button.
+	static void Ok()
+	{
+		UIPopupAlert2 alert = (UIPopupAlert2)SuperView.current.GetCurPopup();
+		TestGame.RunFrames(10);
+		alert.OnBtnOK();
+		TestGame.RunFrames(10);
+	}
+
+	static bool Logged(string a_strPart)
+	{
+		return EngineHost.LogLines.Exists(l => l.Contains(a_strPart));
+	}
+
+	[Fact]
+	public void GuestLogInKeepsTheAccountSetsUpAdsReportsPushAndLogsInAgainAfterARestart()
+	{
+		LogInWith(v => v.OnBtnGuestLogin());
+		int nUserNo = User.nUserNo;
+		Assert.True(nUserNo > 0);
+		Assert.Equal(0, PlayerPrefs.GetInt("USER_ACNT_TYPE", -1));
+		Assert.Equal(TestGame.Server.GetUser(nUserNo).strLoginKey, PlayerPrefs.GetString("USER_LOGIN_KEY", ""));
+		Assert.True(UnityEngine.Advertisements.Advertisement.isInitialized);
+		Assert.Contains("CallGetPushInfo", NativePluginStandIn.Calls);
+		Assert.True(TestGame.RunUntil(() => TestGame.Server.GetUser(nUserNo).strPushToken == NativePluginStandIn.DEFAULT_PUSH_KEY));
+
+		TestGame.Restart();
+		Assert.True(TestGame.RunUntil(() => User.bLogin));
+		Assert.Equal(nUserNo, User.nUserNo);
+		Assert.Equal(2, TestGame.Server.Calls.FindAll(c => c == "login").Count);
+	}
+
+	[Fact]
+	public void GoogleAndFacebookLogInsKeepTheirAccountAndARefusedOneIsShown()
+	{
+		LogInWith(v => v.OnBtnGoogleLogin());
+		Assert.Equal(1, User.nUserAcntType);
+		Assert.Equal(NativePluginStandIn.DEFAULT_GOOGLE_EMAIL, PlayerPrefs.GetString("USER_ACNT_ID", ""));
+
+		LogInWith(v => v.OnBtnFacebookLogin());
+		Assert.Equal(2, PlayerPrefs.GetInt("USER_ACNT_TYPE", -1));
+		Assert.Equal(SocialServiceStandIn.DEFAULT_USER_ID, User.strUserAcntID);
+
+		TestGame.Fresh();
+		Assert.True(TestGame.RunUntil(() => UILogin.current != null));
+		SocialServiceStandIn.Refuse = true;
+		UILogin.current.OnBtnFacebookLogin();
+		Assert.True(TestGame.RunUntil(() => TestGame.Alert() == Language.GetString("FACEBOOK_LOGIN_FAILED_MESSAGE")));
+		Assert.DoesNotContain("login", TestGame.Server.Calls);
+	}
+
+	[Fact]
+	public void LogOutFromTheOptionPopupSignsOutResetsTheUserAndLeavesTheLoginView()
+	{
+		LogInWith(v => v.OnBtnGoogleLogin());
+		SuperView.current.PushOptionPopup();
+		TestGame.RunFrames(3);
+		UIPopupOption.current.OnBtnLogout();
+		Assert.Equal(Language.GetString("OPTION_POPUP_LOGOUT"), TestGame.Alert());
+		Ok();
+		Assert.Contains("CallGoogleLogout", NativePluginStandIn.Calls);
+		Assert.Equal(Language.GetString("LOGOUT_SUCCESS"), TestGame.Alert());
+		Ok();
+		Assert.True(TestGame.RunUntil(() => SuperView.current.GetCurView() is UILogin));
+		Assert.Equal(1, SuperView.current.GetViewCount());
+		Assert.True(SuperView.current.GetPopupCount() == 1 && SuperView.current.GetCurPopup() is UIPopupTerm);
+		Assert.Equal(0, PlayerPrefs.GetInt("USER_NO", -1));
+	}
+
+	[Fact]
+	public void CouponRefusesAnEmptyCodeAddsAGoodOnesGoldOnceAndRefusesItUsed()
+	{
+		LogInWith(v => v.OnBtnGuestLogin());
+		int nGold = User.nUserGold;
+		SuperView.current.PushCouponPopup();
+		TestGame.RunFrames(3);
+		UIPopupCoupon.current.OnBtnOK();
+		Assert.Equal(Language.GetString("COUPON_POPUP_TEXT_1"), TestGame.Alert());
+		Assert.DoesNotContain("checkCoupon", TestGame.Server.Calls);
+		Ok();
+
+		UIPopupCoupon.current.m_ifCouponCode.text = "WELCOME";
+		UIPopupCoupon.current.OnBtnOK();
+		Assert.True(TestGame.RunUntil(() => TestGame.Alert() == "You received 500 gold!"));
+		Assert.Null(UIPopupCoupon.current);
+		Assert.Equal(nGold + 500, User.nUserGold);
+		Assert.True(Logged("SendALog user=" + User.nUserNo + " type=7 values=1,500," + nGold + "/+500/" + (nGold + 500)));
+		Ok();
+
+		SuperView.current.PushCouponPopup();
+		TestGame.RunFrames(3);
+		UIPopupCoupon.current.m_ifCouponCode.text = "WELCOME";
+		UIPopupCoupon.current.OnBtnOK();
+		Assert.True(TestGame.RunUntil(() => TestGame.Alert() == Language.GetString("COUPON_POPUP_TEXT_101")));
+		Assert.Equal(nGold + 500, User.nUserGold);
+	}
+
+	static int Buy(int a_nItemNo)
+	{
+		int nRcode = int.MinValue;
+		AppManager.current.BuyItem(a_nItemNo, (rc, s) => nRcode = rc);
+		Assert.True(TestGame.RunUntil(() => nRcode != int.MinValue));
+		TestGame.RunFrames(2);
+		return nRcode;
+	}
+
+	[Fact]
+	public void BuyingWithGoldSucceedsOrShowsWhyNot()
+	{
+		LogInWith(v => v.OnBtnGuestLogin());
+		int nGold = User.nUserGold;
+		Assert.Equal(1, Buy(60005));
+		Assert.Equal(Language.GetString("BUY_ITEM_SUCCESS_SUBSTORY"), TestGame.Alert());
+		Assert.True(User.HasItem(60005));
+		Assert.Equal(nGold - 300, User.nUserGold);
+		Ok();
+		Assert.Equal(1, Buy(30001));
+		Assert.Equal(Language.GetString("BUY_ITEM_SUCCESS"), TestGame.Alert());
+		Assert.Equal(nGold - 800, User.nUserGold);
+		Ok();
+
+		Assert.Equal(102, Buy(30001));
+		Assert.Equal(Language.GetString("BUY_ITEM_102"), TestGame.Alert());
+		Ok();
+		Assert.Equal(101, Buy(31001));
+		Assert.Equal("effect_need_gold", SoundManager.current.Effect.clip.name);
+		Ok();
+		Assert.True(TestGame.RunUntil(() => SuperView.current.GetCurPopup() is UIBuyGoldPopup));
+		Assert.False(User.HasItem(31001));
+
+		EngineHost.InternetReachable = false;
+		int nCalls = TestGame.Server.Calls.Count;
+		AppManager.current.BuyItem(30002, null);
+		Assert.Equal(Language.GetString("CHECK_INTERNET"), TestGame.Alert());
+		Assert.Equal(nCalls, TestGame.Server.Calls.Count);
+	}
+
+	static string Pref(string a_strKey)
+	{
+		return PlayerPrefs.GetString(a_strKey, "");
+	}
+
+	// A cell of the buy-gold popup, set to the product as the popup does, pressed.
+	static void PressIabCell(IabInfoItem a_item)
+	{
+		SuperView.current.PushBuyGoldPopup();
+		TestGame.RunFrames(3);
+		InAppBtnItem cell = UIBuyGoldPopup.current.m_tranIabList.GetChild(0).GetComponent<InAppBtnItem>();
+		cell.SetItem(a_item);
+		cell.OnBtnItem();
+		TestGame.RunFrames(5);
+	}
+
+	[Fact]
+	public void InAppPurchaseRefusesUnknownAndOwnedItemsAndGrantsNothingUnpaid()
+	{
+		LogInWith(v => v.OnBtnGuestLogin());
+		int nGold = User.nUserGold;
+		PressIabCell(new IabInfoItem { strPID = "withdrawn_item" });
+		Assert.Equal(Language.GetString("NOT_SELL_ITEM_POPUP_MESSAGE"), TestGame.Alert());
+		Ok();
+
+		TestGame.Server.GetUser(User.nUserNo).nGold = 5000;
+		Assert.Equal(1, Buy(31001));
+		Ok();
+		PressIabCell(ResManager.shared().GetIabInfoItem("special_pass"));
+		Assert.Equal(Language.GetString("ALREADY_HAVE_ITEM_POPUP_MESSAGE"), TestGame.Alert());
+		Ok();
+
+		nGold = User.nUserGold;
+		PressIabCell(ResManager.shared().GetIabInfoItem("gold_1000"));
+		Assert.Contains("CallBuyItemIAB gold_1000", NativePluginStandIn.Calls);
+		TestGame.RunFrames(30);
+		Assert.Equal("", Pref("IAB_QUEUE") + Pref("IAB_QUEUE_END_LIST"));
+		Assert.Equal(nGold, User.nUserGold);
+		Assert.False(SuperView.current.IsPopupLoading());
+	}
+
+	[Fact]
+	public void APaidPurchaseIsKeptAcrossARestartAndGrantsGoldOnlyWhenVerifiedPaid()
+	{
+		LogInWith(v => v.OnBtnGuestLogin());
+		int nGold = User.nUserGold;
+		NativePluginStandIn.NextPurchasePaid = true;
+		AppManager.current.InAppBilling("gold_1000", r => { });
+		Assert.True(TestGame.RunUntil(() => Pref("IAB_QUEUE").Contains("<pid>gold_1000</pid>")));
+
+		TestGame.Restart();
+		Assert.True(TestGame.RunUntil(() => Pref("IAB_QUEUE_END_LIST").Contains("<pid>gold_1000</pid>")));
+		Assert.Equal("", Pref("IAB_QUEUE"));
+		Assert.Contains("billing_aos_verify.php", TestGame.Server.Calls);
+		Assert.DoesNotContain("procIAB", TestGame.Server.Calls);
+		Assert.Equal(nGold, User.nUserGold);
+
+		// The promotion popup passes the res number (90001); the store is asked for the product id.
+		TestGame.Server.BillingPaid = true;
+		NativePluginStandIn.NextPurchasePaid = true;
+		int nResult = 0;
+		AppManager.current.InAppBilling("90001", r => nResult = r);
+		Assert.True(TestGame.RunUntil(() => nResult != 0));
+		Assert.Equal("CallBuyItemIAB gold_1000", NativePluginStandIn.Calls.FindLast(c => c.StartsWith("CallBuyItemIAB")));
+		Assert.Equal(1, nResult);
+		Assert.Equal(nGold + 1000, User.nUserGold);
+		Assert.Equal(Language.GetString("IAB_RESULT_POPUP_MESSAGE").Replace("[GOLD]", HString.ToMoneyString(1000)), TestGame.Alert());
+	}
+}

@@ -1,0 +1,218 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class BackgroundTests
+{
+	static SuperView SV => SuperView.current;
+	static DataManager.AppData App => DataManager.shared().appData;
+	static GameServer.ServerStandIn Srv => TestGame.Server;
+	static void Wait(System.Func<bool> a_cond) { Assert.True(TestGame.RunUntil(a_cond)); }
+	static int Count(string a_f) { return Srv.Calls.Count(c => c == a_f); }
+	static void Shown() { Wait(() => SV != null && SV.GetCurView() != null); }
+	static void Launch(System.Action a_before)
+	{
+		Shown();
+		a_before?.Invoke();
+		bool b = false;
+		AppManager.current.TryGuestLogin(r => b = r);
+		Wait(() => b);
+	}
+
+	[Fact]
+	public void NativeBridgeSendsInOrderAndAnswers()
+	{
+		TestGame.Fresh();
+		NativeManager.CallToast("early");
+		var calls = NativePluginStandIn.Calls;
+		Launch(() => Assert.Equal("CallGameLoadComplete", calls[0]));
+		Assert.DoesNotContain("CallToast early", calls);
+
+		NativeManager.CallToast("a"); NativeManager.CallToast("b");
+		TestGame.RunFrames(1);
+		Assert.Equal(new[] { "CallToast a", "CallToast b" }, calls.Skip(calls.Count - 2));
+
+		var nm = NativeManager.share();
+		int nPush = Count("updatePushInfo");
+		for (int i = 0; i < 2; i++) nm.OnPushInfo("<enable>Y</enable><key>key2</key><uuid>u2</uuid>");
+		Wait(() => Count("updatePushInfo") == nPush + 1);
+		nm.OnProcessIABReport("<pid>gold1</pid><orderid>o-1</orderid>");
+		Wait(() => Srv.ReportedPurchases.Contains("gold1`o-1"));
+
+		nm.OnShowLoadingPopup("1"); Assert.True(SV.IsPopupLoading());
+		nm.OnShowLoadingPopup("0");
+		AppManager.current.CallFreeCharge(0);
+		Assert.True(SV.IsPopupLoading());
+		Wait(() => !SV.IsPopupLoading());
+
+		bool? bYes = null; int nGoogle = 0; string strImage = null;
+		NativeManager.CallYesNoAlert("q", "y", "n", b => bYes = b);
+		NativeManager.CallGoogleLogin(s => nGoogle++);
+		NativeManager.CallSelectImage(p => strImage = p);
+		Wait(() => bYes == true && nGoogle == 1 && strImage?.EndsWith("select_image.png") == true);
+		nm.OnGoogleLoginResult("<rc>1</rc>");
+		Assert.Equal(1, nGoogle);
+	}
+
+	[Fact]
+	public void BannerFollowsTheTopViewAndInterstitialReloads()
+	{
+		TestGame.Fresh();
+		Launch(() => App.appValue.bUseAdmobBanner = App.appValue.bUseAdmobFad = true);
+
+		AdManager ad = AdManager.current;
+		SV.PushMainView();
+		Wait(() => ad.IsBannerOn() && AdStandIn.LastBanner.Visible);
+		SV.PushPopupAlert("hi");
+		Wait(() => !ad.IsBannerOn() && !AdStandIn.LastBanner.Visible);
+		SV.PopPopup();
+		App.user.bBannerOff = true;
+		SV.PushMainView();
+		TestGame.RunFrames(5);
+		Assert.False(ad.IsBannerOn());
+
+		var fad = AdStandIn.LastInterstitial;
+		ad.ShowFad();
+		Wait(() => fad.IsLoaded());
+		ad.ShowFad();
+		Assert.True(fad.Showing);
+		Wait(() => !fad.Showing && fad.IsLoaded());
+	}
+
+	[Fact]
+	public void CrossPromotionKeepsThisPlatformsAds()
+	{
+		TestGame.Fresh();
+		Shown();
+		Common2catManager c2 = GameObject.Find("2CatsManager").GetComponent<Common2catManager>();
+		DataManager.bIsIOS = true;
+		c2.GetStartFad();
+		Wait(() => c2.m_fadFileSprite != null);
+		Assert.EndsWith("app/com.example.othergame", c2.fad.LinkUrl);
+		DataManager.bIsIOS = false;
+		c2.GetQADData();
+		Wait(() => c2.m_qadFileSprite != null && c2.m_qadFileSprite.All(s => s != null));
+		Assert.Equal(new[] { "Other game", "Another game" }, c2.qad.Select(a => a.Name));
+	}
+
+	[Fact]
+	public void MessagesArriveAndASentOneComesBack()
+	{
+		TestGame.StartLoggedIn();
+		var server = App.server;
+		int nRc = 0;
+		server.GetMSGUserInfo((rc, s) => nRc = rc);
+		Wait(() => nRc == 1);
+		Assert.Equal(100000 + App.user.nUserNo, App.user.nUserMSGNo);
+		server.GetMSGAvatarInfo();
+		Wait(() => MessageItem.LoadMSG(5).Count > 0);
+		Assert.Equal("Hey, are you up?", MessageItem.LoadMSG(1).Single().message);
+		server.SetNewMessages(new KaTalkMessage { RecIndex = 2, message = "Tea?" });
+		Wait(() => MessageItem.LoadMSG(2).Count == 2);
+		Assert.Equal("Tea?", MessageItem.LoadMSG(2)[1].message);
+	}
+
+	[Fact]
+	public void GachaDrawsAndSelectsPiecesWithTickets()
+	{
+		TestGame.StartLoggedIn();
+		Srv.GetUser(App.user.nUserNo).nTickets = 2;
+		SV.PushGachaView();
+		Wait(() => UIGacha.current?.m_textPageList.text.Contains("First date : 500 gold") == true);
+		UIGacha.current.OnBtnPickUp();
+		Wait(() => !SV.IsPopupLoading() && UIGacha.current.m_textPickUp.text.Length > 0);
+		Assert.True(App.user.HasPage(HString.ToAtoi(UIGacha.current.m_textPickUp.text)));
+		int nPiece = App.user.HasPage(201) ? 202 : 201, nLists = Count("getPageList");
+		UIGacha.current.OnBtnSelectPage(nPiece);
+		Wait(() => App.user.HasPage(nPiece) && Count("getPageList") > nLists);
+		UIGacha.current.OnBtnPickUp();
+		Wait(() => TestGame.Alert() == Language.GetString("NEED_MORE_TICKET"));
+	}
+
+	[Fact]
+	public void GetGameDataLoadsOnlyANewerSave()
+	{
+		TestGame.StartLoggedIn();
+		SaveDataItem game = App.game;
+		game.nHeroIndex = 2; game.HeroInfos[1].nLovePoint = 40;
+		game.SaveData();
+		var user = Srv.GetUser(App.user.nUserNo);
+		Wait(() => App.user.saveVersion == 1);
+		Assert.Equal((2, "1`40`0`0`0"), (user.nHeroNum, user.arrPoints[1]));
+
+		int nRc = 0;
+		user.arrPoints[1] = "5`70`0`0`0";
+		App.server.GetGameData(user.nUserNo, (rc, s) => nRc = rc);
+		Wait(() => nRc == 1);
+		Assert.Equal(40, game.HeroInfos[1].nLovePoint);
+		user.nSaveVersion = 2; nRc = 0;
+		App.server.GetGameData(user.nUserNo, (rc, s) => nRc = rc);
+		Wait(() => nRc == 1);
+		Assert.Equal((70, 5, 2), (game.HeroInfos[1].nLovePoint, game.HeroInfos[1].nScene, App.user.saveVersion));
+		Assert.Contains("<lp2>5`70", DataManager.GetString("GAME_DATA", ""));
+	}
+
+	[Fact]
+	public void LogsStatisticsAndUploadsArrive()
+	{
+		TestGame.StartLoggedIn();
+		App.server.WriteServerLog("hello log");
+		NativeManager.CallKakaoLink("<Root/>");
+		NativeManager.CallKakaoStory("msg", "http://img");
+		DataManager.ReportRenletoStatistics("RENLETO_OPEN");
+		string strUpload = null;
+		App.server.FileUpload("shot.png", new byte[] { 1, 2, 3 }, "cap", (rc, s) => strUpload = rc + s);
+		Wait(() => Srv.Logs.Count > 0 && strUpload != null
+			&& new[] { "KAKAO_LINK_TOTAL", "KAKAO_STORY_TOTAL", "RENLETO_OPEN" }.All(Srv.Statistics.ContainsKey));
+		Assert.EndsWith(": hello log", Srv.Logs[0]);
+		Assert.Matches("^1.*/files/upload/cap/shot.png", strUpload);
+
+		App.dbItem.WriteLog("a b", "", "");
+		var row = App.dbItem.dbItem.ExecuteQuery("SELECT * FROM UserLog").Rows[0];
+		Assert.Equal("info none a%20b", row["UserLogName"] + " " + row["UserLogCat"] + " " + row["UserLogData"]);
+	}
+
+	[Fact]
+	public void DataRulesPickTiersUrlsLanguagesAndRows()
+	{
+		TestGame.Fresh(true, false);
+		EngineHost.SystemLanguage = SystemLanguage.Japanese;
+		SceneSetup.Build();
+		TestGame.RunFrames(1);
+		Assert.Equal(3, Language.LANGUAGE_TYPE);
+		AppValues v = App.appValue;
+		string strTiers = "";
+		foreach (string k in "RESOLUTION SCALE_BG SCALE_ACTOR SCALE_EXTRA SCALE_ILLUST SPRITE_CACHE_SIZE AUDIO_CACHE_SIZE PRELOAD_LINE_COUNT".Split(' '))
+			strTiers += "<RES_FILE_" + k + ">" + (k == "RESOLUTION" ? "450,720,1080" : "2,1.5,0.75") + "</RES_FILE_" + k + ">";
+		v.FromRenletoDataString("<CDN_URL>http://cdn.test</CDN_URL><FILE_URL>http://file.test</FILE_URL>");
+		foreach (var t in new[] { (1000, 0.75f, "900"), (700, 1.5f, "720"), (2000, 1.5f, "720") })
+		{
+			Screen.SetResolution(450, t.Item1, true);
+			v.FromDataString(strTiers);
+			Assert.Equal(t.Item2, v.fSprRenScaleActor);
+			Assert.Equal("http://cdn.test/" + v.strAppPackageName + "/" + t.Item3 + "/a.png", v.ConvertUrl("http://cdn.storyhost.example/[PKG_NAME]/[RESOLUTION]/a.png"));
+		}
+		v.FromDataString("<NOTICE_LIST>3`5</NOTICE_LIST><FREE_CHARGE_MAIN_INDEX>2</FREE_CHARGE_MAIN_INDEX><FREE_CHARGE_INDEX_1>4</FREE_CHARGE_INDEX_1>"
+			+ "<FREE_CHARGE_MAIN_INDEX_IOS>3</FREE_CHARGE_MAIN_INDEX_IOS><SHARE_REPLACE_STRINGS><repstr>a`b`c`d</repstr></SHARE_REPLACE_STRINGS>"
+			+ "<FileUrlItems><fileurlitem><Name>g</Name><Url>[FILE_URL]/g</Url><Extra>x</Extra></fileurlitem></FileUrlItems>");
+		Assert.Equal(new[] { 3, 5 }, App.tmp.ltRemainNotices);
+		Assert.Equal((2, 4, 2), (v.nFreeChargeMainIndex, v.nFreeChargeIndex[0], v.nFreeChargeIndex[1]));
+		Assert.Equal(("http://file.test/g", "x", ""), (v.GetFileUrl("g"), v.GetFileExtra("g"), v.GetFileUrl("h")));
+		Assert.Equal("d!", v.ConvertShareReplaceString("a!"));
+		Language.LANGUAGE_TYPE = 0;
+		Assert.Equal("a!", v.ConvertShareReplaceString("a!"));
+
+		DataManager.bIsIOS = true; DataManager.bIsAndroid = false;
+		v.FromDataString("<FREE_CHARGE_MAIN_INDEX_IOS>3</FREE_CHARGE_MAIN_INDEX_IOS>");
+		Assert.Equal((3, 1), (v.nFreeChargeMainIndex, v.nFreeChargeIndex[0]));
+		EventBannerItem banner = new EventBannerItem();
+		banner.FromDataString("1`2`x`10`p"); Assert.False(banner.bActive);
+		banner.FromDataString("1`2`x`20`p"); Assert.True(banner.bActive);
+
+		AppInfoDBItem db = new AppInfoDBItem();
+		db.Init("appinfo-test.db", new System.Net.Http.HttpClient().GetByteArrayAsync(Srv.Url + "/files/appinfo.db").Result);
+		var pos = db.GetPosInfo("class_bg");
+		Assert.Equal(("sliced/class_bg", 450f, 800f), (pos.strResPath, pos.fWidth, pos.fHeight));
+		Assert.Equal(db.dbItem.ExecuteQuery("SELECT ResNo FROM SlicedInfo").Rows.Count, db.GetPosDataItemCount());
+	}
+}

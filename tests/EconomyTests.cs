@@ -1,0 +1,220 @@
+using System;
+using System.Text.RegularExpressions;
+using UnityEngine;
+using Xunit;
+
+// Issue 9, items 6-12: free charge, movie ads, event rewards, dice, gifts, promotion popup, package and shop cells.
+public class EconomyTests
+{
+	static DataManager.AppData App { get { return DataManager.shared().appData; } }
+
+	// Waits for the alert on top, closes it and gives its message.
+	static string NextAlert(float a_fSeconds = 20f)
+	{
+		Assert.True(TestGame.RunUntil(() => TestGame.Alert() != null, a_fSeconds), "no alert");
+		string str = TestGame.Alert();
+		SuperView.current.PopPopup();
+		return str;
+	}
+
+	// Logged in, downloads done, the main view shown.
+	static void Ready()
+	{
+		TestGame.StartLoggedIn();
+		Assert.Equal("Download complete.", NextAlert());
+		TestGame.RunFrames(3);
+	}
+
+	static int ServerCalls(string a_strF)
+	{
+		return TestGame.Server.Calls.FindAll(c => c == a_strF).Count;
+	}
+
+	[Fact]
+	public void FreeChargeRewardIsQueuedPaidOnceAndCounted()
+	{
+		Ready();
+		int nGold = App.user.nUserGold;
+		AppManager.current.CallFreeCharge(0);
+		Assert.True(SuperView.current.IsPopupLoading());
+		TestGame.RunFrames(3);
+		Assert.Contains("CallNAS", NativePluginStandIn.Calls);
+		Assert.False(SuperView.current.IsPopupLoading());
+		NativePluginStandIn.GrantFreeCash("<amt>120</amt><from>NAS</from>");
+		Assert.Equal("You got 120 gold from NAS!", NextAlert());
+		Assert.Equal(nGold + 120, App.user.nUserGold);
+		Assert.Equal(1, App.user.GetMissionCount(15001));
+		NativePluginStandIn.GrantFreeCash("<amt>120</amt><from>NAS</from>");
+		TestGame.RunUntil(() => false, 8f);
+		Assert.Equal(nGold + 120, App.user.nUserGold);
+		Assert.Equal(1, ServerCalls("procFreecharge"));
+	}
+
+	[Fact]
+	public void MovieAdRewardsUntilTheDailyLimitAndAFailedAdSaysSo()
+	{
+		Ready();
+		int nGold = App.user.nUserGold;
+		AdStandIn.FailToLoad = true;
+		AppManager.current.CallMovieAd();
+		Assert.True(TestGame.RunUntil(() => NativePluginStandIn.Calls.Contains("CallToast " + Language.GetString("MOVIE_AD_FAILED_1_MESSAGE"))));
+		AdStandIn.FailToLoad = false;
+		for (int i = 0; i < 5; i++)
+		{
+			AppManager.current.CallMovieAd();
+			Assert.Equal("You got 300 gold for watching the video!", NextAlert());
+		}
+		Assert.Equal(nGold + 1500, App.user.nUserGold);
+		AppManager.current.CallMovieAd();
+		Assert.Equal("You can watch 5 videos a day. Come back tomorrow!", NextAlert());
+		Assert.Equal(5, ServerCalls("movieAdReward"));
+	}
+
+	static T Cell<T>(Transform a_tranList, int a_nIndex) where T : Component
+	{
+		return a_tranList.GetChild(a_nIndex).GetComponent<T>();
+	}
+
+	[Fact]
+	public void EventRewardsFromTheGoldShopKeepTheirLimits()
+	{
+		Ready();
+		int nGold = App.user.nUserGold;
+		SuperView.current.PushBuyGoldPopup();
+		TestGame.RunFrames(3);
+		Transform tranEvents = UIBuyGoldPopup.current.m_tranEventList;
+		Assert.Equal("Watch a video (0/5)", Cell<EventBtnItem>(tranEvents, 1).Name.text);
+		Assert.Equal("+100", Cell<EventBtnItem>(tranEvents, 2).Reward.text);
+		Cell<EventBtnItem>(tranEvents, 2).OnBtnItem();
+		Assert.Equal("https://www.example.com/", EngineHost.LastOpenedURL);
+		Assert.Equal("[Official site] You got 100 gold!", NextAlert());
+		Assert.Equal(nGold + 100, App.user.nUserGold);
+		TestGame.RunFrames(3);
+		Assert.Equal("Done", Cell<EventBtnItem>(UIBuyGoldPopup.current.m_tranEventList, 2).Reward.text);
+		AppManager.current.EventReward(3003);
+		Assert.Equal("You already got the reward for this event.", NextAlert());
+		for (int i = 0; i < 5; i++)
+		{
+			AppManager.current.EventReward(3002);
+			Assert.Equal("[Watch a video] You got 300 gold!", NextAlert());
+		}
+		AppManager.current.EventReward(3002);
+		Assert.Equal("You already joined this event today. Try again tomorrow.", NextAlert());
+		App.user.strUserLoginKey = "stale";
+		AppManager.current.EventReward(3040);
+		Assert.Equal("Your login has expired. Please restart the game.", NextAlert());
+		Assert.Equal(7, ServerCalls("eventReward"));
+	}
+
+	[Fact]
+	public void PromotionPopupClosesForAUsedUpEventOrAnOwnedItemAndBuysWithGold()
+	{
+		Ready();
+		SuperView.current.PushPromotionPopup();
+		TestGame.RunFrames(3);
+		Assert.IsType<UIPromotionPopup>(SuperView.current.GetCurPopup());
+		SuperView.current.PopPopup();
+		AppManager.current.EventReward(3025);
+		Assert.Equal("[Share on Twitter] You got 200 gold!", NextAlert());
+		foreach (int nPopupNo in new int[] { -1, 2 })
+		{
+			SuperView.current.PushPromotionPopup(nPopupNo);
+			TestGame.RunFrames(3);
+			Assert.False(SuperView.current.GetCurPopup() is UIPromotionPopup);
+		}
+		SuperView.current.PushPromotionPopup(1);
+		TestGame.RunFrames(3);
+		((UIPromotionPopup)SuperView.current.GetCurPopup()).OnBtnBuy();
+		TestGame.RunFrames(10);
+		Assert.Equal("Do you want to buy this?", TestGame.Alert());
+		((UIPopupAlert2)SuperView.current.GetCurPopup()).OnBtnOK();
+		Assert.True(TestGame.RunUntil(() => TestGame.Alert() == "Purchase complete."));
+		Assert.True(App.user.HasItem(30005));
+		SuperView.current.PushPromotionPopup(1);
+		TestGame.RunFrames(3);
+		Assert.False(SuperView.current.GetCurPopup() is UIPromotionPopup);
+	}
+
+	[Fact]
+	public void PromotionTwitterRewardPaysAfterThePost()
+	{
+		Ready();
+		int nGold = App.user.nUserGold;
+		SuperView.current.PushPromotionPopup(2);
+		TestGame.RunFrames(3);
+		((UIPromotionPopup)SuperView.current.GetCurPopup()).OnBtnBuy();
+		TestGame.RunFrames(3);
+		((UIPopupPostTwitter)SuperView.current.GetCurPopup()).OnBtnPostTwitter();
+		Assert.Equal("[Share on Twitter] You got 200 gold!", NextAlert());
+		Assert.Equal(nGold + 200, App.user.nUserGold);
+		Assert.True(DataManager.GetBool("PROMOTION_POPUP_DISABLE_8002"));
+	}
+
+	[Fact]
+	public void DiceRollsOnceADayAndShowsTheServersReward()
+	{
+		Ready();
+		SuperView.current.PushLobbyView();
+		TestGame.RunFrames(3);
+		int nGold = App.user.nUserGold;
+		UIDice.current.OnBtnDice();
+		Assert.True(TestGame.RunUntil(() => SuperView.current.GetCurPopup() is UIPopupDiceResult));
+		TestGame.RunFrames(3);
+		Match m = Regex.Match(UIPopupDiceResult.current.m_textMessage.text, @"^Dice [1-6]: \+(\d+) gold$");
+		Assert.True(m.Success);
+		Assert.Equal(nGold + int.Parse(m.Groups[1].Value), App.user.nUserGold);
+		UIPopupDiceResult.current.OnBtnBack();
+		TestGame.RunFrames(10);
+		UIDice.current.OnBtnDice();
+		Assert.Equal("You can roll the dice 1 time(s) a day. Come back tomorrow!", NextAlert());
+		Assert.Equal(1, ServerCalls("diceReward"));
+	}
+
+	[Fact]
+	public void PublisherGiftsReachTheGiftBoxOnceAndAreReceived()
+	{
+		Ready();
+		int nUser = App.user.nUserNo, nGold = App.user.nUserGold;
+		App.server.avocadoApi.RequestGift(nUser);
+		Assert.True(TestGame.RunUntil(() => ServerCalls("gift_done.php") == 1));
+		App.server.avocadoApi.RequestGift(nUser);
+		TestGame.RunUntil(() => false, 3f);
+		Assert.Equal(1, ServerCalls("sendGift"));
+		SuperView.current.PushGiftPopup();
+		UIGiftPopup popup = null;
+		Assert.True(TestGame.RunUntil(() => (popup = UIGiftPopup.current) != null && popup.m_textGiftList.text.Contains("Publisher : Publisher gift")));
+		Assert.NotNull(GameObject.Find("UIPopupGift(Clone)"));
+		popup.OnBtnRecv(0);
+		Assert.True(TestGame.RunUntil(() => App.user.nUserGold == nGold + 300));
+		popup.OnBtnRecvAll();
+		Assert.True(TestGame.RunUntil(() => App.user.nUserGold == nGold + 400 && popup.m_textGiftList.text == string.Empty));
+		Assert.Contains(EngineHost.LogLines, l => l.Contains("values=2,100,") && l.EndsWith("/+100/" + (nGold + 400)));
+	}
+
+	[Fact]
+	public void PackageAndGoldShopCellsShowTheirOfferAndBuy()
+	{
+		Ready();
+		App.appValue.GetPackageItems()[1].strExpireDt = DateTime.Now.AddDays(2).AddMinutes(90).ToString("yyyy-MM-dd HH:mm:ss");
+		SuperView.current.PushPackagePopup(0);
+		TestGame.RunFrames(3);
+		PackageItem cellGold = Cell<PackageItem>(UIPackagePopup.current.m_tranList, 0), cellIab = Cell<PackageItem>(UIPackagePopup.current.m_tranList, 1);
+		Assert.False(cellGold.RemainDate.gameObject.activeSelf);
+		Assert.Matches("^2Days 1Hours (29|30)Minutes$", cellIab.RemainDate.text);
+		App.user.AddTemporaryItem(30001, false);
+		App.user.AddTemporaryItem(30002, false);
+		cellGold.OnBtnItem();
+		Assert.Equal("You already have this item.", NextAlert());
+		Assert.Equal(0, ServerCalls("buyItem"));
+		cellIab.OnBtnItem();
+		Assert.True(TestGame.RunUntil(() => NativePluginStandIn.Calls.Contains("CallBuyItemIAB special_pass") && !SuperView.current.IsPopupLoading()));
+		SuperView.current.PopPopup();
+		SuperView.current.PushBuyGoldPopup();
+		TestGame.RunFrames(3);
+		InAppBtnItem cell = Cell<InAppBtnItem>(UIBuyGoldPopup.current.m_tranIabList, 0);
+		Assert.Equal("1000 $0.99", cell.TextGold.text + " " + cell.TextCash.text);
+		cell.OnBtnItem();
+		Assert.True(TestGame.RunUntil(() => NativePluginStandIn.Calls.Contains("CallBuyItemIAB gold_1000") && !SuperView.current.IsPopupLoading()));
+		Assert.False(App.user.HasItem(31001));
+	}
+}

@@ -1,0 +1,344 @@
+using System;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class PopupTests
+{
+	// Logged in, then the update view's download run to its end (the resource tables arrive with it).
+	static void Downloaded()
+	{
+		TestGame.StartLoggedIn();
+		SuperView.current.PushUpdateView();
+		// Long in game time: a frame waits only 5 ms for the server, and the machine may be busy.
+		Assert.True(TestGame.RunUntil(() => TestGame.Alert() == Language.GetString("DOWNLOAD_COMPLETE_POPUP_MESSAGE"), 120f));
+		SuperView.current.PopPopupAll();
+		TestGame.RunFrames(2);
+	}
+
+	// A popup that SuperView does not hold: its prefab, as its author made it.
+	static T Prefab<T>() where T : Component
+	{
+		return EngineHost.CreatePrefab(typeof(T).Name).AddComponent<T>();
+	}
+
+	[Fact]
+	public void EventBannersListTheActiveOnesAndAClickFollowsItsLink()
+	{
+		Downloaded();
+		UIPopupEvent prefab = Prefab<UIPopupEvent>();
+		prefab.EventScrollItem = EngineHost.CreatePrefab("EventScrollItem");
+		prefab.EventScrollItem.AddComponent<ResLoader>();
+		SuperView.current.PushPopup(UnityEngine.Object.Instantiate(prefab));
+		TestGame.RunFrames(3);
+
+		Transform scroll = UIPopupEvent.current.Scroll.transform;
+		Assert.Equal(Language.GetString("EVENT_TEXT_TITLE"), UIPopupEvent.current.TitleText.text);
+		Assert.Equal(2, scroll.childCount);
+		scroll.GetChild(1).GetComponent<Button>().onClick.Invoke();
+		TestGame.RunFrames(2);
+		Assert.Equal("http://www.example.com/event2", EngineHost.LastOpenedURL);
+		Assert.Null(SuperView.current.GetCurPopup());
+	}
+
+	static DataManager.AppData App { get { return DataManager.shared().appData; } }
+
+	[Fact]
+	public void SharingAnItemRewardsItsEventsAndNamesTheShareFileAfterTheOutfit()
+	{
+		Downloaded();
+		HView viewMain = SuperView.current.GetCurView();
+		SuperView.current.PushShareEventItemPopup(99999);
+		Assert.Same(viewMain, SuperView.current.GetCurView());
+		App.game.HeroInfos[0].nHeroclothe = 1;
+		App.game.HeroInfos[0].nHeroItem[1] = 1;
+		SuperView.current.PushShareEventItemPopup(30001);
+		UIPopupShareEventItem view = (UIPopupShareEventItem)SuperView.current.GetCurView();
+		int nGold = App.user.nUserGold;
+
+		view.OnBtnPostFacebook();
+		Assert.True(TestGame.RunUntil(() => TestGame.Alert() == Language.GetString("LAUNCHING_EVENT_MESSAGE")));
+		Assert.True(TestGame.RunUntil(() => App.user.HasEvent(3023)));
+		Assert.Contains(SocialServiceStandIn.Requests, r => r.StartsWith("FacebookFeedShare") && r.Contains("/res/img/shareitem/30001_0101.jpg"));
+		Assert.Equal(nGold + 200, App.user.nUserGold);
+
+		view.OnBtnKakaoStoryPost();
+		Assert.True(TestGame.RunUntil(() => App.user.HasEvent(3026) && TestGame.Alert() == Language.GetString("LAUNCHING_EVENT_MESSAGE")));
+		Assert.Contains(NativePluginStandIn.Calls, c => c.StartsWith("CallKakaoStory") && c.Contains("/shareitem/en/30001_0101.jpg"));
+
+		SuperView.current.PopPopupAll();
+		view.OnBtnPostTwitter();
+		TestGame.RunFrames(1);
+		UIPopupPostTwitter twitter = (UIPopupPostTwitter)SuperView.current.GetCurPopup();
+		Assert.Equal("Playing the dating game", twitter.m_textTwitterText.text);
+		Assert.True(TestGame.RunUntil(() => twitter.m_imageUpload.sprite != null && twitter.m_imageUpload.sprite.name == "30001_0101_en"));
+		twitter.OnBtnPostTwitter();
+		Assert.True(TestGame.RunUntil(() => App.user.HasEvent(3025)));
+	}
+
+	[Fact]
+	public void ASharedItemWithoutActiveEventsSaysSo()
+	{
+		Downloaded();
+		SuperView.current.PushShareEventItemPopup(30002);
+		UIPopupShareEventItem view = (UIPopupShareEventItem)SuperView.current.GetCurView();
+		foreach (Action tap in new Action[] { view.OnBtnPostFacebook, view.OnBtnPostTwitter, view.OnBtnKakaoStoryPost })
+		{
+			SuperView.current.PopPopupAll();
+			tap();
+			Assert.Equal(Language.GetString("EVENT_NOT_ACTIVE_MESSAGE"), TestGame.Alert());
+		}
+		Assert.Empty(SocialServiceStandIn.Requests.FindAll(r => !r.StartsWith("Init")));
+	}
+
+	[Fact]
+	public void TheTwitterPopupWaitsForItsLocalisedImageThenPostsAndCallsBack()
+	{
+		TestGame.StartLoggedIn();
+		string strResult = null;
+		object objArg = null;
+		SuperView.current.PushPostTwitterPopup("Hello", EngineHost.ServerUrl + "/img/pic_jp.jpg", 7, (d, a) => { strResult = d; objArg = a; });
+		TestGame.RunFrames(1);
+		UIPopupPostTwitter popup = (UIPopupPostTwitter)SuperView.current.GetCurPopup();
+		popup.OnBtnPostTwitter();
+		Assert.Equal(Language.GetString("TWITTER_POST_POPUP_WAIT_MESSAGE"), TestGame.Alert());
+		Assert.True(TestGame.RunUntil(() => popup.m_imageUpload.sprite != null && popup.m_imageUpload.sprite.name == "pic_en"));
+
+		popup.OnBtnPostTwitter();
+		Assert.True(TestGame.RunUntil(() => strResult != null));
+		Assert.Equal("<rc>1</rc>", strResult);
+		Assert.Equal(7, objArg);
+		Assert.Contains(SocialServiceStandIn.Requests, r => r.StartsWith("TwitterPostStatusUpdate Hello image=") && !r.EndsWith("=0"));
+		Assert.DoesNotContain(popup, new object[] { SuperView.current.GetCurPopup() });
+	}
+
+	[Fact]
+	public void TheBackKeyOnTheLastViewOpensTheQuitPopupWhoseButtonsLinkAndQuit()
+	{
+		TestGame.StartLoggedIn();
+		SuperView.current.PopPopupAll();
+		while (SuperView.current.GetViewCount() > 1) SuperView.current.PopView();
+		TestGame.RunFrames(10);
+		EngineHost.PressKey(KeyCode.Escape);
+		TestGame.RunFrames(2);
+		UIPopupQuit popup = Assert.IsType<UIPopupQuit>(SuperView.current.GetCurPopup());
+
+		popup.OnBtnKakaoLink();
+		TestGame.RunFrames(2);
+		Assert.Contains("CallKakaoLink <Message>Play with me</Message>", NativePluginStandIn.Calls);
+		popup.OnBtnQuit();
+		TestGame.RunFrames(2);
+		Assert.True(EngineHost.QuitRequested);
+	}
+
+	[Fact]
+	public void TheQuitAdPopupListsTheOtherAppsAndAClickOpensAndReportsIt()
+	{
+		TestGame.StartLoggedIn();
+		bool bDone = false;
+		GameObject.Find("2CatsManager").GetComponent<Common2catManager>().GetQADData((n, s) => bDone = true);
+		Assert.True(TestGame.RunUntil(() => bDone));
+		SuperView.current.PushQADPopup();
+		TestGame.RunFrames(2);
+		UIQuitAdPopup popup = Assert.IsType<UIQuitAdPopup>(SuperView.current.GetCurPopup());
+		Transform scroll = popup.Scroll.transform;
+		Assert.Equal(new[] { "Other game", "Another game" }, new[] { scroll.GetChild(0).Find("Text").GetComponent<Text>().text, scroll.GetChild(1).Find("Text").GetComponent<Text>().text });
+
+		scroll.GetChild(1).GetComponent<Button>().onClick.Invoke();
+		Assert.True(TestGame.RunUntil(() => TestGame.Server.Statistics.ContainsKey("QAD_LINK")));
+		Assert.Equal("market://details?id=com.example.another", EngineHost.LastOpenedURL);
+	}
+
+	[Fact]
+	public void TheQuitAdPopupWithNoAppsQuitsAtOnce()
+	{
+		TestGame.StartLoggedIn();
+		SuperView.current.PushQADPopup();
+		TestGame.RunFrames(2);
+		Assert.True(EngineHost.QuitRequested);
+		Assert.IsNotType<UIQuitAdPopup>(SuperView.current.GetCurPopup());
+	}
+
+	static string[] Inputs(UIPopupDev a_dev) { return Array.ConvertAll(a_dev.m_ifInputs, f => f.text); }
+
+	[Fact]
+	public void TheDeveloperPopupShowsTheProgressAndSavesOnlyValidInput()
+	{
+		Downloaded();
+		App.game.nHeroIndex = 2;
+		App.game.HeroInfos[1].nScene = 4;
+		SuperView.current.PushDevPopup();
+		TestGame.RunFrames(2);
+		UIPopupDev dev = UIPopupDev.current;
+		Assert.Equal(new[] { "2", "4", App.game.GetAtrractionPoint().ToString(), App.game.GetLovePoint(2).ToString() }, Inputs(dev));
+		string strSaved = DataManager.GetString("GAME_DATA");
+
+		foreach (string[] bad in new[] { new[] { "6", "3", "1", "1" }, new[] { "3", "21", "1", "1" }, new[] { "3", "0", "1", "1" } })
+		{
+			SuperView.current.PopPopupAll();
+			SuperView.current.PushDevPopup();
+			TestGame.RunFrames(2);
+			for (int i = 0; i < 4; i++) UIPopupDev.current.m_ifInputs[i].text = bad[i];
+			UIPopupDev.current.OnBtnOK();
+			Assert.StartsWith(bad[0] == "6" ? "캐릭터 범위는 1 ~ 5" : "캐릭터의 씬 범위는 2 ~ 20", TestGame.Alert());
+			Assert.Equal(strSaved, DataManager.GetString("GAME_DATA"));
+		}
+
+		SuperView.current.PopPopupAll();
+		SuperView.current.PushDevPopup();
+		TestGame.RunFrames(2);
+		string[] good = { "3", "20", "40", "55" };
+		for (int i = 0; i < 4; i++) UIPopupDev.current.m_ifInputs[i].text = good[i];
+		UIPopupDev.current.OnBtnOK();
+		TestGame.RunFrames(2);
+		Assert.Null(SuperView.current.GetCurPopup());
+		TestGame.Restart();
+		Assert.True(TestGame.RunUntil(() => SuperView.current != null && SuperView.current.GetCurView() != null));
+		Assert.Equal(3, App.game.nHeroIndex);
+		Assert.Equal(20, App.game.HeroInfos[2].nScene);
+		Assert.Equal(40, App.game.GetAtrractionPoint());
+		Assert.Equal(55, App.game.GetLovePoint(3));
+	}
+
+	[Fact]
+	public void TheDohaButtonFlipsHero5sHiddenStateAndTheHintCheckWalksTheStory()
+	{
+		Downloaded();
+		Assert.True(AppManager.current.IsActor5Hidden());
+		App.game.nHeroIndex = 1;
+		SuperView.current.PushDevPopup();
+		TestGame.RunFrames(2);
+		UIPopupDev dev = UIPopupDev.current;
+		Assert.Equal("도하 언락", dev.m_textDohaLock.text);
+		dev.OnBtnDohaUnlock();
+		Assert.False(AppManager.current.IsActor5Hidden());
+		Assert.Equal("도하 락", dev.m_textDohaLock.text);
+		dev.OnBtnDohaUnlock();
+		Assert.True(AppManager.current.IsActor5Hidden());
+
+		dev.OnBtnCheckHint();
+		Assert.Contains("\t\t<item>51001`1`1`1`3`900</item>\n", EngineHost.LogLines);
+	}
+
+	[Fact]
+	public void TheShopCarouselWrapsItsItemsScalesTheCentredOneAndTellsTheLobbyTheSlot()
+	{
+		Downloaded();
+		SuperView.current.PushLobbyView();
+		TestGame.RunFrames(2);
+		UIShop prefab = Prefab<UIShop>();
+		prefab.Item = EngineHost.CreatePrefab("ShopItem");
+		prefab.Item.transform.GetChild(0).gameObject.AddComponent<HScaleAnimation>();
+		prefab.SelectedSprites = prefab.NotSelectedSprites = new Sprite[20];
+		UIShop shop = UnityEngine.Object.Instantiate(prefab);
+		shop.transform.SetParent(UILobby.current.transform);
+		TestGame.RunFrames(2);
+		Transform scroll = shop.Scroll.transform;
+		Func<int, float> x = n => scroll.Find("ShopItem_" + n).localPosition.x;
+		Func<int, float> scale = n => scroll.Find("ShopItem_" + n).GetChild(0).localScale.x;
+		Assert.Equal(new float[] { 0, 220, 440, -440, -220 }, new[] { x(1), x(2), x(3), x(4), x(5) });
+		Assert.Equal(new float[] { 1, 0.8f, 0.8f, 0.8f, 0.8f }, new[] { scale(1), scale(2), scale(3), scale(4), scale(5) });
+
+		scroll.localPosition = new Vector2(250, 0);
+		TestGame.RunFrames(10);
+		Assert.Equal(-660, x(3));
+		Assert.Equal(new float[] { 0.8f, 1 }, new[] { scale(1), scale(5) });
+		shop.OnEndDrag(null);
+		Assert.Equal(220, scroll.localPosition.x);
+		UILobby.current.OnBtnHero();
+		TestGame.RunFrames(2);
+		Assert.Equal(Language.GetString("HERO_5_NAME"), UIHero.current.m_textName.text);
+
+		SuperView.current.PopView();
+		scroll.localPosition = new Vector2(0, 0);
+		TestGame.RunFrames(2);
+		scroll.localPosition = new Vector2(-250, 0);
+		TestGame.RunFrames(10);
+		Assert.Equal(660, x(4));
+		Assert.Equal(1, scale(2));
+		shop.OnEndDrag(null);
+		Assert.Equal(-220, scroll.localPosition.x);
+	}
+
+	[Fact]
+	public void SmallPopupsShowTheirContentAndAnswerTheirButtons()
+	{
+		Downloaded();
+		UIPopupTip tip = Prefab<UIPopupTip>();
+		tip.m_pageView = tip.transform.Find("Pages").gameObject.AddComponent<HPageView>();
+		tip.m_strPageItems = new[] { "bg_school", "bg_cafe" };
+		SuperView.current.PushPopup(UnityEngine.Object.Instantiate(tip));
+		UIPopupNotice notice = Prefab<UIPopupNotice>();
+		notice.m_objNotices = new[] { notice.transform.GetChild(0).gameObject, notice.transform.GetChild(1).gameObject };
+		notice.NoticeNo = 1;
+		UIPopupNotice shown = UnityEngine.Object.Instantiate(notice);
+		SuperView.current.PushPopup(shown);
+		SuperView.current.PushPopup(UnityEngine.Object.Instantiate(Prefab<UIPopupCredit>()));
+		SuperView.current.PushPopup(UnityEngine.Object.Instantiate(Prefab<UISNSPopup>()));
+		TestGame.RunFrames(2);
+		Transform pages = UIPopupTip.current.m_pageView.transform;
+		Assert.Equal(new[] { "bg_school", "bg_cafe" }, new[] { pages.GetChild(0).GetComponent<Image>().sprite.name, pages.GetChild(1).GetComponent<Image>().sprite.name });
+		Assert.Equal(new[] { false, true }, Array.ConvertAll(shown.m_objNotices, o => o.activeSelf));
+		Assert.Equal(Language.GetString("CREDIT_TEXT"), UIPopupCredit.current.m_textTitle.text);
+		Assert.Equal(Language.GetString("REVIEW3_TEXT"), ((UISNSPopup)SuperView.current.GetCurPopup()).BallunText.text);
+
+		SuperView.current.PopPopupAll();
+		int nResult = -1;
+		SuperView.current.PushDownloadPopup(n => nResult = n);
+		TestGame.RunFrames(2);
+		Assert.Equal(Language.GetString("DOWNLOAD_POPUP_MESSAGE"), UIPopupDownload.current.m_textMessage.text);
+		UIPopupDownload.current.OnBtnOK();
+		Assert.Equal(0, nResult);
+		SuperView.current.PushReviewView();
+		TestGame.RunFrames(2);
+		UIReview.current.OnBtnReview();
+		Assert.Equal("market://details?id=com.example.datinggame", EngineHost.LastOpenedURL);
+	}
+
+	[Fact]
+	public void AlertsShowOneOrTwoButtonsAndAnswerOnlyOnceOpened()
+	{
+		TestGame.StartLoggedIn();
+		SuperView.current.PopPopupAll();
+		int nButton = -9;
+		SuperView.current.PushPopupAlert("Sure?", (n, a) => nButton = n + (int)a, "OK", "Cancel", 10);
+		TestGame.RunFrames(1);
+		UIPopupAlert2 alert = (UIPopupAlert2)SuperView.current.GetCurPopup();
+		Assert.Equal(new[] { false, true }, Array.ConvertAll(alert.m_objType, o => o.activeSelf));
+		alert.OnBtnOK();
+		TestGame.RunFrames(10);
+		Assert.Same(alert, SuperView.current.GetCurPopup());
+		alert.OnBtnCancel();
+		TestGame.RunFrames(10);
+		Assert.Equal(11, nButton);
+		Assert.Null(SuperView.current.GetCurPopup());
+		SuperView.current.PushPopupAlert("Done");
+		TestGame.RunFrames(1);
+		Assert.Equal(new[] { true, false }, Array.ConvertAll(((UIPopupAlert2)SuperView.current.GetCurPopup()).m_objType, o => o.activeSelf));
+	}
+
+	[Fact]
+	public void TheDiceResultShowsTheHerosBackgroundAndVoiceAndClosesAfterItsAnimation()
+	{
+		Downloaded();
+		App.game.nHeroIndex = 3;
+		SuperView.current.PushLobbyView();
+		TestGame.RunFrames(2);
+		Sprite[] sprites = UIDice.current.m_objPopupDiceResult.m_sprItems;
+		for (int i = 0; i < sprites.Length; i++) sprites[i] = Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero);
+		UIDice.current.OnBtnDice();
+		Assert.True(TestGame.RunUntil(() => UIPopupDiceResult.current != null));
+		TestGame.RunFrames(1);
+		UIPopupDiceResult popup = UIPopupDiceResult.current;
+		popup.OnBtnBack();
+		TestGame.RunFrames(10);
+		Assert.Same(popup, SuperView.current.GetCurPopup());
+		Assert.Same(sprites[2], popup.m_imagePopupBG.sprite);
+		Assert.Contains(SoundManager.current.Voice.clip.name, new[] { "dice_voice_4", "dice_voice_5" });
+		popup.OnBtnBack();
+		TestGame.RunFrames(1);
+		Assert.Same(popup, SuperView.current.GetCurPopup());
+		TestGame.RunFrames(10);
+		Assert.Null(SuperView.current.GetCurPopup());
+	}
+}

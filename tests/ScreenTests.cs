@@ -1,0 +1,334 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+// Screens of issue 10, items 1-7, each opened as the game opens it after a guest log-in.
+public class ScreenTests
+{
+	static DataManager.AppData App { get { return DataManager.shared().appData; } }
+
+	// Logged in, then the update view's download run to its end: the resource tables are loaded.
+	static void Updated()
+	{
+		TestGame.StartLoggedIn();
+		SuperView.current.PushUpdateView();
+		Assert.True(TestGame.RunUntil(() => UIMain.current != null && UIUpdate.current == null));
+		AlertOK();
+		TestGame.RunFrames(3);
+	}
+
+	// The OK of the alert on top, once its opening animation lets it be tapped.
+	static void AlertOK()
+	{
+		TestGame.RunUntil(() => false, 0.5f);
+		((UIPopupAlert2)SuperView.current.GetCurPopup()).OnBtnOK();
+		TestGame.RunUntil(() => false, 0.5f);
+	}
+
+	static void PressBack()
+	{
+		TestGame.RunUntil(() => false, 0.5f);
+		EngineHost.PressKey(KeyCode.Escape);
+		TestGame.RunFrames(2);
+	}
+
+	[Fact]
+	public void UpdateDownloadsTheBundlesThenShowsTheMainView()
+	{
+		TestGame.StartLoggedIn();
+		SuperView.current.PushUpdateView();
+		TestGame.RunFrames(1);
+		UIUpdate view = UIUpdate.current;
+		// The animation events: a hint of DOWNLOAD_LOADING_MESSAGE, no repeat within a round.
+		string[] arrHints = Language.GetString("DOWNLOAD_LOADING_MESSAGE").Split('`');
+		HashSet<string> setShown = new HashSet<string>();
+		for(int i = 0; i < arrHints.Length; i++) {
+			view.m_animationCallback.SendMessage("OnAnimationCallback", "OnChangeAvatar");
+			setShown.Add(view.m_textMessage.text);
+			Assert.NotNull(view.AvatarBody.sprite);
+		}
+		Assert.Equal(new HashSet<string>(arrHints), setShown);
+		Assert.True(SoundManager.current.Voice.isPlaying);
+
+		List<float> ltGauge = new List<float>();
+		string strText = string.Empty;
+		Assert.True(TestGame.RunUntil(() => {
+			if(UIUpdate.current != null) { ltGauge.Add(view.m_gauge.CurrentGauge); strText = view.m_textProgress.text; }
+			return UIMain.current != null;
+		}));
+		Assert.Contains(ltGauge, f => f > 0f && f < 1f);
+		Assert.Contains("%", strText);
+		TestGame.RunFrames(2);
+		Assert.Null(UIUpdate.current);
+		Assert.IsType<UIMain>(SuperView.current.GetCurView());
+		Assert.Equal(Language.GetString("DOWNLOAD_COMPLETE_POPUP_MESSAGE"), TestGame.Alert());
+		Assert.NotEmpty(ResManager.shared().HeroInfoItems);
+	}
+
+	[Fact]
+	public void UpdateWithABundleMissingOnTheServerFailsAndOkCallsTheNativeBack()
+	{
+		TestGame.StartLoggedIn();
+		TestGame.Server.DroppedFiles.Add("voice");
+		SuperView.current.PushUpdateView();
+		Assert.True(TestGame.RunUntil(() => TestGame.Alert() != null));
+		Assert.Equal(Language.GetString("UPDATE_FAILED_MESSAGE"), TestGame.Alert());
+		Assert.Null(UIMain.current);
+		AlertOK();
+		TestGame.RunFrames(3);
+		Assert.Contains("CallBackButtonInMain", NativePluginStandIn.Calls);
+	}
+
+	[Fact]
+	public void AlbumShowsTheProfileLocksWhatIsNotOwnedAndOpensTheEnding()
+	{
+		Updated();
+		App.user.FromUserDataString("<uit>70002</uit><ups>1001</ups>");
+		SuperView.current.PushAlbumView();
+		TestGame.RunFrames(2);
+		UIAlbum album = UIAlbum.current;
+		album.Selecthero(1);
+		string[] arrProfile = Language.GetString("HERO1_PROFILE").Split('/');
+		Assert.Equal(arrProfile[0], album.NameText.text);
+		Assert.Equal(Language.GetString("HERO_1") + " : " + arrProfile[1], album.AgeText.text);
+		Assert.Equal(arrProfile[2], album.AnswerText.text);
+		Assert.Equal(Language.GetString("HERO_2") + " : " + arrProfile[3], album.LikeText.text);
+		Assert.Equal("(CV." + arrProfile[4] + ")", album.CVText.text);
+		Assert.Equal(arrProfile[5], album.DiscText.text);
+		Assert.False(album.CGBtns[0].enabled);
+		Assert.True(album.CGBtns[1].enabled);
+		Assert.True(album.VoiceBtns[0].interactable);
+		Assert.False(album.VoiceBtns[1].interactable);
+
+		album.PlayVoice(0);
+		Assert.Equal("ppv1001", SoundManager.current.Voice.clip.name);
+		album.CGBtns[1].onClick.Invoke();
+		TestGame.RunFrames(2);
+		Assert.Equal(70002, UIPopupEnding.current.EndingResName.nResNo);
+		Assert.Equal("illust2", UIPopupEnding.current.m_imgEnding.sprite.name);
+		UIPopupEnding.current.OnBtnBack();
+		TestGame.RunFrames(2);
+		Assert.Null(UIPopupEnding.current);
+
+		album.OnBackBtn();
+		TestGame.RunFrames(2);
+		Assert.False(album.CharaImage.activeSelf);
+		Assert.Same(album, UIAlbum.current);
+		album.OnBackBtn();
+		TestGame.RunFrames(2);
+		Assert.Null(UIAlbum.current);
+	}
+
+	[Fact]
+	public void EndingCyclesItsIllustrationsFadesItsButtonsAndShares()
+	{
+		Updated();
+		IllustItem item = ResManager.shared().IllustItems[4];
+		item.nIllustCount = 2;
+		SuperView.current.PushEndingPopup(item);
+		TestGame.RunFrames(2);
+		UIPopupEnding popup = UIPopupEnding.current;
+		Assert.Equal("illust5", popup.m_imgEnding.sprite.name);
+		popup.OnIlustSwitch();		// ignored during the first fade-in
+		Assert.Equal("illust5", popup.m_imgEnding.sprite.name);
+		TestGame.RunUntil(() => false, 3f);
+		popup.OnIlustSwitch();
+		Assert.Equal("illust6", popup.m_imgEnding.sprite.name);
+		popup.OnIlustSwitch();
+		Assert.Equal("illust5", popup.m_imgEnding.sprite.name);
+
+		popup.OnBtnIllust();
+		popup.OnBtnIllust();		// ignored while fading out
+		TestGame.RunUntil(() => false, 0.5f);
+		Assert.False(popup.Btns.activeSelf);
+		popup.OnBtnIllust();
+		Assert.True(popup.Btns.activeSelf);
+		TestGame.RunUntil(() => false, 0.5f);
+
+		popup.OnFacebookBtn();
+		Assert.Equal(Language.GetString("EVENT_NOT_ACTIVE_MESSAGE"), TestGame.Alert());
+		AlertOK();
+		TestGame.RunFrames(2);
+		int nGold = App.user.nUserGold;
+		popup.OnTwitterBtn();
+		TestGame.RunFrames(30);
+		((UIPopupPostTwitter)SuperView.current.GetCurPopup()).OnBtnPostTwitter();
+		Assert.True(TestGame.RunUntil(() => App.user.nUserGold > nGold));
+		Assert.True(App.user.HasEvent(3031));
+
+		TestGame.RunUntil(() => false, 1f);
+		while(TestGame.Alert() != null) AlertOK();
+		popup.OnBtnBack();
+		TestGame.RunFrames(2);
+		Assert.Null(UIPopupEnding.current);
+	}
+
+	[Fact]
+	public void SelectHeroOpensThePanelOfTheHerosSceneOrStartsTheGame()
+	{
+		Updated();
+		App.game.nHeroIndex = 2;
+		SuperView.current.PushSelectHeroView();
+		TestGame.RunFrames(2);
+		UISelectHero view = UISelectHero.current;
+		Assert.Equal(Color.white, view.Btns[1].image.color);
+		Assert.Equal(Color.gray, view.Btns[0].image.color);
+		Assert.Equal(ResManager.shared().EpisodeTextItems[0].strText, view.TitleTxt.text);
+
+		HeroInfo hero = App.game.HeroInfos[1];
+		hero.nScene = ResManager.shared().HeroInfoItems[1].nLastScene;
+		hero.nLovePoint = 40;
+		view.OnStartBtn();
+		Assert.True(view.EndingPopup.activeSelf);
+		Assert.Equal(Language.GetString("LOVEPOINT_TEXT_TITLE") + " 50%", view.EndingPopup.transform.Find("LovePoint").GetComponent<Text>().text);
+		int[] arrScenes = { 6, 12, 16 };
+		for(int i = 0; i < arrScenes.Length; i++) {
+			hero.nScene = arrScenes[i];
+			view.OnStartBtn();
+			Assert.True(view.DatePopup.activeSelf);
+			Assert.Equal(Language.GetString("SELECT_2") + " : " + (30 * (i + 1)) + "%", view.DatePopup.transform.Find("Okay").GetComponent<Text>().text);
+			Assert.Equal(Language.GetString("SELECT_3") + " : " + App.game.GetAtrractionPoint(true) + "%", view.DatePopup.transform.Find("Now").GetComponent<Text>().text);
+		}
+		hero.nScene = 14;
+		view.OnStartBtn();
+		Assert.Equal(Language.GetString("SELECT_1").Replace("[HERO_NAME_EN]", Language.GetString("HERO_2_NAME")), view.EventPopup.transform.Find("Text").GetComponent<Text>().text);
+
+		view.OnPlusBtn();
+		TestGame.RunFrames(2);
+		Assert.IsType<UIBuyGoldPopup>(SuperView.current.GetCurPopup());
+		SuperView.current.PopPopup(SuperView.current.GetCurPopup());
+		TestGame.RunFrames(2);
+
+		view.SelectHero(0);
+		App.game.HeroInfos[0].nScene = 3;
+		view.OnStartBtn();
+		Assert.True(TestGame.RunUntil(() => UIGame.current != null && UISelectHero.current == null));
+		Assert.Equal(1, App.game.nHeroIndex);
+	}
+
+	[Fact]
+	public void SelectHeroBackPopsIt()
+	{
+		Updated();
+		SuperView.current.PushSelectHeroView();
+		TestGame.RunFrames(2);
+		PressBack();
+		Assert.Null(UISelectHero.current);
+		Assert.IsType<UIMain>(SuperView.current.GetCurView());
+	}
+
+	[Fact]
+	public void SubStoriesLockByItemsShowTheDetailAndBuyThenOpenTheStory()
+	{
+		Updated();
+		App.user.FromUserDataString("<uit>60010</uit>");
+		SuperView.current.PushSubStoryPopup();
+		TestGame.RunFrames(2);
+		UISubStoryPopup view = UISubStoryPopup.current;
+		Assert.False(view.SubStoryBtns[0].interactable);
+		Assert.False(view.SubStoryBtns[1].interactable);
+		Assert.True(view.SubStoryBtns[2].interactable);
+
+		view.ShowPopup(1);
+		string[] arrProfile = Language.GetString("HERO1_PROFILE").Split('/');
+		Assert.Equal(arrProfile[0] + Language.GetString("SUB_2") + arrProfile[6] + "\n" + Language.GetString("SUB_3"), view.DiscText.text);
+		PressBack();
+		Assert.False(view.Popup.activeSelf);
+		Assert.Same(view, UISubStoryPopup.current);
+
+		SubStoryInfoItem[] arrItems = ResManager.shared().SubStoryInfoItems;
+		view.BuySubStory(System.Array.Find(arrItems, s => s.nHeroNo == 5));
+		Assert.Equal(Language.GetString("HERO_5_LOCK"), TestGame.Alert());
+		AlertOK();
+		TestGame.RunFrames(2);
+
+		int nGold = App.user.nUserGold;
+		view.BuySubStory(System.Array.Find(arrItems, s => s.nHeroNo == 1));
+		Assert.Equal(Language.GetString("BUY_CONFIRM_MESSAGE"), TestGame.Alert());
+		AlertOK();
+		Assert.True(TestGame.RunUntil(() => App.user.HasItem(60005)));
+		TestGame.RunFrames(2);
+		Assert.True(view.SubStoryBtns[1].interactable);
+		Assert.Equal(nGold - 300, App.user.nUserGold);
+		Assert.True(TestGame.RunUntil(() => UIGame.current != null && UISubStoryPopup.current == null));
+		Assert.Equal(1, UIGame.current.gameData.subStoryItem.nHeroNo);
+	}
+
+	[Fact]
+	public void OptionsStoreAndApplyVolumesPushNameLinksAndLanguage()
+	{
+		Updated();
+		Text textMain = new GameObject("Lang").AddComponent<Text>();
+		textMain.transform.SetParent(UIMain.current.transform);
+		LanguageSelector selector = textMain.gameObject.AddComponent<LanguageSelector>();
+		selector.TargetText = textMain;
+		selector.LanguageStrings = new string[] { "ko", "en", "tw", "jp" };
+		SuperView.current.PushOptionPopup();
+		TestGame.RunFrames(2);
+		UIPopupOption popup = UIPopupOption.current;
+
+		popup.BGMBar.value = 0.25f; popup.SetBGMVolume();
+		popup.VoiceBar.value = 0.5f; popup.SetVoiceVolume();
+		popup.FXBar.value = 0.75f; popup.SetFXVolume();
+		Assert.Equal(0.25f, PlayerPrefs.GetFloat("BGM_VALUE", 1f));
+		Assert.Equal(0.5f, PlayerPrefs.GetFloat("VOICE_VALUE", 1f));
+		Assert.Equal(0.75f, PlayerPrefs.GetFloat("EFFECT_VALUE", 1f));
+		Assert.Equal(0.25f, SoundManager.current.BGM.volume);
+		Assert.Equal(0.5f, SoundManager.current.Voice.volume);
+		Assert.Equal(0.75f, SoundManager.current.Effect.volume);
+
+		popup.SetAlram();
+		TestGame.RunFrames(3);
+		Assert.False(DataManager.GetBool("PUSH_ON", true));
+		Assert.Contains("CallSetPushEnable N", NativePluginStandIn.Calls);
+
+		popup.OnQABtn();
+		Assert.StartsWith("http://static.studio.example/magicschool/faq.php?id=" + App.user.nUserNo + "&", EngineHost.LastOpenedURL);
+		popup.OnTermBtn();
+		Assert.Equal("http://static.studio.example/magicschool/privacy.php", EngineHost.LastOpenedURL);
+		popup.OnVoiceSample();
+		Assert.StartsWith("lobby_voice_", SoundManager.current.Voice.clip.name);
+
+		popup.SelectLanguage(3);
+		Assert.Equal(3, DataManager.GetInt("SELECTED_LANGUAGE", -1));
+		Assert.Equal("jp", textMain.text);
+
+		popup.NameField.text = "Al'i\"ce";
+		popup.OnChangeName();
+		Assert.Equal("Alice", popup.NameField.text);
+		popup.OnPopupClosed();
+		TestGame.RunFrames(2);
+		Assert.Null(UIPopupOption.current);
+		Assert.Equal("Alice", App.game.strPlayerName);
+		TestGame.Restart();
+		Assert.Equal("Alice", DataManager.shared().appData.game.strPlayerName);
+	}
+
+	[Fact]
+	public void TermsCloseOnlyOnceCheckedAndNotOnBack()
+	{
+		TestGame.StartLoggedIn();
+		SuperView.current.PushTermPopup();
+		TestGame.RunFrames(2);
+		UIPopupTerm popup = (UIPopupTerm)SuperView.current.GetCurPopup();
+		Assert.False(popup.BtnOK.interactable);
+		popup.OnOkBtn();
+		TestGame.RunFrames(2);
+		PressBack();
+		Assert.Same(popup, SuperView.current.GetCurPopup());
+		Assert.False(DataManager.GetBool("IS_TERM_AGREE", false));
+
+		popup.OnBtnReadTerm();
+		Assert.Equal("http://static.studio.example/magicschool/terms.php", EngineHost.LastOpenedURL);
+		popup.OnBtnReadPrivacy();
+		Assert.Equal("http://static.studio.example/magicschool/privacy.php", EngineHost.LastOpenedURL);
+
+		popup.OnCheckBtn();
+		Assert.True(popup.BtnOK.interactable);
+		popup.OnOkBtn();
+		TestGame.RunFrames(2);
+		Assert.True(DataManager.GetBool("IS_TERM_AGREE", false));
+		Assert.NotSame(popup, SuperView.current.GetCurPopup());
+	}
+}

@@ -1,0 +1,134 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+public class ViewFrameworkTests
+{
+	static void Escape()
+	{
+		EngineHost.PressKey(KeyCode.Escape);
+		TestGame.RunFrames(1);
+	}
+
+	// From the login view (whose terms popup the back key cannot close) through the guest button to
+	// the main view, then the "download complete" alert is closed.
+	static SuperView ToMain()
+	{
+		TestGame.Fresh();
+		Assert.True(TestGame.RunUntil(() => SuperView.current != null && SuperView.current.GetCurPopup() is UIPopupTerm));
+		TestGame.RunFrames(7);
+		Escape();
+		UIPopupTerm term = Assert.IsType<UIPopupTerm>(SuperView.current.GetCurPopup());
+		term.OnCheckBtn();
+		term.OnOkBtn();
+		UILogin.current.OnBtnGuestLogin();
+		Assert.True(TestGame.RunUntil(() => UIMain.current != null && TestGame.Alert() != null, 60));
+		TestGame.RunFrames(5);
+		((UIPopupAlert2)SuperView.current.GetCurPopup()).OnBtnOK();
+		TestGame.RunFrames(5);
+		Assert.Equal(0, SuperView.current.GetPopupCount());
+		return SuperView.current;
+	}
+
+	[Fact]
+	public void TheBackKeyClosesThePopupThenTheViewThenAsksToQuitAndDropsRepeatsWithinAFifthOfASecond()
+	{
+		SuperView sv = ToMain();
+		sv.PushLobbyView();
+		sv.PushOptionPopup();
+		TestGame.RunFrames(7);
+		Escape();
+		Assert.Equal(0, sv.GetPopupCount());
+		Assert.Equal(2, sv.GetViewCount());
+		Escape();
+		Assert.Equal(2, sv.GetViewCount());
+		TestGame.RunFrames(6);
+		Escape();
+		Assert.Equal(1, sv.GetViewCount());
+		Assert.IsType<UIMain>(sv.GetCurView());
+		TestGame.RunFrames(7);
+		Escape();
+		Assert.IsType<UIPopupQuit>(sv.GetCurPopup());
+		Assert.Equal(1, sv.GetViewCount());
+	}
+
+	[Fact]
+	public void ATallScreenMatchesTheCanvasWidthAndScalesByAThird()
+	{
+		TestGame.Fresh();
+		Screen.SetResolution(1080, 2400, false);
+		Assert.True(TestGame.RunUntil(() => SuperView.current != null));
+		Assert.Equal(0f, DataManager.fCanvasMatch);
+		Vector2 scale = SuperView.current.GetScreenScale();
+		Assert.Equal(0.333f, scale.x, 3);
+		Assert.Equal(0.333f, scale.y, 3);
+		Screen.SetResolution(1080, 1920, false);
+		scale = SuperView.current.GetScreenScale();
+		Assert.Equal(1f, DataManager.fCanvasMatch);
+		Assert.Equal(0.4167f, scale.x, 3);
+		Assert.Equal(0.4167f, scale.y, 3);
+	}
+
+	static bool BannerShown()
+	{
+		return AdStandIn.LastBanner != null && AdStandIn.LastBanner.Visible && !AdStandIn.LastBanner.Destroyed;
+	}
+
+	[Fact]
+	public void TheBannerShowsOnTheMainViewOnlyWithoutAPopupAndUnlessTurnedOff()
+	{
+		SuperView sv = ToMain();
+		AdManager.current.InitAds(true, false, "banner-id", "fad-id");
+		sv.PushOptionPopup();
+		TestGame.RunFrames(3);
+		Assert.False(BannerShown());
+		UIPopupOption.current.OnPopupClosed();
+		TestGame.RunFrames(3);
+		Assert.True(BannerShown());
+		sv.PushSelectHeroView();
+		TestGame.RunFrames(3);
+		Assert.False(BannerShown());
+		sv.PopView();
+		TestGame.RunFrames(3);
+		Assert.True(BannerShown());
+		DataManager.shared().appData.user.bBannerOff = true;
+		sv.PushOptionPopup();
+		UIPopupOption.current.OnPopupClosed();
+		TestGame.RunFrames(3);
+		Assert.False(BannerShown());
+	}
+
+	[Fact]
+	public void TheAlertReportsOkCancelAndCloseOnlyAfterItsCloseAnimation()
+	{
+		TestGame.Fresh();
+		Assert.True(TestGame.RunUntil(() => SuperView.current != null && SuperView.current.GetCurPopup() is UIPopupTerm));
+		SuperView sv = SuperView.current;
+		int nBase = sv.GetPopupCount();
+		List<string> results = new List<string>();
+		UIPopupAlert2.CallbackFunc cb = (n, arg) => results.Add(n + ":" + arg + ":" + (sv.GetCurPopup() is UIPopupAlert2));
+
+		sv.PushPopupAlert("Sure?", cb, "OK", "Cancel", "a");
+		TestGame.RunFrames(1);
+		UIPopupAlert2 alert = (UIPopupAlert2)sv.GetCurPopup();
+		alert.OnBtnOK();
+		TestGame.RunFrames(5);
+		Assert.Empty(results);
+		alert.OnBtnOK();
+		Assert.Empty(results);
+		TestGame.RunFrames(5);
+		Assert.Equal(new[] { "0:a:False" }, results);
+		Assert.Equal(nBase, sv.GetPopupCount());
+
+		sv.PushPopupAlert("Sure?", cb, "OK", "Cancel", "b");
+		TestGame.RunFrames(6);
+		((UIPopupAlert2)sv.GetCurPopup()).OnBtnCancel();
+		TestGame.RunFrames(5);
+		sv.PushPopupAlert("Sure?", cb, "OK", "", "c");
+		TestGame.RunFrames(6);
+		Escape();
+		TestGame.RunFrames(5);
+		Assert.Equal(new[] { "0:a:False", "1:b:False", "-1:c:False" }, results);
+		Assert.Equal(nBase, sv.GetPopupCount());
+	}
+}
