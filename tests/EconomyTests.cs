@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
@@ -107,6 +108,83 @@ public class EconomyTests
 	}
 
 	[Fact]
+	public void ShareAndInstallEventsGoThroughTheirServicesAndTheServersRefusalsAreShown()
+	{
+		Ready();
+		int nGold = App.user.nUserGold;
+		SuperView.current.PushBuyGoldPopup();
+		TestGame.RunFrames(3);
+		AppManager.current.ProcEvent(App.appValue.GetEventItem(3031));
+		Assert.True(TestGame.RunUntil(() => File.Exists(HDownloadManager.GetFileCachePath(TestGame.Server.Url + "/img/ending.png"))));
+		((UIPopupPostTwitter)SuperView.current.GetCurPopup()).OnBtnPostTwitter();
+		Assert.Equal("[Share the ending] You got 100 gold!", NextAlert());
+		Assert.Contains("TwitterPostStatusUpdate I saw an ending image=", SocialServiceStandIn.Requests[SocialServiceStandIn.Requests.Count - 1]);
+		SocialServiceStandIn.Refuse = true;
+		AppManager.current.ProcEvent(App.appValue.GetEventItem(3023));
+		TestGame.RunFrames(10);
+		Assert.Null(TestGame.Alert());
+		SocialServiceStandIn.Refuse = false;
+		AppManager.current.ProcEvent(App.appValue.GetEventItem(3023));
+		Assert.Equal("[Share on Facebook] You got 200 gold!", NextAlert());
+		AppManager.current.ProcEvent(App.appValue.GetEventItem(3026));
+		Assert.Equal("[Share on Kakao Story] You got 200 gold!", NextAlert());
+		AppManager.current.ProcEvent(App.appValue.GetEventItem(3040));
+		Assert.Equal("[Invite a friend] You got 500 gold!", NextAlert());
+		Cell<EventBtnItem>(UIBuyGoldPopup.current.m_tranEventList, 3).OnBtnItem();
+		Assert.Equal("[Share an image] You got 150 gold!", NextAlert());
+		Assert.Equal(nGold + 1150, App.user.nUserGold);
+		Assert.Contains("CallShareImage <path>" + HDownloadManager.GetFileCachePath(TestGame.Server.Url + "/img/share.png") + "</path>", NativePluginStandIn.Calls);
+		Assert.Contains("CallKakaoStory <imgurl>[IMAGE_URL]</imgurl>", NativePluginStandIn.Calls);
+		Assert.Contains("CallKakaoLink <Message>Play with me</Message>", NativePluginStandIn.Calls);
+		Cell<EventBtnItem>(UIBuyGoldPopup.current.m_tranEventList, 4).OnBtnItem();
+		Assert.Equal("Only players logged in with Google can get this reward.", TestGame.Alert());
+		TestGame.RunFrames(10);
+		((UIPopupAlert2)SuperView.current.GetCurPopup()).OnBtnOK();
+		Assert.True(TestGame.RunUntil(() => EngineHost.LastOpenedURL == "market://details?id=com.example.othergame"));
+		TestGame.Server.EndedEvents.Add(3003);
+		AppManager.current.EventReward(3003);
+		Assert.Equal("This event is not running now.", NextAlert());
+		AppManager.current.EventReward(15001);
+		Assert.Equal("The event could not be processed. Please try again later.", NextAlert());
+	}
+
+	static UIPromotionPopup Promotion(int a_nPopupNo)
+	{
+		SuperView.current.PushPromotionPopup(a_nPopupNo);
+		TestGame.RunFrames(3);
+		return SuperView.current.GetCurPopup() as UIPromotionPopup;
+	}
+
+	[Fact]
+	public void PromotionPopupBuysInTheStoreOpensItsLinkAndPaysShareRewards()
+	{
+		Ready();
+		TestGame.Server.BillingPaid = true;
+		NativePluginStandIn.NextPurchasePaid = true;
+		Promotion(3).OnBtnBuy();
+		Assert.True(TestGame.RunUntil(() => DataManager.GetBool("PROMOTION_POPUP_DISABLE_8003") && TestGame.Alert() != null));
+		Assert.Contains("CallBuyItemIAB special_pass", NativePluginStandIn.Calls);
+		NextAlert();
+		Assert.True(App.user.HasItem(31001));
+		Assert.Null(Promotion(3));
+		Promotion(4).OnBtnBuy();
+		Assert.Equal("https://www.example.com/promo", EngineHost.LastOpenedURL);
+		SuperView.current.PopPopup();
+		int nGold = App.user.nUserGold;
+		string[] arrMessages = { "[Share on Facebook] You got 200 gold!", "[Invite a friend] You got 500 gold!", "[Share on Kakao Story] You got 200 gold!" };
+		for (int i = 0; i < 3; i++)
+		{
+			Promotion(5 + i).OnBtnBuy();
+			Assert.Equal(arrMessages[i], NextAlert());
+			Assert.True(DataManager.GetBool("PROMOTION_POPUP_DISABLE_" + (8005 + i)));
+			SuperView.current.PopPopup();
+		}
+		Assert.Equal(nGold + 900, App.user.nUserGold);
+		Assert.Contains("FacebookFeedShare <imgurl>[IMAGE_URL]</imgurl><text>Playing the dating game</text>", SocialServiceStandIn.Requests);
+		Assert.Contains("CallKakaoLink <Message>Play with me</Message>", NativePluginStandIn.Calls);
+	}
+
+	[Fact]
 	public void PromotionPopupClosesForAUsedUpEventOrAnOwnedItemAndBuysWithGold()
 	{
 		Ready();
@@ -116,6 +194,7 @@ public class EconomyTests
 		SuperView.current.PopPopup();
 		AppManager.current.EventReward(3025);
 		Assert.Equal("[Share on Twitter] You got 200 gold!", NextAlert());
+		foreach (int nEventNo in new int[] { 3023, 3026, 3040 }) { AppManager.current.EventReward(nEventNo); NextAlert(); }
 		foreach (int nPopupNo in new int[] { -1, 2 })
 		{
 			SuperView.current.PushPromotionPopup(nPopupNo);

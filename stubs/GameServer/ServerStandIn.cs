@@ -119,6 +119,8 @@ namespace GameServer
 		public List<string> ReportedPurchases { get; } = new List<string>();
 		/// <summary>File names (e.g. a bundle's) that a test has dropped: they answer 404.</summary>
 		public HashSet<string> DroppedFiles { get; } = new HashSet<string>();
+		/// <summary>Event numbers that a test has ended: eventReward answers 103 for them.</summary>
+		public HashSet<int> EndedEvents { get; } = new HashSet<int>();
 
 		public List<User> Users { get { lock(m_lock) return new List<User>(m_ltUsers); } }
 
@@ -797,7 +799,7 @@ namespace GameServer
 				return Tag("rc", 101);
 			int nEventNo = a_req.Int("evno");
 			string[] ev = Rows("event").FirstOrDefault(r => ToInt(Col(r, 0)) == nEventNo);
-			if(ev == null)
+			if(ev == null || EndedEvents.Contains(nEventNo))
 				return Tag("rc", 103) + Tag("eno", nEventNo) + UserBlock(user);
 			int nLimitType = ToInt(Col(ev, 4));
 			int nLimitCount = ToInt(Col(ev, 5));
