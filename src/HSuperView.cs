@@ -185,12 +185,6 @@ public class HSuperView : MonoBehaviour
 		if(m_objPopupBG != null)
 			m_objPopupBG.SetActive(false);
 	}
-	/// <summary>True while a ShowPopupLoading is not yet matched by a HidePopupLoading.</summary>
-	public bool IsPopupLoading()
-	{
-		return m_nLoadingCount > 0;
-	}
-
 	GameObject MakeOverlay(string a_strName)
 	{
 		GameObject obj = new GameObject(a_strName);

@@ -192,7 +192,7 @@ public class AccountTests
 		TestGame.RunFrames(30);
 		Assert.Equal("", Pref("IAB_QUEUE") + Pref("IAB_QUEUE_END_LIST"));
 		Assert.Equal(nGold, User.nUserGold);
-		Assert.False(SuperView.current.IsPopupLoading());
+		Assert.False(TestGame.Loading());
 	}
 
 	[Fact]

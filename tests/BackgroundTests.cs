@@ -39,11 +39,11 @@ public class BackgroundTests
 		nm.OnProcessIABReport("<pid>gold1</pid><orderid>o-1</orderid>");
 		Wait(() => Srv.ReportedPurchases.Contains("gold1`o-1"));
 
-		nm.OnShowLoadingPopup("1"); Assert.True(SV.IsPopupLoading());
+		nm.OnShowLoadingPopup("1"); Assert.True(TestGame.Loading());
 		nm.OnShowLoadingPopup("0");
 		AppManager.current.CallFreeCharge(0);
-		Assert.True(SV.IsPopupLoading());
-		Wait(() => !SV.IsPopupLoading());
+		Assert.True(TestGame.Loading());
+		Wait(() => !TestGame.Loading());
 
 		bool? bYes = null; int nGoogle = 0; string strImage = null;
 		NativeManager.CallYesNoAlert("q", "y", "n", b => bYes = b);
@@ -120,7 +120,7 @@ public class BackgroundTests
 		SV.PushGachaView();
 		Wait(() => UIGacha.current?.m_textPageList.text.Contains("First date : 500 gold") == true);
 		UIGacha.current.OnBtnPickUp();
-		Wait(() => !SV.IsPopupLoading() && UIGacha.current.m_textPickUp.text.Length > 0);
+		Wait(() => !TestGame.Loading() && UIGacha.current.m_textPickUp.text.Length > 0);
 		Assert.True(App.user.HasPage(HString.ToAtoi(UIGacha.current.m_textPickUp.text)));
 		int nPiece = App.user.HasPage(201) ? 202 : 201, nLists = Count("getPageList");
 		UIGacha.current.OnBtnSelectPage(nPiece);

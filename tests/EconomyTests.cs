@@ -37,10 +37,10 @@ public class EconomyTests
 		Ready();
 		int nGold = App.user.nUserGold;
 		AppManager.current.CallFreeCharge(0);
-		Assert.True(SuperView.current.IsPopupLoading());
+		Assert.True(TestGame.Loading());
 		TestGame.RunFrames(3);
 		Assert.Contains("CallNAS", NativePluginStandIn.Calls);
-		Assert.False(SuperView.current.IsPopupLoading());
+		Assert.False(TestGame.Loading());
 		NativePluginStandIn.GrantFreeCash("<amt>120</amt><from>NAS</from>");
 		Assert.Equal("You got 120 gold from NAS!", NextAlert());
 		Assert.Equal(nGold + 120, App.user.nUserGold);
@@ -286,14 +286,14 @@ public class EconomyTests
 		Assert.Equal("You already have this item.", NextAlert());
 		Assert.Equal(0, ServerCalls("buyItem"));
 		cellIab.OnBtnItem();
-		Assert.True(TestGame.RunUntil(() => NativePluginStandIn.Calls.Contains("CallBuyItemIAB special_pass") && !SuperView.current.IsPopupLoading()));
+		Assert.True(TestGame.RunUntil(() => NativePluginStandIn.Calls.Contains("CallBuyItemIAB special_pass") && !TestGame.Loading()));
 		SuperView.current.PopPopup();
 		SuperView.current.PushBuyGoldPopup();
 		TestGame.RunFrames(3);
 		InAppBtnItem cell = Cell<InAppBtnItem>(UIBuyGoldPopup.current.m_tranIabList, 0);
 		Assert.Equal("1000 $0.99", cell.TextGold.text + " " + cell.TextCash.text);
 		cell.OnBtnItem();
-		Assert.True(TestGame.RunUntil(() => NativePluginStandIn.Calls.Contains("CallBuyItemIAB gold_1000") && !SuperView.current.IsPopupLoading()));
+		Assert.True(TestGame.RunUntil(() => NativePluginStandIn.Calls.Contains("CallBuyItemIAB gold_1000") && !TestGame.Loading()));
 		Assert.False(App.user.HasItem(31001));
 	}
 }

@@ -25,7 +25,7 @@ public class ServicesTests
 		{
 			if (Advertisement.isShowing) strNetwork = "UnityAds";
 			if (RewardBasedVideoAd.Instance.Showing) strNetwork = "AdmobVideoAd";
-			return App.user.nUserGold > nGold && !SuperView.current.IsPopupLoading();
+			return App.user.nUserGold > nGold && !TestGame.Loading();
 		});
 		Assert.Equal(nGold + 300, App.user.nUserGold);
 		Assert.Equal(Language.GetString("MOVIE_AD_REWARD_MESSAGE").Replace("[AMOUNT]", "300"), TestGame.Alert());
@@ -57,7 +57,7 @@ public class ServicesTests
 		{
 			AppManager.current.CallMovieAd();
 			Assert.True(TestGame.RunUntil(() => NativePluginStandIn.Calls.FindAll(c => c == strToast).Count == nCount), "toast " + nCount);
-			Assert.False(SuperView.current.IsPopupLoading());
+			Assert.False(TestGame.Loading());
 		}
 		Assert.Equal(nGold, App.user.nUserGold);
 		Assert.DoesNotContain("movieAdReward", TestGame.Server.Calls);

@@ -73,6 +73,13 @@ public static class TestGame
 		return alert != null ? alert.AlertMessage : null;
 	}
 
+	// The navigator's loading overlay is showing.
+	public static bool Loading()
+	{
+		GameObject obj = (GameObject)typeof(HSuperView).GetField("m_objPopupLoading", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(SuperView.current);
+		return obj != null && obj.activeInHierarchy;
+	}
+
 	static void Assert(bool a_b, string a_strWhat)
 	{
 		if (!a_b) throw new Exception("TestGame: " + a_strWhat + " did not finish");
