@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.IO;
 using System.Text;
 using UnityEngine;
@@ -68,20 +69,27 @@ public class ResManager
 	public ItemShopItem[] DressShopItems { get { LoadCachedData(); return m_arrDressShopItems; } }
 	public PromotionPopupItem[] PromotionPopupItems { get { LoadCachedData(); return m_arrPromotionPopupItems; } }
 
+	List<AppValues.ResItem> m_ltIabSource = null;
+	List<IabInfoItem> m_ltIabInfoItems = new List<IabInfoItem>();
+
 	/// <summary>
 	/// The in-app items: every resource item of the app values whose params name a PID, read with
-	/// IabInfoItem.FromResItem. Built anew from the current app values on each read.
+	/// IabInfoItem.FromResItem. Built again only when the app values' resource items change.
 	/// </summary>
 	public List<IabInfoItem> IabInfoItems
 	{
 		get
 		{
-			List<IabInfoItem> ltItems = new List<IabInfoItem>();
 			DataManager.AppData appData = DataManager.shared().appData;
 			if(appData == null || appData.appValue == null)
-				return ltItems;
+				return new List<IabInfoItem>();
 
 			List<AppValues.ResItem> ltResItems = appData.appValue.GetResItems();
+			if(m_ltIabSource != null && ltResItems.SequenceEqual(m_ltIabSource))
+				return m_ltIabInfoItems;
+
+			m_ltIabSource = ltResItems;
+			m_ltIabInfoItems = new List<IabInfoItem>();
 			for(int i = 0; i < ltResItems.Count; ++i)
 			{
 				if(HString.ParsingXml(ltResItems[i].strParams, "PID").ToString().Length < 1)
@@ -89,9 +97,9 @@ public class ResManager
 
 				IabInfoItem item = new IabInfoItem();
 				item.FromResItem(ltResItems[i]);
-				ltItems.Add(item);
+				m_ltIabInfoItems.Add(item);
 			}
-			return ltItems;
+			return m_ltIabInfoItems;
 		}
 	}
 
