@@ -1,64 +1,16 @@
 using UnityEngine;
 
 /// <summary>
-/// Tweens the object's localScale (x and y; z kept) linearly in Update, then calls back once.
+/// Tweens the object's localScale (x and y; z kept), then calls back once.
 /// </summary>
-public class HScaleAnimation : MonoBehaviour
+public class HScaleAnimation : HTweenAnimation
 {
-	public delegate void CallbackFunc();
-
-	bool m_bAnimating = false;
-	float m_fFrom = 1.0f;
-	float m_fTo = 1.0f;
-	float m_fDuration = 0.0f;
-	float m_fDelay = 0.0f;
-	float m_fTime = 0.0f;
-	CallbackFunc m_cbEnd = null;
-
-	/// <summary>
-	/// Shows scale a_fStart at once, waits a_fDelay seconds, then goes from a_fFrom to a_fTo over
-	/// a_fDuration seconds and calls a_cbEnd. A new call replaces a running one (whose callback
-	/// is then dropped).
-	/// </summary>
 	public void ScaleAnimation(float a_fStart, float a_fFrom, float a_fTo, float a_fDuration, float a_fDelay, CallbackFunc a_cbEnd = null)
 	{
-		m_fFrom = a_fFrom;
-		m_fTo = a_fTo;
-		m_fDuration = a_fDuration;
-		m_fDelay = a_fDelay;
-		m_fTime = 0.0f;
-		m_cbEnd = a_cbEnd;
-		m_bAnimating = true;
-
-		SetScale(a_fStart);
+		StartTween(a_fStart, a_fFrom, a_fTo, a_fDuration, a_fDelay, a_cbEnd);
 	}
 
-	void Update()
-	{
-		if(!m_bAnimating)
-			return;
-
-		m_fTime += Time.deltaTime;
-		if(m_fTime < m_fDelay)
-			return;
-
-		float fRate = (m_fDuration <= 0.0f) ? 1.0f : (m_fTime - m_fDelay) / m_fDuration;
-		if(fRate >= 1.0f)
-		{
-			SetScale(m_fTo);
-			m_bAnimating = false;
-
-			CallbackFunc cbEnd = m_cbEnd;
-			m_cbEnd = null;
-			if(cbEnd != null)
-				cbEnd();
-			return;
-		}
-
-		SetScale(m_fFrom + (m_fTo - m_fFrom) * fRate);
-	}
-
-	void SetScale(float a_fScale)
+	protected override void SetValue(float a_fScale)
 	{
 		transform.localScale = new Vector3(a_fScale, a_fScale, transform.localScale.z);
 	}
