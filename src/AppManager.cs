@@ -837,6 +837,8 @@ public class AppManager : MonoBehaviour
 					}
 					
 					AdManager.current.SetMovieAdPriority(m_appData.appValue.strMovieAdPriority);
+					if(m_appData.appValue.bUseFad)			GameObject.Find("2CatsManager").SendMessage("GetStartFad");
+					if(m_appData.appValue.bUseQuitPopup)	GameObject.Find("2CatsManager").SendMessage("GetStartQad");
 				}
 				catch(Exception e)
 				{

@@ -48,6 +48,7 @@ public class Common2catManager : MonoBehaviour
         if (a_sprite.sprite != null)
         {
             m_fadFileSprite = a_sprite.sprite;
+            SuperView.current.PushFADPopup();
         }
     }
 
@@ -156,10 +157,10 @@ public class Common2catManager : MonoBehaviour
 
                     if (DataManager.bIsIOS)
                     {
-                        // An ad qualifies when its platform flag is 1 or equals this app's package
-                        // name. A non-numeric value that is not "1" makes int.Parse throw, which
-                        // falls through to the -1 callback.
-                        if (int.Parse(strActIos) == 1 || strActIos.CompareTo(Language.GetString("APP_PACKAGE_NAME")) == 0)
+                        // An ad qualifies when its platform flag equals this app's package name or
+                        // is 1. Any other non-numeric value makes int.Parse throw, which falls
+                        // through to the -1 callback.
+                        if (strActIos.CompareTo(Language.GetString("APP_PACKAGE_NAME")) == 0 || int.Parse(strActIos) == 1)
                         {
                             lsFAD.Add(new FAdvertise {
                                 ImgUrl = strImgUrl,
@@ -169,7 +170,7 @@ public class Common2catManager : MonoBehaviour
                     }
                     else
                     {
-                        if (int.Parse(strActAnd) == 1 || strActAnd.CompareTo(Language.GetString("APP_PACKAGE_NAME")) == 0)
+                        if (strActAnd.CompareTo(Language.GetString("APP_PACKAGE_NAME")) == 0 || int.Parse(strActAnd) == 1)
                         {
                             lsFAD.Add(new FAdvertise {
                                 ImgUrl = strImgUrl,

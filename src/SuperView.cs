@@ -209,7 +209,8 @@ public class SuperView : HSuperView {
 
 	/// <summary>
 	/// The back key closes the top popup first, then pops views while more than one remains, and on
-	/// the last view opens the quit popup. A popup or view can refuse by returning false.
+	/// the last view opens the quit-ad popup when quit ads are held, else the quit popup. A popup or
+	/// view can refuse by returning false.
 	/// </summary>
 	private void	OnBtnEscape() {
 		if(GetPopupCount() > 0) {
@@ -222,6 +223,8 @@ public class SuperView : HSuperView {
 			if(viewCur.OnBtnEscape()) {
 				PopView();
 			}
+		} else if(m_appData.appValue.bUseQuitPopup && GameObject.Find("2CatsManager").GetComponent<Common2catManager>().qad != null) {
+			PushQADPopup();
 		} else {
 			PushQuitPopup();
 		}

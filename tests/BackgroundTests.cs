@@ -80,19 +80,30 @@ public class BackgroundTests
 	}
 
 	[Fact]
-	public void CrossPromotionKeepsThisPlatformsAds()
+	public void CrossPromotionShowsTheStartAdAfterLogInAndTheQuitAdsOnTheBackKey()
 	{
 		TestGame.Fresh();
-		Shown();
+		Srv.SetAppValue("USE_FAD_POPUP", "1");
+		Srv.SetAppValue("USE_QUIT_POPUP", "1");
+		Launch(null);
+		Wait(() => SV.GetCurPopup() is UIFADManager);
+		UIFADManager fad = (UIFADManager)SV.GetCurPopup();
 		Common2catManager c2 = GameObject.Find("2CatsManager").GetComponent<Common2catManager>();
-		DataManager.bIsIOS = true;
-		c2.GetStartFad();
-		Wait(() => c2.m_fadFileSprite != null);
-		Assert.EndsWith("app/com.example.othergame", c2.fad.LinkUrl);
-		DataManager.bIsIOS = false;
-		c2.GetQADData();
-		Wait(() => c2.m_qadFileSprite != null && c2.m_qadFileSprite.All(s => s != null));
-		Assert.Equal(new[] { "Other game", "Another game" }, c2.qad.Select(a => a.Name));
+		Assert.Same(c2.m_fadFileSprite, fad.m_imgAd.sprite);
+		Assert.NotNull(fad.m_imgAd.sprite);
+		fad.OnBtnAd();
+		Assert.Equal("market://details?id=com.example.another", EngineHost.LastOpenedURL);
+		Assert.IsNotType<UIFADManager>(SV.GetCurPopup());
+
+		Wait(() => c2.qad != null);
+		SV.PopPopupAll();
+		while (SV.GetViewCount() > 1) SV.PopView();
+		TestGame.RunFrames(10);
+		EngineHost.PressKey(KeyCode.Escape);
+		TestGame.RunFrames(2);
+		Transform scroll = Assert.IsType<UIQuitAdPopup>(SV.GetCurPopup()).Scroll.transform;
+		Assert.Equal(2, scroll.childCount);
+		Assert.Equal(new[] { "Other game", "Another game" }, new[] { scroll.GetChild(0).Find("Text").GetComponent<UnityEngine.UI.Text>().text, scroll.GetChild(1).Find("Text").GetComponent<UnityEngine.UI.Text>().text });
 	}
 
 	[Fact]

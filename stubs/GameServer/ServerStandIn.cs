@@ -145,6 +145,16 @@ namespace GameServer
 			lock(m_lock) return m_dicCouponUsed.ContainsKey(a_strCode.Trim().ToUpperInvariant());
 		}
 
+		/// <summary>Replaces an app value of the data file (KEY=value in [app]) for the next launches.</summary>
+		public void SetAppValue(string a_strKey, string a_strValue)
+		{
+			lock(m_lock)
+			{
+				List<string> lt = Lines("app");
+				lt[lt.FindIndex(s => s.StartsWith(a_strKey + "="))] = a_strKey + "=" + a_strValue;
+			}
+		}
+
 		#region start / stop
 		public static ServerStandIn Start(int a_nPort = 0)
 		{
@@ -511,8 +521,8 @@ namespace GameServer
 				case "getMessages": return GetMessages(a_req);
 				case "sendMessage": return SendMessage(a_req);
 				// cross-promotion ads API
-				case "GetFadData": return GetAdData(a_req);
-				case "GetQadData": return GetAdData(a_req);
+				case "GetFadData": return GetAdData("fad");
+				case "GetQadData": return GetAdData("qad");
 			}
 			return Tag("rc", 0) + Tag("msg", "unknown function");
 		}
@@ -1139,10 +1149,10 @@ namespace GameServer
 		#endregion
 
 		#region cross-promotion ads API
-		string GetAdData(Request a_req)
+		string GetAdData(string a_strSection)
 		{
 			StringBuilder sb = new StringBuilder();
-			foreach(string[] r in Rows("fad"))
+			foreach(string[] r in Rows(a_strSection))
 			{
 				sb.Append("<result>").Append(Tag("rc", 1)).Append(Tag("no", Col(r, 0))).Append(Tag("name", Col(r, 1)));
 				sb.Append(Tag("actAnd", Col(r, 2))).Append(Tag("actIos", Col(r, 3))).Append(Tag("imgUrl", Self(Col(r, 4))));
