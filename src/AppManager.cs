@@ -1565,7 +1565,7 @@ public class AppManager : MonoBehaviour
 	{
 		if(m_appData.user.HasEvent(m_selEventItem.nEventNo) == false)
 		{
-			current.EventReward(m_selEventItem.nEventNo,UIBuyGoldPopup.current.OnEventRewardedEnd, true);
+			current.EventReward(m_selEventItem.nEventNo,(UIBuyGoldPopup.current != null) ? UIBuyGoldPopup.current.OnEventRewardedEnd : null, true);
 		}
 	}
 	
@@ -1590,7 +1590,7 @@ public class AppManager : MonoBehaviour
 	{
 		if(m_appData.user.HasEvent(m_selEventItem.nEventNo) == false)
 		{
-			current.EventReward(m_selEventItem.nEventNo,UIBuyGoldPopup.current.OnEventRewardedEnd, true);
+			current.EventReward(m_selEventItem.nEventNo,(UIBuyGoldPopup.current != null) ? UIBuyGoldPopup.current.OnEventRewardedEnd : null, true);
 		}
 	}
 	
@@ -1655,7 +1655,7 @@ public class AppManager : MonoBehaviour
 	{
 		if(m_appData.user.HasEvent(m_selEventItem.nEventNo) == false)
 		{
-			current.EventReward(m_selEventItem.nEventNo,UIBuyGoldPopup.current.OnEventRewardedEnd, true);
+			current.EventReward(m_selEventItem.nEventNo,(UIBuyGoldPopup.current != null) ? UIBuyGoldPopup.current.OnEventRewardedEnd : null, true);
 		}
 	}
 	
@@ -1683,7 +1683,7 @@ public class AppManager : MonoBehaviour
 		{
 			if(m_appData.user.HasEvent(m_selEventItem.nEventNo) == false)
 			{
-				current.EventReward(m_selEventItem.nEventNo,UIBuyGoldPopup.current.OnEventRewardedEnd, true);
+				current.EventReward(m_selEventItem.nEventNo,(UIBuyGoldPopup.current != null) ? UIBuyGoldPopup.current.OnEventRewardedEnd : null, true);
 			}
 		}
 	}
@@ -1714,7 +1714,7 @@ public class AppManager : MonoBehaviour
 		{
 			if(m_appData.user.HasEvent(m_selEventItem.nEventNo) == false)
 			{
-				current.EventReward(m_selEventItem.nEventNo,UIBuyGoldPopup.current.OnEventRewardedEnd, true);
+				current.EventReward(m_selEventItem.nEventNo,(UIBuyGoldPopup.current != null) ? UIBuyGoldPopup.current.OnEventRewardedEnd : null, true);
 			}
 		}
 	}

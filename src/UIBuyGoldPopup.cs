@@ -42,6 +42,8 @@ public class UIBuyGoldPopup : HPopup
 			Destroy(m_tranIabList.GetChild(i).gameObject);
 		List<IabInfoItem> ltIabItems = ResManager.shared().IabInfoItems;
 		for(int i = 0; i < ltIabItems.Count; i++) {
+			if(ltIabItems[i].strCategory != "Gold")
+				continue;
 			InAppBtnItem item = Instantiate(m_objIabItem) as InAppBtnItem;
 			item.transform.SetParent(m_tranIabList);
 			item.SetItem(ltIabItems[i]);

@@ -33,6 +33,8 @@ public class UIDice : MonoBehaviour
 			popup.HeroIndex = (m_appData.game.nHeroIndex > 0) ? m_appData.game.nHeroIndex : 1;
 			SuperView.current.PushPopup(popup);
 			AppManager.current.UpdateUserInfo();
+		} else if(a_nRcode == 102) {	// the server's daily limit
+			SuperView.current.PushPopupAlert(Language.GetString("DICE_LIMIT_MESSAGE").Replace("[AMOUNT]", HString.ToItoa(m_appData.appValue.nDiceMaxCountPerDay)), null, "확인");
 		} else if(a_nRcode == 101) {
 			SuperView.current.PushPopupAlert(Language.GetString("LOGIN_KEY_FAIL_MESSAGE"), null, "확인");
 		} else {

@@ -58,9 +58,12 @@ public class UIGacha : HView
 		m_appData.server.PickUpPage(OnServerResult);
 	}
 
+	/// <summary>
+	/// a_nPageIndex counts the pieces in the order the server lists them (PIECE_COUNT a page).
+	/// </summary>
 	public void OnBtnSelectPage(int a_nPageIndex) {
 		SuperView.current.ShowPopupLoading(true);
-		m_appData.server.SelectPage(a_nPageIndex, OnServerResult);
+		m_appData.server.SelectPage(m_ltPageItems[a_nPageIndex / PageItem.PIECE_COUNT].Pages[a_nPageIndex % PageItem.PIECE_COUNT], OnServerResult);
 	}
 
 	public void OnBtnBack() {

@@ -41,6 +41,7 @@ public class BackgroundTests
 
 		nm.OnShowLoadingPopup("1"); Assert.True(TestGame.Loading());
 		nm.OnShowLoadingPopup("0");
+		// The offer wall pauses the app; the plugin's resume hides the free-charge loading.
 		AppManager.current.CallFreeCharge(0);
 		Assert.True(TestGame.Loading());
 		Wait(() => !TestGame.Loading());
@@ -123,7 +124,7 @@ public class BackgroundTests
 		Wait(() => !TestGame.Loading() && UIGacha.current.m_textPickUp.text.Length > 0);
 		Assert.True(App.user.HasPage(HString.ToAtoi(UIGacha.current.m_textPickUp.text)));
 		int nPiece = App.user.HasPage(201) ? 202 : 201, nLists = Count("getPageList");
-		UIGacha.current.OnBtnSelectPage(nPiece);
+		UIGacha.current.OnBtnSelectPage(nPiece - 192);	// page 2's pieces follow page 1's nine
 		Wait(() => App.user.HasPage(nPiece) && Count("getPageList") > nLists);
 		UIGacha.current.OnBtnPickUp();
 		Wait(() => TestGame.Alert() == Language.GetString("NEED_MORE_TICKET"));

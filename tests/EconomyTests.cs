@@ -247,6 +247,10 @@ public class EconomyTests
 		UIDice.current.OnBtnDice();
 		Assert.Equal("You can roll the dice 1 time(s) a day. Come back tomorrow!", NextAlert());
 		Assert.Equal(1, ServerCalls("diceReward"));
+		DataManager.SetInt("DICE_TODAY_COUNT", 0);	// the local count lost (a reinstall): the server refuses
+		UIDice.current.OnBtnDice();
+		Assert.Equal("You can roll the dice 1 time(s) a day. Come back tomorrow!", NextAlert());
+		Assert.Equal(2, ServerCalls("diceReward"));
 	}
 
 	[Fact]
@@ -290,6 +294,7 @@ public class EconomyTests
 		SuperView.current.PopPopup();
 		SuperView.current.PushBuyGoldPopup();
 		TestGame.RunFrames(3);
+		Assert.Equal(2, UIBuyGoldPopup.current.m_tranIabList.childCount);	// the gold items, not the special pass
 		InAppBtnItem cell = Cell<InAppBtnItem>(UIBuyGoldPopup.current.m_tranIabList, 0);
 		Assert.Equal("1000 $0.99", cell.TextGold.text + " " + cell.TextCash.text);
 		cell.OnBtnItem();

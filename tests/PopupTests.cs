@@ -126,6 +126,7 @@ public class PopupTests
 		popup.OnBtnKakaoLink();
 		TestGame.RunFrames(2);
 		Assert.Contains("CallKakaoLink <Message>Play with me</Message>", NativePluginStandIn.Calls);
+		Assert.True(TestGame.RunUntil(() => TestGame.Alert() == "[Invite a friend] You got 500 gold!"));
 		popup.OnBtnQuit();
 		TestGame.RunFrames(2);
 		Assert.True(EngineHost.QuitRequested);

@@ -64,6 +64,8 @@ public class ScreenTests
 		Assert.IsType<UIMain>(SuperView.current.GetCurView());
 		Assert.Equal(Language.GetString("DOWNLOAD_COMPLETE_POPUP_MESSAGE"), TestGame.Alert());
 		Assert.NotEmpty(ResManager.shared().HeroInfoItems);
+		// Each avatar's body came from the CDN's ui path in place of the bundled placeholder.
+		Assert.All(new[] { view.AvatarSprite1, view.AvatarSprite2, view.AvatarSprite3, view.AvatarSprite4, view.AvatarSprite5 }, arr => Assert.NotSame(arr[1], arr[0]));
 	}
 
 	[Fact]

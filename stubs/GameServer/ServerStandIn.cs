@@ -7,7 +7,7 @@
 // the form's `f` argument, the gift API and the billing verification on the file name (gift_get.php,
 // gift_done.php, billing_aos_verify.php), and any other request serves a file by its name
 // (resinfo.txt, appinfo.db, list.txt, the bundles, uploaded files; other names under /files/ or
-// /img/ get a blank PNG).
+// /img/, and any .png or .jpg, get a blank PNG: missing art is a blank placeholder).
 //
 // Replies are the XML-like text the client reads with HString.ParsingXml (`rc` result code first).
 // The user block that UserData.FromUserDataString reads:
@@ -1221,7 +1221,7 @@ namespace GameServer
 				a_strType = "application/octet-stream";
 				return uploaded;
 			}
-			if(a_req.strPath.StartsWith("/files/") || a_req.strPath.StartsWith("/img/"))
+			if(a_req.strPath.StartsWith("/files/") || a_req.strPath.StartsWith("/img/") || strName.EndsWith(".png") || strName.EndsWith(".jpg"))
 			{
 				a_strType = "image/png";
 				return BLANK_PNG;

@@ -65,6 +65,7 @@ namespace UnityEngine
 		{
 			foreach (MonoBehaviour mb in s_behaviours.ToArray())
 				if (Object.Alive(mb)) CallMessage(mb, "OnApplicationPause", a_bPause);
+			NativePluginStandIn.AppPaused(a_bPause);
 		}
 
 		public static void Reset()

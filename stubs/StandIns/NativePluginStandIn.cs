@@ -62,8 +62,9 @@ public static class NativePluginStandIn
 		case "CallAdPOPcorn":
 		case "CallTapjoy":
 		case "CallTNK":
-			// The offer wall opens and closes again; the app comes back to the front.
-			Send("OnResume", string.Empty);
+			// The offer wall opens over the app and closes again: the app pauses and comes back to the front.
+			EngineHost.Pause(true);
+			EngineHost.Pause(false);
 			break;
 		case "CallYesNoAlert":
 			AnswerYesNoAlert(strArg);
@@ -82,6 +83,12 @@ public static class NativePluginStandIn
 	public static void GrantFreeCash(string a_strData)
 	{
 		Send("OnReceiveFreeCash", a_strData);
+	}
+
+	/// <summary>The app goes to the background or comes back: the plugin tells NativeManager, as on the phone.</summary>
+	public static void AppPaused(bool a_bPause)
+	{
+		Send(a_bPause ? "OnPause" : "OnResume", string.Empty);
 	}
 
 	public static void Reset()
