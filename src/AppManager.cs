@@ -1567,7 +1567,7 @@ public class AppManager : MonoBehaviour
 	{
 		if(m_appData.user.HasEvent(m_selEventItem.nEventNo) == false)
 		{
-			current.EventReward(m_selEventItem.nEventNo,UIBuyGoldPopup.current.OnEventRewardedEnd, true);
+			current.EventReward(m_selEventItem.nEventNo,(UIBuyGoldPopup.current != null) ? UIBuyGoldPopup.current.OnEventRewardedEnd : null, true);
 		}
 	}
 	
@@ -1592,7 +1592,7 @@ public class AppManager : MonoBehaviour
 	{
 		if(m_appData.user.HasEvent(m_selEventItem.nEventNo) == false)
 		{
-			current.EventReward(m_selEventItem.nEventNo,UIBuyGoldPopup.current.OnEventRewardedEnd, true);
+			current.EventReward(m_selEventItem.nEventNo,(UIBuyGoldPopup.current != null) ? UIBuyGoldPopup.current.OnEventRewardedEnd : null, true);
 		}
 	}
 	
@@ -1657,7 +1657,7 @@ public class AppManager : MonoBehaviour
 	{
 		if(m_appData.user.HasEvent(m_selEventItem.nEventNo) == false)
 		{
-			current.EventReward(m_selEventItem.nEventNo,UIBuyGoldPopup.current.OnEventRewardedEnd, true);
+			current.EventReward(m_selEventItem.nEventNo,(UIBuyGoldPopup.current != null) ? UIBuyGoldPopup.current.OnEventRewardedEnd : null, true);
 		}
 	}
 	
@@ -1685,7 +1685,7 @@ public class AppManager : MonoBehaviour
 		{
 			if(m_appData.user.HasEvent(m_selEventItem.nEventNo) == false)
 			{
-				current.EventReward(m_selEventItem.nEventNo,UIBuyGoldPopup.current.OnEventRewardedEnd, true);
+				current.EventReward(m_selEventItem.nEventNo,(UIBuyGoldPopup.current != null) ? UIBuyGoldPopup.current.OnEventRewardedEnd : null, true);
 			}
 		}
 	}
@@ -1716,7 +1716,7 @@ public class AppManager : MonoBehaviour
 		{
 			if(m_appData.user.HasEvent(m_selEventItem.nEventNo) == false)
 			{
-				current.EventReward(m_selEventItem.nEventNo,UIBuyGoldPopup.current.OnEventRewardedEnd, true);
+				current.EventReward(m_selEventItem.nEventNo,(UIBuyGoldPopup.current != null) ? UIBuyGoldPopup.current.OnEventRewardedEnd : null, true);
 			}
 		}
 	}
