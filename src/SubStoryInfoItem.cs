@@ -1,7 +1,7 @@
 using System;
 
 /// <summary>
-/// A side story: its resource number (also the shop item that unlocks it) and its hero.
+/// A side story: its resource number (20000 + hero, 20006 for the story of everyone) and its hero.
 /// </summary>
 public class SubStoryInfoItem : ResItem
 {

@@ -14,6 +14,8 @@ public class UIGame : HView
 	public Text m_textName;
 	public Text m_textSelect;
 	public PreviewActor[] m_actors;
+	public SceneInfoManager m_objSceneInfo;
+	public PrologProfileManager m_objProlog;
 	private DataManager.AppData m_appData;
 	private HDecTree m_treeStory;
 	private StorydataItem m_curLine;
@@ -33,6 +35,16 @@ public class UIGame : HView
 		m_nHeroNo = (gameData != null && gameData.subStoryItem != null) ? gameData.subStoryItem.nHeroNo : m_appData.game.nHeroIndex;
 		m_nScene = (m_nHeroNo >= 1 && m_nHeroNo <= m_appData.game.HeroInfos.Length) ? m_appData.game.HeroInfos[m_nHeroNo - 1].nScene : 1;
 		m_treeStory = StoryManager.LoadStory(m_nScene, m_nHeroNo);
+		SceneInfoManager sceneInfo = Instantiate(m_objSceneInfo) as SceneInfoManager;
+		sceneInfo.transform.SetParent(transform);
+		sceneInfo.SetSceneInfo(m_nHeroNo, m_nScene, m_appData.game.isReplay);
+		// A hero's first scene opens with the prologue profile, whose tap shows the first line.
+		if(m_nScene == 1 && m_nHeroNo >= 1 && (gameData == null || gameData.subStoryItem == null)) {
+			PrologProfileManager prolog = Instantiate(m_objProlog) as PrologProfileManager;
+			prolog.transform.SetParent(transform);
+			prolog.SetAvatar(m_nHeroNo);
+			return;
+		}
 		ShowNext();
 	}
 
@@ -70,6 +82,7 @@ public class UIGame : HView
 			if(heroInfo.nScene < m_appData.resManager.HeroInfoItems[m_nHeroNo - 1].nLastScene)
 				heroInfo.nScene++;
 			m_appData.game.SaveData();
+			AdManager.current.ShowFad();
 		}
 		SuperView.current.PushSelectHeroView();
 		SuperView.current.PopView(this);
@@ -80,7 +93,14 @@ public class UIGame : HView
 	}
 
 	public void OnBtnBack() {
-		SuperView.current.PushSelectHeroView();
-		SuperView.current.PopView(this);
+		SuperView.current.PushPopupAlert(Language.GetString("GAME_BACK_MESSAGE"), OnBackResult, Language.GetString("POPUP_OK"), Language.GetString("POPUP_CANCEL"));
+	}
+
+	// OK leaves through the hero selection's GoLobby, which pops this view and then the selection.
+	void OnBackResult(int a_nButtonIndex, object a_objArg) {
+		if(a_nButtonIndex == 0) {
+			SuperView.current.PushSelectHeroView();
+			UISelectHero.current.GoLobby(a_nButtonIndex, a_objArg);
+		}
 	}
 }

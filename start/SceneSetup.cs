@@ -50,6 +50,8 @@ public static class SceneSetup
 		new object[] { "UIPopupDiceResult", "m_sprItems", 5, null },
 		new object[] { "UIPopupDev", "m_ifInputs", 4, null },
 		new object[] { "UIGame", "m_actors", 5, null },
+		new object[] { "SceneInfoManager", "TitleImgs", 5, null },
+		new object[] { "PrologProfileManager", "Profiles", 20, null },
 		new object[] { "UIPackagePopup", "m_btnTabs", 2, null },
 		new object[] { "EventBtnItem", "Layout", 2, null },
 		new object[] { "HUSprite", "SpriteImages", 2, null },
@@ -61,16 +63,19 @@ public static class SceneSetup
 		new object[] { "UIPopupAlert2", "m_objPanel", "", typeof(HScaleAnimation) },
 		new object[] { "UIPopupDiceResult", "m_objPanel", "", typeof(HScaleAnimation) },
 		new object[] { "UISelectHero", "DatePopup", "Avatar/#0/#1", typeof(HFrameAnimation) },
+		new object[] { "PrologProfileManager", "Face", "", typeof(HFrameAnimation) },
 	};
 
 	// Components that sit on a screen's own object beside it.
 	static readonly object[][] s_arrExtraComponents = new object[][] {
 		new object[] { "UILobby", typeof(UIDice) },
+		new object[] { "SceneInfoManager", typeof(Animator) },
 	};
 
 	// Game component types whose fields hold a separate prefab (instantiated by the code) rather than a child.
 	static readonly Type[] s_arrPrefabTypes = new Type[] {
 		typeof(HView), typeof(InAppBtnItem), typeof(EventBtnItem), typeof(PackageItem),
+		typeof(SceneInfoManager), typeof(PrologProfileManager),
 	};
 
 	static readonly Dictionary<Type, Component> s_dicPrefabs = new Dictionary<Type, Component>();

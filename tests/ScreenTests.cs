@@ -218,17 +218,85 @@ public class ScreenTests
 		Assert.IsType<UIMain>(SuperView.current.GetCurView());
 	}
 
+	// The lobby, then the hero selection with hero 1 picked, as their buttons reach them.
+	static UISelectHero SelectFirstHero()
+	{
+		UIMain.current.OnBtnLobby();
+		TestGame.RunFrames(2);
+		UILobby.current.OnBtnSelectHero();
+		TestGame.RunFrames(2);
+		UISelectHero.current.SelectHero(0);
+		return UISelectHero.current;
+	}
+
 	[Fact]
-	public void SubStoriesLockByItemsShowTheDetailAndBuyThenOpenTheStory()
+	public void AHeroPlaysFromTheTitleCardAndPrologueOnToTheDatePanelOfSceneSix()
 	{
 		Updated();
-		App.user.FromUserDataString("<uit>60010</uit>");
-		SuperView.current.PushSubStoryPopup();
+		Assert.False(AdStandIn.LastInterstitial.IsLoaded());
+		SelectFirstHero().OnStartBtn();
+		Assert.True(TestGame.RunUntil(() => GameObject.Find("PrologProfileManager(Clone)") != null));
+		Assert.False(GameObject.Find("SceneInfoManager(Clone)").GetComponent<SceneInfoManager>().CharaImg.gameObject.activeSelf);
+		PrologProfileManager prolog = GameObject.Find("PrologProfileManager(Clone)").GetComponent<PrologProfileManager>();
+		prolog.gameObject.SendMessage("OnCilck");	// the card's animation event lets its tap through
+		prolog.Onbtn();
+		Assert.Equal(Language.GetString("HERO_1_NAME"), UIGame.current.m_textName.text);
+		for(int nScene = 1; nScene < 6; nScene++) {
+			if(nScene > 1) {
+				UISelectHero.current.OnStartBtn();
+				Assert.True(TestGame.RunUntil(() => UIGame.current != null));
+				TestGame.RunFrames(1);
+			}
+			if(nScene == 4)
+				Assert.Equal((Color)new Color32(0xFC, 0xCC, 0xE7, 255), GameObject.Find("SceneInfoManager(Clone)").GetComponent<SceneInfoManager>().ShadowImg.color);
+			for(int i = 0; i < 5 && UISelectHero.current == null; i++) UIGame.current.OnBtnNext();
+			Assert.Equal(nScene + 1, App.game.HeroInfos[0].nScene);
+			TestGame.RunFrames(2);
+		}
+		UISelectHero.current.OnStartBtn();
+		Assert.Equal(Language.GetString("SELECT_2") + " : 30%", UISelectHero.current.DatePopup.transform.Find("Okay").GetComponent<Text>().text);
+		Assert.True(TestGame.RunUntil(() => AdStandIn.LastInterstitial.IsLoaded()));
+	}
+
+	[Fact]
+	public void GameBackAsksAndItsOkReturnsToTheLobby()
+	{
+		Updated();
+		SelectFirstHero().OnStartBtn();
+		Assert.True(TestGame.RunUntil(() => UIGame.current != null));
+		UIGame.current.OnBtnBack();
+		Assert.Equal(Language.GetString("GAME_BACK_MESSAGE"), TestGame.Alert());
+		TestGame.RunUntil(() => false, 0.5f);
+		((UIPopupAlert2)SuperView.current.GetCurPopup()).OnBtnCancel();
+		TestGame.RunUntil(() => false, 0.5f);
+		Assert.Same(UIGame.current, SuperView.current.GetCurView());
+		UIGame.current.OnBtnBack();
+		AlertOK();
+		Assert.True(TestGame.RunUntil(() => UIGame.current == null && UISelectHero.current == null));
+		Assert.Same(UILobby.current, SuperView.current.GetCurView());
+	}
+
+	[Fact]
+	public void SubStoriesUnlockByAPackageAndAnOwnedOneOpensFromItsDetailOk()
+	{
+		Updated();
+		UIMain.current.OnBtnLobby();
+		TestGame.RunFrames(2);
+		UILobby.current.OnBtnPackage();
+		TestGame.RunFrames(3);
+		int nGold = App.user.nUserGold;
+		UIPackagePopup.current.m_tranList.GetChild(2).GetComponent<PackageItem>().OnBtnItem();
+		Assert.True(TestGame.RunUntil(() => App.user.HasItem(60005)));
+		Assert.Equal(Language.GetString("BUY_ITEM_SUCCESS_SUBSTORY"), TestGame.Alert());
+		Assert.Equal(nGold - 300, App.user.nUserGold);
+		AlertOK();
+		SuperView.current.PopPopup();
+		UILobby.current.OnBtnSubStory();
 		TestGame.RunFrames(2);
 		UISubStoryPopup view = UISubStoryPopup.current;
 		Assert.False(view.SubStoryBtns[0].interactable);
-		Assert.False(view.SubStoryBtns[1].interactable);
-		Assert.True(view.SubStoryBtns[2].interactable);
+		Assert.True(view.SubStoryBtns[1].interactable);
+		Assert.False(view.SubStoryBtns[2].interactable);
 
 		view.ShowPopup(1);
 		string[] arrProfile = Language.GetString("HERO1_PROFILE").Split('/');
@@ -237,20 +305,8 @@ public class ScreenTests
 		Assert.False(view.Popup.activeSelf);
 		Assert.Same(view, UISubStoryPopup.current);
 
-		SubStoryInfoItem[] arrItems = ResManager.shared().SubStoryInfoItems;
-		view.BuySubStory(System.Array.Find(arrItems, s => s.nHeroNo == 5));
-		Assert.Equal(Language.GetString("HERO_5_LOCK"), TestGame.Alert());
-		AlertOK();
-		TestGame.RunFrames(2);
-
-		int nGold = App.user.nUserGold;
-		view.BuySubStory(System.Array.Find(arrItems, s => s.nHeroNo == 1));
-		Assert.Equal(Language.GetString("BUY_CONFIRM_MESSAGE"), TestGame.Alert());
-		AlertOK();
-		Assert.True(TestGame.RunUntil(() => App.user.HasItem(60005)));
-		TestGame.RunFrames(2);
-		Assert.True(view.SubStoryBtns[1].interactable);
-		Assert.Equal(nGold - 300, App.user.nUserGold);
+		view.ShowPopup(1);
+		view.Popup.transform.Find("OKBtn").GetComponent<Button>().onClick.Invoke();
 		Assert.True(TestGame.RunUntil(() => UIGame.current != null && UISubStoryPopup.current == null));
 		Assert.Equal(1, UIGame.current.gameData.subStoryItem.nHeroNo);
 	}

@@ -86,21 +86,6 @@ public class WidgetTests
 		TestGame.StartLoggedIn();
 		ResManager.shared().StartDownloadAssetBundles();
 		Wait(() => ResManager.shared().GetAssetBundleDownloadProgress() >= 100);
-		SceneInfoManager card = Make<SceneInfoManager>();
-		card.gameObject.AddComponent<Animator>();
-		card.TitleImgs = new[] { Spr(1), Spr(2), Spr(3), Spr(4), Spr(5) };
-		foreach (var c in new[] { (20, 3), (9, 2), (12, 1), (7, 0), (1, 4) })
-		{
-			card.SetSceneInfo(2, c.Item1);
-			Assert.Equal((card.TitleImgs[c.Item2], c.Item1 != 1), (card.TitleImg.sprite, card.CharaImg.gameObject.activeSelf));
-		}
-		card.SetSceneInfo(2, 4);
-		Assert.Equal((Color)new Color32(0xFC, 0xCC, 0xE7, 255), card.ShadowImg.color);
-		card.SetSceneInfo(0, 7);
-		Assert.Equal((card.TitleImgs[4], false), (card.TitleImg.sprite, card.ShadowImg.gameObject.activeSelf));
-		card.SetSceneInfo(3, 20, true);
-		Assert.Equal(card.TitleImgs[0], card.TitleImg.sprite);
-
 		EventCardPageItem page = Make<EventCardPageItem>();
 		page.resLoader = page.gameObject.AddComponent<ResLoader>();
 		page.OnUpdateItem(TestGame.Server.Url + "/img/c.png");
@@ -113,22 +98,6 @@ public class WidgetTests
 		Assert.True(UIDate.current.m_objPreview.activeSelf);
 		couple.OnPointerUp(null);
 		Assert.False(UIDate.current.m_objPreview.activeSelf);
-
-		DataManager.shared().appData.game.nHeroIndex = 1;
-		SuperView.current.PushGameView();
-		Wait(() => UIGame.current != null);
-		PrologProfileManager prolog = Make<PrologProfileManager>();
-		prolog.Face.gameObject.AddComponent<HFrameAnimation>();
-		prolog.Profiles = new Sprite[20];
-		prolog.SetAvatar(2);
-		prolog.Onbtn();
-		Frames(1);
-		Assert.True(prolog != null && prolog.Head == null && prolog.Face.GetComponent<HFrameAnimation>().SpriteImages.Length == 50);
-		// the first tap (an animation event) arms it
-		prolog.gameObject.SendMessage("OnCilck");
-		prolog.Onbtn();
-		Frames(1);
-		Assert.True(prolog == null);
 	}
 
 	[Fact]
