@@ -537,6 +537,7 @@ public class AppManager : MonoBehaviour
 		switch(strLinkView)
 		{
 		case "UIPopupNotice":
+			SuperView.current.PushNoticePopup(HString.ToAtoi(strLinkParam));
 			break;
 			
 		case "UIEventCard":
@@ -823,6 +824,7 @@ public class AppManager : MonoBehaviour
 		{
 			if(a_nResult == 1)
 			{
+				if(m_appData.user.Attlist.Count > 0)	SuperView.current.PushAttPopup();
 				try
 				{
 					if(!m_appData.user.bBannerOff)	AdManager.current.InitAds(m_appData.appValue.bUseAdmobBanner,m_appData.appValue.bUseAdmobFad,m_appData.appValue.strAdmobBannerAdid,m_appData.appValue.strAdmobFadAdid);

@@ -41,6 +41,11 @@ public class SuperView : HSuperView {
 	public UIPopupAlert2			m_objViewPopupAlert2;
     public UIPopupQuit				m_objViewPopupQuit;
     public UIPopupDev				m_objViewPopupDev;
+	public UIPopupEvent				m_objViewPopupEvent;
+	public UIPopupTip				m_objViewPopupTip;
+	public UIPopupNotice			m_objViewPopupNotice;
+	public UIPopupCredit			m_objViewPopupCredit;
+	public UISNSPopup				m_objViewPopupSNS;
 
 
 	public GameObject				m_objTouchParticle;
@@ -522,6 +527,27 @@ public class SuperView : HSuperView {
         UIPopupDev popup = Instantiate(m_objViewPopupDev) as UIPopupDev;
         PushPopup(popup);
     }
+	public void	PushEventPopup() {
+		UIPopupEvent		popup = Instantiate(m_objViewPopupEvent) as UIPopupEvent;
+		PushPopup(popup);
+	}
+	public void	PushTipPopup() {
+		UIPopupTip			popup = Instantiate(m_objViewPopupTip) as UIPopupTip;
+		PushPopup(popup);
+	}
+	public void	PushNoticePopup(int a_nNoticeNo) {
+		UIPopupNotice		popup = Instantiate(m_objViewPopupNotice) as UIPopupNotice;
+		popup.NoticeNo = a_nNoticeNo;
+		PushPopup(popup);
+	}
+	public void	PushCreditPopup() {
+		UIPopupCredit		popup = Instantiate(m_objViewPopupCredit) as UIPopupCredit;
+		PushPopup(popup);
+	}
+	public void	PushSNSPopup() {
+		UISNSPopup			popup = Instantiate(m_objViewPopupSNS) as UISNSPopup;
+		PushPopup(popup);
+	}
 
 
 	public void PushMissionPopup()

@@ -53,6 +53,12 @@ public class UILobby : HView
 	public void OnBtnMission()		{ SuperView.current.PushMissionPopup(); }
 	public void OnBtnAttendance()	{ SuperView.current.PushAttPopup(); }
 	public void OnBtnPromotion()	{ SuperView.current.PushPromotionPopup(); }
+	public void OnBtnEvent()		{ SuperView.current.PushEventPopup(); }
+	public void OnBtnTip()			{ SuperView.current.PushTipPopup(); }
+	public void OnBtnSNS()			{ SuperView.current.PushSNSPopup(); }
+	public void OnBtnReview()		{ SuperView.current.PushReviewView(); }
+	public void OnBtnDownload()		{ SuperView.current.PushDownloadPopup(null); }
+	public void OnBtnDev()			{ SuperView.current.PushDevPopup(); }
 	public void OnBtnDice()			{ AppManager.current.CallDice(); }
 	public void OnBtnMovieAd()		{ AppManager.current.CallMovieAd(); }
 	public void OnBtnBack()			{ SuperView.current.PopView(this); }

@@ -121,6 +121,7 @@ public class UIPopupOption : HPopup
 
 	public void OnBtnCredit()
 	{
+		SuperView.current.PushCreditPopup();
 	}
 
 	public void OnBtnLogout()

@@ -251,6 +251,10 @@ public class UISelectHero : HView {
 		SuperView.current.PopView(this);
 	}
 
+	public void OnBtnShareItem(){
+		SuperView.current.PushShareEventItemPopup(m_appData.game.nPlayerItem[0]);
+	}
+
 	public void UseCoupleItem(){
 		SuperView.current.PushDateView();
 		SuperView.current.PopView(this);

@@ -25,8 +25,11 @@ public static class SceneSetup
 		new object[] { "UISelectHero", "Btns", 5, null },
 		new object[] { "UISelectHero", "BtnActor5", 2, null },
 		new object[] { "UISelectHero", "LocalTexts", 3, null },
+		new object[] { "UILovePoint", "m_textLovePoints", 5, null },
 		new object[] { "UIPopupCoupon", "UGUITexts", 2, null },
 		new object[] { "UIPopupAlert2", "m_objType", 2, null },
+		new object[] { "UIPopupTip", "m_strPageItems", 2, "tip{0}" },
+		new object[] { "UIPopupNotice", "m_objNotices", 2, null },
 		new object[] { "UIPopupOption", "Alrambtns", 2, null },
 		new object[] { "UIPopupOption", "BtnImages", 4, null },
 		new object[] { "UIPopupOption", "optionTexts", 12, null },
@@ -58,6 +61,7 @@ public static class SceneSetup
 	// {type, field holding an object, path below it ("#n" = GetChild(n)), game component the code gets there}
 	static readonly object[][] s_arrChildComponents = new object[][] {
 		new object[] { "UIPopupEnding", "Btns", "", typeof(HUAlphaAnimation) },
+		new object[] { "UIPopupEvent", "EventScrollItem", "", typeof(ResLoader) },
 		new object[] { "UIPopupAlert2", "m_objPanel", "", typeof(HScaleAnimation) },
 		new object[] { "UIPopupDiceResult", "m_objPanel", "", typeof(HScaleAnimation) },
 		new object[] { "UISelectHero", "DatePopup", "Avatar/#0/#1", typeof(HFrameAnimation) },
@@ -72,6 +76,9 @@ public static class SceneSetup
 	static readonly Type[] s_arrPrefabTypes = new Type[] {
 		typeof(HView), typeof(InAppBtnItem), typeof(EventBtnItem), typeof(PackageItem),
 	};
+
+	// Fields a prefab's author leaves empty: the tip's pages are plain Images.
+	static readonly string[] s_arrEmptyFields = new string[] { "HPageView.PageItem" };
 
 	static readonly Dictionary<Type, Component> s_dicPrefabs = new Dictionary<Type, Component>();
 
@@ -154,7 +161,7 @@ public static class SceneSetup
 	static void Fill(Component a_c) {
 		Type type = a_c.GetType();
 		foreach(FieldInfo fi in type.GetFields(BindingFlags.Instance | BindingFlags.Public)) {
-			if(fi.GetValue(a_c) != null || fi.IsInitOnly)
+			if(fi.GetValue(a_c) != null || fi.IsInitOnly || Array.IndexOf(s_arrEmptyFields, type.Name + "." + fi.Name) >= 0)
 				continue;
 			Type ft = fi.FieldType;
 			if(ft.IsArray) {

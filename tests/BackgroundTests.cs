@@ -17,6 +17,7 @@ public class BackgroundTests
 		bool b = false;
 		AppManager.current.TryGuestLogin(r => b = r);
 		Wait(() => b);
+		SV.PopPopupAll();
 	}
 
 	[Fact]

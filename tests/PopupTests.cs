@@ -16,20 +16,25 @@ public class PopupTests
 		TestGame.RunFrames(2);
 	}
 
-	// A popup that SuperView does not hold: its prefab, as its author made it.
+	// A component that the scene set-up does not hold (the lobby's shop): its prefab, as its author made it.
 	static T Prefab<T>() where T : Component
 	{
 		return EngineHost.CreatePrefab(typeof(T).Name).AddComponent<T>();
 	}
 
-	[Fact]
-	public void EventBannersListTheActiveOnesAndAClickFollowsItsLink()
+	// Downloaded, with the lobby open.
+	static void InLobby()
 	{
 		Downloaded();
-		UIPopupEvent prefab = Prefab<UIPopupEvent>();
-		prefab.EventScrollItem = EngineHost.CreatePrefab("EventScrollItem");
-		prefab.EventScrollItem.AddComponent<ResLoader>();
-		SuperView.current.PushPopup(UnityEngine.Object.Instantiate(prefab));
+		SuperView.current.PushLobbyView();
+		TestGame.RunFrames(2);
+	}
+
+	[Fact]
+	public void EventBannersListTheActiveOnesAndAClickFollowsItsLinkOrOpensItsNotice()
+	{
+		InLobby();
+		UILobby.current.OnBtnEvent();
 		TestGame.RunFrames(3);
 
 		Transform scroll = UIPopupEvent.current.Scroll.transform;
@@ -39,6 +44,13 @@ public class PopupTests
 		TestGame.RunFrames(2);
 		Assert.Equal("http://www.example.com/event2", EngineHost.LastOpenedURL);
 		Assert.Null(SuperView.current.GetCurPopup());
+
+		UILobby.current.OnBtnEvent();
+		TestGame.RunFrames(3);
+		UIPopupEvent.current.Scroll.transform.GetChild(0).GetComponent<Button>().onClick.Invoke();
+		TestGame.RunFrames(2);
+		UIPopupNotice notice = Assert.IsType<UIPopupNotice>(SuperView.current.GetCurPopup());
+		Assert.Equal(new[] { false, true }, Array.ConvertAll(notice.m_objNotices, o => o.activeSelf));
 	}
 
 	static DataManager.AppData App { get { return DataManager.shared().appData; } }
@@ -46,13 +58,17 @@ public class PopupTests
 	[Fact]
 	public void SharingAnItemRewardsItsEventsAndNamesTheShareFileAfterTheOutfit()
 	{
-		Downloaded();
-		HView viewMain = SuperView.current.GetCurView();
-		SuperView.current.PushShareEventItemPopup(99999);
-		Assert.Same(viewMain, SuperView.current.GetCurView());
+		InLobby();
+		UILobby.current.OnBtnSelectHero();
+		TestGame.RunFrames(2);
+		HView viewSelect = SuperView.current.GetCurView();
+		App.game.nPlayerItem[0] = 99999;
+		UISelectHero.current.OnBtnShareItem();
+		Assert.Same(viewSelect, SuperView.current.GetCurView());
 		App.game.HeroInfos[0].nHeroclothe = 1;
 		App.game.HeroInfos[0].nHeroItem[1] = 1;
-		SuperView.current.PushShareEventItemPopup(30001);
+		App.game.nPlayerItem[0] = 30001;
+		UISelectHero.current.OnBtnShareItem();
 		UIPopupShareEventItem view = (UIPopupShareEventItem)SuperView.current.GetCurView();
 		int nGold = App.user.nUserGold;
 
@@ -79,8 +95,11 @@ public class PopupTests
 	[Fact]
 	public void ASharedItemWithoutActiveEventsSaysSo()
 	{
-		Downloaded();
-		SuperView.current.PushShareEventItemPopup(30002);
+		InLobby();
+		UILobby.current.OnBtnSelectHero();
+		TestGame.RunFrames(2);
+		App.game.nPlayerItem[0] = 30002;
+		UISelectHero.current.OnBtnShareItem();
 		UIPopupShareEventItem view = (UIPopupShareEventItem)SuperView.current.GetCurView();
 		foreach (Action tap in new Action[] { view.OnBtnPostFacebook, view.OnBtnPostTwitter, view.OnBtnKakaoStoryPost })
 		{
@@ -164,10 +183,10 @@ public class PopupTests
 	[Fact]
 	public void TheDeveloperPopupShowsTheProgressAndSavesOnlyValidInput()
 	{
-		Downloaded();
+		InLobby();
 		App.game.nHeroIndex = 2;
 		App.game.HeroInfos[1].nScene = 4;
-		SuperView.current.PushDevPopup();
+		UILobby.current.OnBtnDev();
 		TestGame.RunFrames(2);
 		UIPopupDev dev = UIPopupDev.current;
 		Assert.Equal(new[] { "2", "4", App.game.GetAtrractionPoint().ToString(), App.game.GetLovePoint(2).ToString() }, Inputs(dev));
@@ -176,7 +195,7 @@ public class PopupTests
 		foreach (string[] bad in new[] { new[] { "6", "3", "1", "1" }, new[] { "3", "21", "1", "1" }, new[] { "3", "0", "1", "1" } })
 		{
 			SuperView.current.PopPopupAll();
-			SuperView.current.PushDevPopup();
+			UILobby.current.OnBtnDev();
 			TestGame.RunFrames(2);
 			for (int i = 0; i < 4; i++) UIPopupDev.current.m_ifInputs[i].text = bad[i];
 			UIPopupDev.current.OnBtnOK();
@@ -185,7 +204,7 @@ public class PopupTests
 		}
 
 		SuperView.current.PopPopupAll();
-		SuperView.current.PushDevPopup();
+		UILobby.current.OnBtnDev();
 		TestGame.RunFrames(2);
 		string[] good = { "3", "20", "40", "55" };
 		for (int i = 0; i < 4; i++) UIPopupDev.current.m_ifInputs[i].text = good[i];
@@ -203,10 +222,10 @@ public class PopupTests
 	[Fact]
 	public void TheDohaButtonFlipsHero5sHiddenStateAndTheHintCheckWalksTheStory()
 	{
-		Downloaded();
+		InLobby();
 		Assert.True(AppManager.current.IsActor5Hidden());
 		App.game.nHeroIndex = 1;
-		SuperView.current.PushDevPopup();
+		UILobby.current.OnBtnDev();
 		TestGame.RunFrames(2);
 		UIPopupDev dev = UIPopupDev.current;
 		Assert.Equal("도하 언락", dev.m_textDohaLock.text);
@@ -261,35 +280,28 @@ public class PopupTests
 	}
 
 	[Fact]
-	public void SmallPopupsShowTheirContentAndAnswerTheirButtons()
+	public void SmallPopupsOpenFromTheLobbyAndTheOptionsShowTheirContentAndAnswerTheirButtons()
 	{
-		Downloaded();
-		UIPopupTip tip = Prefab<UIPopupTip>();
-		tip.m_pageView = tip.transform.Find("Pages").gameObject.AddComponent<HPageView>();
-		tip.m_strPageItems = new[] { "bg_school", "bg_cafe" };
-		SuperView.current.PushPopup(UnityEngine.Object.Instantiate(tip));
-		UIPopupNotice notice = Prefab<UIPopupNotice>();
-		notice.m_objNotices = new[] { notice.transform.GetChild(0).gameObject, notice.transform.GetChild(1).gameObject };
-		notice.NoticeNo = 1;
-		UIPopupNotice shown = UnityEngine.Object.Instantiate(notice);
-		SuperView.current.PushPopup(shown);
-		SuperView.current.PushPopup(UnityEngine.Object.Instantiate(Prefab<UIPopupCredit>()));
-		SuperView.current.PushPopup(UnityEngine.Object.Instantiate(Prefab<UISNSPopup>()));
+		InLobby();
+		UILobby.current.OnBtnTip();
+		UILobby.current.OnBtnOption();
+		TestGame.RunFrames(2);
+		UIPopupOption.current.OnBtnCredit();
+		UILobby.current.OnBtnSNS();
 		TestGame.RunFrames(2);
 		Transform pages = UIPopupTip.current.m_pageView.transform;
-		Assert.Equal(new[] { "bg_school", "bg_cafe" }, new[] { pages.GetChild(0).GetComponent<Image>().sprite.name, pages.GetChild(1).GetComponent<Image>().sprite.name });
-		Assert.Equal(new[] { false, true }, Array.ConvertAll(shown.m_objNotices, o => o.activeSelf));
+		Assert.Equal(new[] { "Page0", "Page1" }, new[] { pages.GetChild(0).name, pages.GetChild(1).name });
 		Assert.Equal(Language.GetString("CREDIT_TEXT"), UIPopupCredit.current.m_textTitle.text);
 		Assert.Equal(Language.GetString("REVIEW3_TEXT"), ((UISNSPopup)SuperView.current.GetCurPopup()).BallunText.text);
 
 		SuperView.current.PopPopupAll();
-		int nResult = -1;
-		SuperView.current.PushDownloadPopup(n => nResult = n);
+		UILobby.current.OnBtnDownload();
 		TestGame.RunFrames(2);
 		Assert.Equal(Language.GetString("DOWNLOAD_POPUP_MESSAGE"), UIPopupDownload.current.m_textMessage.text);
 		UIPopupDownload.current.OnBtnOK();
-		Assert.Equal(0, nResult);
-		SuperView.current.PushReviewView();
+		TestGame.RunFrames(2);
+		Assert.Null(SuperView.current.GetCurPopup());
+		UILobby.current.OnBtnReview();
 		TestGame.RunFrames(2);
 		UIReview.current.OnBtnReview();
 		Assert.Equal("market://details?id=com.example.datinggame", EngineHost.LastOpenedURL);
@@ -340,5 +352,66 @@ public class PopupTests
 		Assert.Same(popup, SuperView.current.GetCurPopup());
 		TestGame.RunFrames(10);
 		Assert.Null(SuperView.current.GetCurPopup());
+	}
+
+	[Fact]
+	public void TheFirstLogInOfTheDayShowsTheAttendanceDaysAndTodaysReward()
+	{
+		TestGame.Fresh();
+		Assert.True(TestGame.RunUntil(() => UILogin.current != null));
+		UILogin.current.OnBtnGuestLogin();
+		Assert.True(TestGame.RunUntil(() => SuperView.current.GetCurPopup() is UIAttendancePopup));
+		TestGame.RunFrames(1);
+		UIAttendancePopup popup = (UIAttendancePopup)SuperView.current.GetCurPopup();
+		Assert.Equal("1 gold 100\n2 gold 100\n3 ticket 1\n4 gold 200\n5 gold 200\n6 gold 300\n7 gold 500\n", popup.m_textDays.text);
+		Assert.Equal("1 gold 100", popup.m_textReward.text);
+
+		TestGame.Restart();
+		Assert.True(TestGame.RunUntil(() => UIUpdate.current != null));
+		Assert.IsNotType<UIAttendancePopup>(SuperView.current.GetCurPopup());
+	}
+
+	[Fact]
+	public void AReachedMissionIsPaidOnceFromTheMissionList()
+	{
+		InLobby();
+		UILobby.current.OnBtnMission();
+		TestGame.RunFrames(2);
+		UIMissionPopup popup = (UIMissionPopup)SuperView.current.GetCurPopup();
+		Assert.Equal("Free charge once 0/1\nDraw a page piece 0/1\n", popup.m_textMissions.text);
+		popup.OnBtnReward(0);
+		SuperView.current.PopPopupAll();
+		AppManager.current.CallFreeCharge(0);
+		TestGame.RunFrames(3);
+		NativePluginStandIn.GrantFreeCash("<amt>120</amt><from>NAS</from>");
+		Assert.True(TestGame.RunUntil(() => TestGame.Alert() != null));
+		SuperView.current.PopPopupAll();
+		int nGold = App.user.nUserGold;
+
+		UILobby.current.OnBtnMission();
+		TestGame.RunFrames(2);
+		popup = (UIMissionPopup)SuperView.current.GetCurPopup();
+		Assert.Equal("Free charge once 1/1\nDraw a page piece 0/1\n", popup.m_textMissions.text);
+		popup.OnBtnReward(0);
+		Assert.True(TestGame.RunUntil(() => App.user.HasEvent(15001)));
+		TestGame.RunFrames(2);
+		Assert.Equal(nGold + 200, App.user.nUserGold);
+		Assert.Equal("Draw a page piece 0/1\n", popup.m_textMissions.text);
+		popup.OnBtnReward(0);
+		TestGame.RunFrames(3);
+		Assert.Single(TestGame.Server.Calls.FindAll(c => c == "eventReward"));
+	}
+
+	[Fact]
+	public void TheLovePointViewShowsEachHerosLovePoints()
+	{
+		InLobby();
+		App.game.HeroInfos[1].nLovePoint = 40;
+		App.game.HeroInfos[4].nLovePoint = 100;
+		UILobby.current.OnBtnLovePoint();
+		TestGame.RunFrames(2);
+		UILovePoint view = (UILovePoint)SuperView.current.GetCurPopup();
+		string strLove = Language.GetString("LOVEPOINT_TEXT_TITLE") + " ";
+		Assert.Equal(new[] { strLove + "0%", strLove + "40%", strLove + "0%", strLove + "0%", strLove + "100%" }, Array.ConvertAll(view.m_textLovePoints, t => t.text));
 	}
 }

@@ -55,7 +55,7 @@ public static class TestGame
 		SceneSetup.Build();
 	}
 
-	// The launch up to the logo view, then a guest log-in as the login view's button does it.
+	// The launch up to the logo view, then a guest log-in as the login view's button does it; the attendance popup closed.
 	public static void StartLoggedIn()
 	{
 		Fresh();
@@ -64,6 +64,7 @@ public static class TestGame
 		AppManager.current.TryGuestLogin(b => { bDone = true; bResult = b; });
 		Assert(RunUntil(() => bDone) && bResult, "guest log-in");
 		RunFrames(3);
+		SuperView.current.PopPopupAll();
 	}
 
 	// The message of the alert on top, or null when the top popup is not an alert.

@@ -11,7 +11,7 @@ public class ViewFrameworkTests
 	}
 
 	// From the login view (whose terms popup the back key cannot close) through the guest button to
-	// the main view, then the "download complete" alert is closed.
+	// the main view, then the "download complete" alert and the attendance popup are closed.
 	static SuperView ToMain()
 	{
 		TestGame.Fresh();
@@ -26,6 +26,7 @@ public class ViewFrameworkTests
 		TestGame.RunFrames(5);
 		((UIPopupAlert2)SuperView.current.GetCurPopup()).OnBtnOK();
 		TestGame.RunFrames(5);
+		((UIAttendancePopup)SuperView.current.GetCurPopup()).OnBtnClose();
 		Assert.Equal(0, SuperView.current.GetPopupCount());
 		return SuperView.current;
 	}
