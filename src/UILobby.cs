@@ -9,6 +9,7 @@ public class UILobby : HView
 {
 	public static UILobby current = null;
 	public Text m_textGold;
+	public UIShop m_objShop;
 	private DataManager.AppData m_appData;
 	private int m_nSelItem = 1;
 
@@ -45,6 +46,7 @@ public class UILobby : HView
 	public void OnBtnGacha()		{ SuperView.current.PushGachaView(); }
 	public void OnBtnDate()			{ SuperView.current.PushDateView(); }
 	public void OnBtnHero()			{ SuperView.current.PushHeroView(m_nSelItem); }
+	public void OnBtnMessage()		{ GameObject.Find("Message View").SendMessage("Open"); }
 	public void OnBtnLovePoint()	{ SuperView.current.PushLovePointView(); }
 	public void OnBtnSubStory()		{ SuperView.current.PushSubStoryPopup(); }
 	public void OnBtnOption()		{ SuperView.current.PushOptionPopup(); }

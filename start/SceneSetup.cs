@@ -53,6 +53,8 @@ public static class SceneSetup
 		new object[] { "UIPackagePopup", "m_btnTabs", 2, null },
 		new object[] { "EventBtnItem", "Layout", 2, null },
 		new object[] { "HUSprite", "SpriteImages", 2, null },
+		new object[] { "UIShop", "SelectedSprites", 20, null },
+		new object[] { "UIShop", "NotSelectedSprites", 20, null },
 	};
 
 	// {type, field holding an object, path below it ("#n" = GetChild(n)), game component the code gets there}
@@ -61,16 +63,18 @@ public static class SceneSetup
 		new object[] { "UIPopupAlert2", "m_objPanel", "", typeof(HScaleAnimation) },
 		new object[] { "UIPopupDiceResult", "m_objPanel", "", typeof(HScaleAnimation) },
 		new object[] { "UISelectHero", "DatePopup", "Avatar/#0/#1", typeof(HFrameAnimation) },
+		new object[] { "UIShop", "Item", "#0", typeof(HScaleAnimation) },
 	};
 
 	// Components that sit on a screen's own object beside it.
 	static readonly object[][] s_arrExtraComponents = new object[][] {
 		new object[] { "UILobby", typeof(UIDice) },
+		new object[] { "UILobby", typeof(Canvas) },
 	};
 
 	// Game component types whose fields hold a separate prefab (instantiated by the code) rather than a child.
 	static readonly Type[] s_arrPrefabTypes = new Type[] {
-		typeof(HView), typeof(InAppBtnItem), typeof(EventBtnItem), typeof(PackageItem),
+		typeof(HView), typeof(InAppBtnItem), typeof(EventBtnItem), typeof(PackageItem), typeof(MessageVoiceItem),
 	};
 
 	static readonly Dictionary<Type, Component> s_dicPrefabs = new Dictionary<Type, Component>();
@@ -176,6 +180,10 @@ public static class SceneSetup
 			if(tran.gameObject.GetComponent((Type)row[3]) == null)
 				Fill(tran.gameObject.AddComponent((Type)row[3]));
 		}
+
+		// The carousel's ScrollRect, beside it, moves its Scroll.
+		if(a_c is UIShop)
+			a_c.gameObject.AddComponent<UnityEngine.UI.ScrollRect>().content = (RectTransform)((UIShop)a_c).Scroll.transform;
 	}
 
 	static object[] FindRow(object[][] a_table, Type a_type, string a_strField) {

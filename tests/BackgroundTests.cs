@@ -1,5 +1,6 @@
 using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 public class BackgroundTests
@@ -96,20 +97,32 @@ public class BackgroundTests
 	}
 
 	[Fact]
-	public void MessagesArriveAndASentOneComesBack()
+	public void TheMessengerFromTheLobbyListsTheAvatarsAndTheirMessagesPlaysAVoiceOneAndSendsTheTypedText()
 	{
 		TestGame.StartLoggedIn();
-		var server = App.server;
-		int nRc = 0;
-		server.GetMSGUserInfo((rc, s) => nRc = rc);
-		Wait(() => nRc == 1);
-		Assert.Equal(100000 + App.user.nUserNo, App.user.nUserMSGNo);
-		server.GetMSGAvatarInfo();
-		Wait(() => MessageItem.LoadMSG(5).Count > 0);
-		Assert.Equal("Hey, are you up?", MessageItem.LoadMSG(1).Single().message);
-		server.SetNewMessages(new KaTalkMessage { RecIndex = 2, message = "Tea?" });
-		Wait(() => MessageItem.LoadMSG(2).Count == 2);
-		Assert.Equal("Tea?", MessageItem.LoadMSG(2)[1].message);
+		SV.PushLobbyView();
+		TestGame.RunFrames(2);
+		UILobby.current.OnBtnMessage();
+		MessageListView view = GameObject.Find("Message View").GetComponent<MessageListView>();
+		Wait(() => view.m_textList.text.Length > 0);
+		Assert.Equal("Minjun\nSeojun\nDoyun\nHaru\nJiho\n", view.m_textList.text);
+		view.OnBtnAvatar(3);
+		MessageVoiceItem voice = view.GetComponentInChildren<MessageVoiceItem>();
+		Assert.Equal(("", "Haru"), (view.m_textMessages.text, voice.Namelabel.text));
+		voice.Play();
+		Assert.True(SoundManager.current.Voice.isPlaying);
+		voice.PlayBtn.GetComponent<Button>().onClick.Invoke();
+		Assert.False(SoundManager.current.Voice.isPlaying);
+		voice.PlayBtn.GetComponent<Button>().onClick.Invoke();
+		Assert.True(SoundManager.current.Voice.isPlaying);
+
+		view.OnBtnAvatar(0);
+		Assert.Equal("Hey, are you up?\n", view.m_textMessages.text);
+		view.OnBtnSend();
+		view.m_ifMessage.text = "Tea?";
+		view.OnBtnSend();
+		Wait(() => view.m_textMessages.text == "Hey, are you up?\nTea?\n");
+		Assert.Equal(1, Count("sendMessage"));
 	}
 
 	[Fact]

@@ -220,44 +220,29 @@ public class PopupTests
 		Assert.Contains("\t\t<item>51001`1`1`1`3`900</item>\n", EngineHost.LogLines);
 	}
 
-	[Fact]
-	public void TheShopCarouselWrapsItsItemsScalesTheCentredOneAndTellsTheLobbyTheSlot()
+	static void Finger(TouchPhase a_phase, float a_fX)
 	{
-		Downloaded();
+		EngineHost.SetTouches(new Touch { phase = a_phase, position = new Vector2(a_fX, 400) });
+		TestGame.RunFrames(1);
+	}
+
+	[Fact]
+	public void ATouchDragMovesTheLobbysShopCarouselAndTheHeroButtonOpensTheCentredSlotsHero()
+	{
+		TestGame.StartLoggedIn();
 		SuperView.current.PushLobbyView();
 		TestGame.RunFrames(2);
-		UIShop prefab = Prefab<UIShop>();
-		prefab.Item = EngineHost.CreatePrefab("ShopItem");
-		prefab.Item.transform.GetChild(0).gameObject.AddComponent<HScaleAnimation>();
-		prefab.SelectedSprites = prefab.NotSelectedSprites = new Sprite[20];
-		UIShop shop = UnityEngine.Object.Instantiate(prefab);
-		shop.transform.SetParent(UILobby.current.transform);
-		TestGame.RunFrames(2);
-		Transform scroll = shop.Scroll.transform;
-		Func<int, float> x = n => scroll.Find("ShopItem_" + n).localPosition.x;
-		Func<int, float> scale = n => scroll.Find("ShopItem_" + n).GetChild(0).localScale.x;
-		Assert.Equal(new float[] { 0, 220, 440, -440, -220 }, new[] { x(1), x(2), x(3), x(4), x(5) });
-		Assert.Equal(new float[] { 1, 0.8f, 0.8f, 0.8f, 0.8f }, new[] { scale(1), scale(2), scale(3), scale(4), scale(5) });
-
-		scroll.localPosition = new Vector2(250, 0);
-		TestGame.RunFrames(10);
-		Assert.Equal(-660, x(3));
-		Assert.Equal(new float[] { 0.8f, 1 }, new[] { scale(1), scale(5) });
-		shop.OnEndDrag(null);
-		Assert.Equal(220, scroll.localPosition.x);
+		Transform scroll = UILobby.current.m_objShop.Scroll.transform;
+		Finger(TouchPhase.Began, 300);
+		Finger(TouchPhase.Moved, 50);
+		Finger(TouchPhase.Ended, 50);
+		Assert.Equal(-220, scroll.localPosition.x);
+		Assert.Equal(660, scroll.Find("ShopItem_4").localPosition.x);
+		TestGame.RunFrames(5);
+		Assert.Equal(1, scroll.Find("ShopItem_2").GetChild(0).localScale.x);
 		UILobby.current.OnBtnHero();
 		TestGame.RunFrames(2);
-		Assert.Equal(Language.GetString("HERO_5_NAME"), UIHero.current.m_textName.text);
-
-		SuperView.current.PopView();
-		scroll.localPosition = new Vector2(0, 0);
-		TestGame.RunFrames(2);
-		scroll.localPosition = new Vector2(-250, 0);
-		TestGame.RunFrames(10);
-		Assert.Equal(660, x(4));
-		Assert.Equal(1, scale(2));
-		shop.OnEndDrag(null);
-		Assert.Equal(-220, scroll.localPosition.x);
+		Assert.Equal(Language.GetString("HERO_2_NAME"), UIHero.current.m_textName.text);
 	}
 
 	[Fact]

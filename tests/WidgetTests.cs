@@ -130,20 +130,4 @@ public class WidgetTests
 		Frames(1);
 		Assert.True(prolog == null);
 	}
-
-	[Fact]
-	public void AVoiceMessagePlaysThenPausesAndResumesFromItsOneButton()
-	{
-		TestGame.Fresh();
-		Wait(() => SoundManager.current != null);
-		MessageVoiceItem item = Make<MessageVoiceItem>();
-		Button btn = item.PlayBtn.GetComponent<Button>();
-		item.Play();
-		AudioSource voice = SoundManager.current.Voice;
-		Assert.True(voice.isPlaying);
-		btn.onClick.Invoke();
-		Assert.False(voice.isPlaying);
-		btn.onClick.Invoke();
-		Assert.True(voice.isPlaying);
-	}
 }

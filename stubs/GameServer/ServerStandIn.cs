@@ -1095,7 +1095,7 @@ namespace GameServer
 			{
 				user.nMsgUserNo = 100000 + user.nUserNo;
 				foreach(string[] r in Rows("avatar"))
-					AddMessage(ToInt(Col(r, 0)), user.nMsgUserNo, 0, Col(r, 7));
+					AddMessage(ToInt(Col(r, 0)), user.nMsgUserNo, ToInt(Col(r, 8)), Col(r, 7));
 			}
 			return Tag("rc", 1) + Tag("UserNo", user.nMsgUserNo) + Tag("AppUserNo", user.nUserNo);
 		}

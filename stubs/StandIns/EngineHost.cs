@@ -5,6 +5,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
+using UnityEngine.EventSystems;
 
 namespace UnityEngine
 {
@@ -19,6 +20,8 @@ namespace UnityEngine
 		private static readonly List<KeyValuePair<Object, float>> s_destroys = new List<KeyValuePair<Object, float>>();
 		private static readonly Dictionary<Type, Dictionary<string, MethodInfo>> s_methods = new Dictionary<Type, Dictionary<string, MethodInfo>>();
 		private static int s_nFrame;
+		private static Vector2? s_pressPos;
+		private static bool s_bDragging;
 		internal static readonly HashSet<string> s_guiClicks = new HashSet<string>();
 
 		public static string DataFolder
@@ -74,6 +77,7 @@ namespace UnityEngine
 			Time.Reset();
 			s_nFrame = 0;
 			Input.Reset();
+			s_pressPos = null; s_bDragging = false;
 			QuitRequested = false; LastOpenedURL = null;
 			SystemLanguage = SystemLanguage.English; InternetReachable = true;
 			Screen.width = 450; Screen.height = 800; Screen.sleepTimeout = SleepTimeout.SystemSetting;
@@ -97,6 +101,7 @@ namespace UnityEngine
 			s_nFrame++;
 			Time.Advance(a_fDeltaTime);
 			Input.BeginFrame();
+			DeliverDrag();
 			foreach (MonoBehaviour mb in s_behaviours.ToArray())
 				if (!mb.m_bStarted && Object.Alive(mb) && mb.isActiveAndEnabled)
 				{
@@ -118,6 +123,35 @@ namespace UnityEngine
 		{
 			foreach (MonoBehaviour mb in s_behaviours.ToArray())
 				if (mb.m_bStarted && Object.Alive(mb) && mb.isActiveAndEnabled) CallMessage(mb, a_strMethod);
+		}
+
+		// ---- pointer drags, as the event system sends them (no hit test: every active handler under a canvas) ----
+		private static void DeliverDrag()
+		{
+			bool bTouch = Input.touchCount > 0;
+			bool bDown = bTouch ? Input.GetTouch(0).phase < TouchPhase.Ended : Input.GetMouseButton(0);
+			bool bSeen = bTouch || bDown || Input.GetMouseButtonUp(0);
+			Vector2 pos = bTouch ? Input.GetTouch(0).position : (Vector2)Input.mousePosition;
+			PointerEventData data = new PointerEventData(null) { position = pos, delta = s_pressPos.HasValue ? pos - s_pressPos.Value : Vector2.zero };
+			if (s_pressPos.HasValue && bSeen && data.delta != Vector2.zero)
+			{
+				s_bDragging = true;
+				foreach (MonoBehaviour mb in UnderCanvas(typeof(IDragHandler))) CallMessage(mb, "OnDrag", data);
+			}
+			if (!bDown && s_bDragging)
+				foreach (MonoBehaviour mb in UnderCanvas(typeof(IEndDragHandler))) CallMessage(mb, "OnEndDrag", data);
+			s_bDragging &= bDown;
+			s_pressPos = bDown ? pos : (Vector2?)null;
+		}
+
+		private static List<MonoBehaviour> UnderCanvas(Type a_handler)
+		{
+			List<MonoBehaviour> lt = new List<MonoBehaviour>();
+			foreach (MonoBehaviour mb in s_behaviours.ToArray())
+				if (a_handler.IsInstanceOfType(mb) && mb.isActiveAndEnabled)
+					for (Transform t = mb.transform; t != null; t = t.m_parent)
+						if (t.m_go.m_components.Exists(c => c is Canvas && !c.m_bDestroyed)) { lt.Add(mb); break; }
+			return lt;
 		}
 
 		// ---- messages ----

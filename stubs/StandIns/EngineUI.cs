@@ -136,9 +136,11 @@ namespace UnityEngine.UI
 		public string text { get; set; } = "";
 	}
 
-	public class ScrollRect : UIBehaviour
+	public class ScrollRect : UIBehaviour, IDragHandler
 	{
 		public RectTransform content { get; set; }
+		// Moves the content by the drag (no inertia, no elastic bounds).
+		public void OnDrag(PointerEventData a_data) { if (content != null) content.localPosition += (Vector3)a_data.delta; }
 	}
 
 	public class ContentSizeFitter : UIBehaviour { }
