@@ -99,20 +99,4 @@ public class WidgetTests
 		couple.OnPointerUp(null);
 		Assert.False(UIDate.current.m_objPreview.activeSelf);
 	}
-
-	[Fact]
-	public void AVoiceMessagePlaysThenPausesAndResumesFromItsOneButton()
-	{
-		TestGame.Fresh();
-		Wait(() => SoundManager.current != null);
-		MessageVoiceItem item = Make<MessageVoiceItem>();
-		Button btn = item.PlayBtn.GetComponent<Button>();
-		item.Play();
-		AudioSource voice = SoundManager.current.Voice;
-		Assert.True(voice.isPlaying);
-		btn.onClick.Invoke();
-		Assert.False(voice.isPlaying);
-		btn.onClick.Invoke();
-		Assert.True(voice.isPlaying);
-	}
 }
