@@ -61,6 +61,7 @@ public class UILobby : HView
 	public void OnBtnReview()		{ SuperView.current.PushReviewView(); }
 	public void OnBtnDownload()		{ SuperView.current.PushDownloadPopup(null); }
 	public void OnBtnDev()			{ SuperView.current.PushDevPopup(); }
+	public void OnBtnEndingReward()	{ SuperView.current.PushEndingrewardPopup(); }
 	public void OnBtnDice()			{ AppManager.current.CallDice(); }
 	public void OnBtnMovieAd()		{ AppManager.current.CallMovieAd(); }
 	public void OnBtnBack()			{ SuperView.current.PopView(this); }

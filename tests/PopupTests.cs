@@ -291,6 +291,10 @@ public class PopupTests
 		TestGame.RunFrames(2);
 		UIReview.current.OnBtnReview();
 		Assert.Equal("market://details?id=com.example.datinggame", EngineHost.LastOpenedURL);
+		SuperView.current.PopPopupAll();
+		UILobby.current.OnBtnEndingReward();
+		TestGame.RunFrames(2);
+		Assert.IsType<UIEndingReward>(SuperView.current.GetCurPopup());
 	}
 
 	[Fact]
