@@ -27,23 +27,23 @@ public static class HDownloadManager
 	{
 	}
 
-	static Runner s_runner = null;
+	static Runner m_runner = null;
 
 	public static void Init()
 	{
-		if(s_runner != null)
+		if(m_runner != null)
 			return;
 
 		GameObject obj = new GameObject("HDownloadManager");
 		UnityEngine.Object.DontDestroyOnLoad(obj);
-		s_runner = obj.AddComponent<Runner>();
+		m_runner = obj.AddComponent<Runner>();
 	}
 
 	/// <summary>Starts a coroutine on the download runner (made on first use).</summary>
 	public static Coroutine StartCoroutine(IEnumerator a_routine)
 	{
 		Init();
-		return s_runner.StartCoroutine(a_routine);
+		return m_runner.StartCoroutine(a_routine);
 	}
 
 	public static void DownloadImageFromURL(string a_strUrl, CallbackFunc a_cb)

@@ -15,13 +15,13 @@ using UnityEngine;
 /// </summary>
 public class ResManager
 {
-	static ResManager s_instance = null;
+	static ResManager m_instance = null;
 
 	public static ResManager shared()
 	{
-		if(s_instance == null)
-			s_instance = new ResManager();
-		return s_instance;
+		if(m_instance == null)
+			m_instance = new ResManager();
+		return m_instance;
 	}
 
 	public class LoadSpriteItem

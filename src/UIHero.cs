@@ -9,11 +9,9 @@ public class UIHero : HView
 	public static UIHero current = null;
 	public Text m_textName;
 	public PreviewActor m_actor;
-	private DataManager.AppData m_appData;
 	private int m_nHeroIndex = -1;
 
 	void Awake() {
-		m_appData = DataManager.shared().appData;
 		current = this;
 		InitCanvas();
 	}

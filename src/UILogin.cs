@@ -28,10 +28,6 @@ public class UILogin : HView
 			current = null;
 	}
 
-	public override bool OnBtnEscape() {
-		return true;
-	}
-
 	public void OnBtnGuestLogin() {
 		AppManager.current.TryGuestLogin(OnLoginResult);
 	}

@@ -8,10 +8,8 @@ public class UILogo : HView
 {
 	public static UILogo current = null;
 	public float m_fShowTime = 1.0f;
-	private DataManager.AppData m_appData;
 
 	void Awake() {
-		m_appData = DataManager.shared().appData;
 		current = this;
 		InitCanvas();
 	}

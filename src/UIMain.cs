@@ -6,10 +6,8 @@ using UnityEngine;
 public class UIMain : HView
 {
 	public static UIMain current = null;
-	private DataManager.AppData m_appData;
 
 	void Awake() {
-		m_appData = DataManager.shared().appData;
 		current = this;
 		InitCanvas();
 	}
