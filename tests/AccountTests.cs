@@ -43,10 +43,20 @@ public class AccountTests
 		Assert.Contains("CallGetPushInfo", NativePluginStandIn.Calls);
 		Assert.True(TestGame.RunUntil(() => TestGame.Server.GetUser(nUserNo).strPushToken == NativePluginStandIn.DEFAULT_PUSH_KEY));
 
+		// The server's record of the user changed meanwhile: the log-in reply brings its items, events, missions and gold.
+		GameServer.ServerStandIn.User user = TestGame.Server.GetUser(nUserNo);
+		user.ltItems.Add(30001);
+		user.ltEvents.Add(3001);
+		user.dicMissions[15001] = 2;
+		user.nGold = 4321;
 		TestGame.Restart();
 		Assert.True(TestGame.RunUntil(() => User.bLogin));
 		Assert.Equal(nUserNo, User.nUserNo);
 		Assert.Equal(2, TestGame.Server.Calls.FindAll(c => c == "login").Count);
+		Assert.True(User.HasItem(30001) && !User.HasItem(30002));
+		Assert.True(User.HasEvent(3001) && !User.HasEvent(3002));
+		Assert.Equal(2, User.GetMissionCount(15001));
+		Assert.Equal(4321, User.nUserGold);
 	}
 
 	[Fact]
@@ -55,6 +65,7 @@ public class AccountTests
 		LogInWith(v => v.OnBtnGoogleLogin());
 		Assert.Equal(1, User.nUserAcntType);
 		Assert.Equal(NativePluginStandIn.DEFAULT_GOOGLE_EMAIL, PlayerPrefs.GetString("USER_ACNT_ID", ""));
+		Assert.Equal(NativePluginStandIn.DEFAULT_GOOGLE_EMAIL, TestGame.Server.GetUser(User.nUserNo).strAcntID);
 
 		LogInWith(v => v.OnBtnFacebookLogin());
 		Assert.Equal(2, PlayerPrefs.GetInt("USER_ACNT_TYPE", -1));
@@ -191,6 +202,7 @@ public class AccountTests
 		Assert.Contains("CallBuyItemIAB gold_1000", NativePluginStandIn.Calls);
 		TestGame.RunFrames(30);
 		Assert.Equal("", Pref("IAB_QUEUE") + Pref("IAB_QUEUE_END_LIST"));
+		Assert.DoesNotContain("billing_aos_verify.php", TestGame.Server.Calls);
 		Assert.Equal(nGold, User.nUserGold);
 		Assert.False(TestGame.Loading());
 	}

@@ -58,31 +58,6 @@ public class BackgroundTests
 	}
 
 	[Fact]
-	public void BannerFollowsTheTopViewAndInterstitialReloads()
-	{
-		TestGame.Fresh();
-		Launch(() => App.appValue.bUseAdmobBanner = App.appValue.bUseAdmobFad = true);
-
-		AdManager ad = AdManager.current;
-		SV.PushMainView();
-		Wait(() => ad.IsBannerOn() && AdStandIn.LastBanner.Visible);
-		SV.PushPopupAlert("hi");
-		Wait(() => !ad.IsBannerOn() && !AdStandIn.LastBanner.Visible);
-		SV.PopPopup();
-		App.user.bBannerOff = true;
-		SV.PushMainView();
-		TestGame.RunFrames(5);
-		Assert.False(ad.IsBannerOn());
-
-		var fad = AdStandIn.LastInterstitial;
-		ad.ShowFad();
-		Wait(() => fad.IsLoaded());
-		ad.ShowFad();
-		Assert.True(fad.Showing);
-		Wait(() => !fad.Showing && fad.IsLoaded());
-	}
-
-	[Fact]
 	public void CrossPromotionShowsTheStartAdAfterLogInAndTheQuitAdsOnTheBackKey()
 	{
 		TestGame.Fresh();
@@ -106,7 +81,10 @@ public class BackgroundTests
 		TestGame.RunFrames(2);
 		Transform scroll = Assert.IsType<UIQuitAdPopup>(SV.GetCurPopup()).Scroll.transform;
 		Assert.Equal(2, scroll.childCount);
-		Assert.Equal(new[] { "Other game", "Another game" }, new[] { scroll.GetChild(0).Find("Text").GetComponent<UnityEngine.UI.Text>().text, scroll.GetChild(1).Find("Text").GetComponent<UnityEngine.UI.Text>().text });
+		Assert.Equal(new[] { "Other game", "Another game" }, new[] { scroll.GetChild(0).Find("Text").GetComponent<Text>().text, scroll.GetChild(1).Find("Text").GetComponent<Text>().text });
+		scroll.GetChild(1).GetComponent<Button>().onClick.Invoke();
+		Assert.True(TestGame.RunUntil(() => TestGame.Server.Statistics.ContainsKey("QAD_LINK")));
+		Assert.Equal("market://details?id=com.example.another", EngineHost.LastOpenedURL);
 	}
 
 	[Fact]

@@ -1,7 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Text.RegularExpressions;
 using UnityEngine;
+using UnityEngine.Advertisements;
+using GoogleMobileAds.Api;
 using Xunit;
 
 // Issue 9, items 6-12: free charge, movie ads, event rewards, dice, gifts, promotion popup, package and shop cells.
@@ -51,22 +54,43 @@ public class EconomyTests
 		Assert.Equal(1, ServerCalls("procFreecharge"));
 	}
 
+	// The gold shop's video cell: the network that played the ad, once its reward is shown.
+	static string WatchMovieAd()
+	{
+		string strNetwork = null;
+		Cell<EventBtnItem>(UIBuyGoldPopup.current.m_tranEventList, 1).OnBtnItem();
+		Assert.True(TestGame.RunUntil(() =>
+		{
+			if (Advertisement.isShowing) strNetwork = "UnityAds";
+			if (RewardBasedVideoAd.Instance.Showing) strNetwork = "AdmobVideoAd";
+			return TestGame.Alert() != null;
+		}));
+		Assert.Equal("You got 300 gold for watching the video!", NextAlert());
+		return strNetwork;
+	}
+
 	[Fact]
-	public void MovieAdRewardsUntilTheDailyLimitAndAFailedAdSaysSo()
+	public void MovieAdsRewardInTheNetworksTurnUntilTheDailyLimitAndAFailedAdSaysSo()
 	{
 		Ready();
 		int nGold = App.user.nUserGold;
+		SuperView.current.PushBuyGoldPopup();
+		TestGame.RunFrames(3);
 		AdStandIn.FailToLoad = true;
-		AppManager.current.CallMovieAd();
-		Assert.True(TestGame.RunUntil(() => NativePluginStandIn.Calls.Contains("CallToast " + Language.GetString("MOVIE_AD_FAILED_1_MESSAGE"))));
-		AdStandIn.FailToLoad = false;
-		for (int i = 0; i < 5; i++)
+		string strToast = "CallToast " + Language.GetString("MOVIE_AD_FAILED_1_MESSAGE");
+		foreach (int nCount in new int[] { 1, 2 })		// each network of the server's priority list fails in turn
 		{
-			AppManager.current.CallMovieAd();
-			Assert.Equal("You got 300 gold for watching the video!", NextAlert());
+			Cell<EventBtnItem>(UIBuyGoldPopup.current.m_tranEventList, 1).OnBtnItem();
+			Assert.True(TestGame.RunUntil(() => NativePluginStandIn.Calls.FindAll(c => c == strToast).Count == nCount), "toast " + nCount);
+			Assert.False(TestGame.Loading());
 		}
+		AdStandIn.FailToLoad = false;
+		List<string> ltNetworks = new List<string>();
+		for (int i = 0; i < 5; i++)
+			ltNetworks.Add(WatchMovieAd());
+		Assert.Equal(new string[] { "UnityAds", "AdmobVideoAd", "UnityAds", "AdmobVideoAd", "UnityAds" }, ltNetworks);
 		Assert.Equal(nGold + 1500, App.user.nUserGold);
-		AppManager.current.CallMovieAd();
+		Cell<EventBtnItem>(UIBuyGoldPopup.current.m_tranEventList, 1).OnBtnItem();
 		Assert.Equal("You can watch 5 videos a day. Come back tomorrow!", NextAlert());
 		Assert.Equal(5, ServerCalls("movieAdReward"));
 	}
@@ -171,6 +195,12 @@ public class EconomyTests
 		Assert.Equal("https://www.example.com/promo", EngineHost.LastOpenedURL);
 		SuperView.current.PopPopup();
 		int nGold = App.user.nUserGold;
+		Promotion(2).OnBtnBuy();
+		TestGame.RunFrames(3);
+		((UIPopupPostTwitter)SuperView.current.GetCurPopup()).OnBtnPostTwitter();
+		Assert.Equal("[Share on Twitter] You got 200 gold!", NextAlert());
+		Assert.True(DataManager.GetBool("PROMOTION_POPUP_DISABLE_8002"));
+		SuperView.current.PopPopupAll();
 		string[] arrMessages = { "[Share on Facebook] You got 200 gold!", "[Invite a friend] You got 500 gold!", "[Share on Kakao Story] You got 200 gold!" };
 		for (int i = 0; i < 3; i++)
 		{
@@ -179,7 +209,7 @@ public class EconomyTests
 			Assert.True(DataManager.GetBool("PROMOTION_POPUP_DISABLE_" + (8005 + i)));
 			SuperView.current.PopPopup();
 		}
-		Assert.Equal(nGold + 900, App.user.nUserGold);
+		Assert.Equal(nGold + 1100, App.user.nUserGold);
 		Assert.Contains("FacebookFeedShare <imgurl>[IMAGE_URL]</imgurl><text>Playing the dating game</text>", SocialServiceStandIn.Requests);
 		Assert.Contains("CallKakaoLink <Message>Play with me</Message>", NativePluginStandIn.Calls);
 	}
@@ -215,35 +245,33 @@ public class EconomyTests
 	}
 
 	[Fact]
-	public void PromotionTwitterRewardPaysAfterThePost()
+	public void DiceRollsOnceADayAndShowsTheServersRewardOverTheHerosBackgroundAndVoice()
 	{
 		Ready();
-		int nGold = App.user.nUserGold;
-		SuperView.current.PushPromotionPopup(2);
-		TestGame.RunFrames(3);
-		((UIPromotionPopup)SuperView.current.GetCurPopup()).OnBtnBuy();
-		TestGame.RunFrames(3);
-		((UIPopupPostTwitter)SuperView.current.GetCurPopup()).OnBtnPostTwitter();
-		Assert.Equal("[Share on Twitter] You got 200 gold!", NextAlert());
-		Assert.Equal(nGold + 200, App.user.nUserGold);
-		Assert.True(DataManager.GetBool("PROMOTION_POPUP_DISABLE_8002"));
-	}
-
-	[Fact]
-	public void DiceRollsOnceADayAndShowsTheServersReward()
-	{
-		Ready();
+		App.game.nHeroIndex = 3;
 		SuperView.current.PushLobbyView();
 		TestGame.RunFrames(3);
+		Sprite[] arrSprites = UIDice.current.m_objPopupDiceResult.m_sprItems;
+		for (int i = 0; i < arrSprites.Length; i++)	// the scene's blanks, told apart
+			arrSprites[i] = Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero);
 		int nGold = App.user.nUserGold;
 		UIDice.current.OnBtnDice();
 		Assert.True(TestGame.RunUntil(() => SuperView.current.GetCurPopup() is UIPopupDiceResult));
-		TestGame.RunFrames(3);
-		Match m = Regex.Match(UIPopupDiceResult.current.m_textMessage.text, @"^Dice [1-6]: \+(\d+) gold$");
-		Assert.True(m.Success);
-		Assert.Equal(nGold + int.Parse(m.Groups[1].Value), App.user.nUserGold);
-		UIPopupDiceResult.current.OnBtnBack();
+		TestGame.RunFrames(1);
+		UIPopupDiceResult popup = UIPopupDiceResult.current;
+		popup.OnBtnBack();		// ignored while it opens
 		TestGame.RunFrames(10);
+		Assert.Same(popup, SuperView.current.GetCurPopup());
+		Match match = Regex.Match(popup.m_textMessage.text, @"^Dice [1-6]: \+(\d+) gold$");
+		Assert.True(match.Success);
+		Assert.Equal(nGold + int.Parse(match.Groups[1].Value), App.user.nUserGold);
+		Assert.Same(arrSprites[2], popup.m_imagePopupBG.sprite);
+		Assert.Contains(SoundManager.current.Voice.clip.name, new[] { "dice_voice_4", "dice_voice_5" });
+		popup.OnBtnBack();
+		TestGame.RunFrames(1);
+		Assert.Same(popup, SuperView.current.GetCurPopup());	// closes after its animation
+		TestGame.RunFrames(10);
+		Assert.NotSame(popup, SuperView.current.GetCurPopup());
 		UIDice.current.OnBtnDice();
 		Assert.Equal("You can roll the dice 1 time(s) a day. Come back tomorrow!", NextAlert());
 		Assert.Equal(1, ServerCalls("diceReward"));

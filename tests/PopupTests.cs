@@ -16,12 +16,6 @@ public class PopupTests
 		TestGame.RunFrames(2);
 	}
 
-	// A component that the scene set-up does not hold (the lobby's shop): its prefab, as its author made it.
-	static T Prefab<T>() where T : Component
-	{
-		return EngineHost.CreatePrefab(typeof(T).Name).AddComponent<T>();
-	}
-
 	// Downloaded, with the lobby open.
 	static void InLobby()
 	{
@@ -87,9 +81,13 @@ public class PopupTests
 		TestGame.RunFrames(1);
 		UIPopupPostTwitter twitter = (UIPopupPostTwitter)SuperView.current.GetCurPopup();
 		Assert.Equal("Playing the dating game", twitter.m_textTwitterText.text);
+		twitter.OnBtnPostTwitter();
+		Assert.Equal(Language.GetString("TWITTER_POST_POPUP_WAIT_MESSAGE"), TestGame.Alert());
 		Assert.True(TestGame.RunUntil(() => twitter.m_imageUpload.sprite != null && twitter.m_imageUpload.sprite.name == "30001_0101_en"));
 		twitter.OnBtnPostTwitter();
 		Assert.True(TestGame.RunUntil(() => App.user.HasEvent(3025)));
+		Assert.Contains(SocialServiceStandIn.Requests, r => r.StartsWith("TwitterPostStatusUpdate Playing the dating game image=") && !r.EndsWith("=0"));
+		Assert.DoesNotContain(twitter, new object[] { SuperView.current.GetCurPopup() });
 	}
 
 	[Fact]
@@ -108,65 +106,6 @@ public class PopupTests
 			Assert.Equal(Language.GetString("EVENT_NOT_ACTIVE_MESSAGE"), TestGame.Alert());
 		}
 		Assert.Empty(SocialServiceStandIn.Requests.FindAll(r => !r.StartsWith("Init")));
-	}
-
-	[Fact]
-	public void TheTwitterPopupWaitsForItsLocalisedImageThenPostsAndCallsBack()
-	{
-		TestGame.StartLoggedIn();
-		string strResult = null;
-		object objArg = null;
-		SuperView.current.PushPostTwitterPopup("Hello", EngineHost.ServerUrl + "/img/pic_jp.jpg", 7, (d, a) => { strResult = d; objArg = a; });
-		TestGame.RunFrames(1);
-		UIPopupPostTwitter popup = (UIPopupPostTwitter)SuperView.current.GetCurPopup();
-		popup.OnBtnPostTwitter();
-		Assert.Equal(Language.GetString("TWITTER_POST_POPUP_WAIT_MESSAGE"), TestGame.Alert());
-		Assert.True(TestGame.RunUntil(() => popup.m_imageUpload.sprite != null && popup.m_imageUpload.sprite.name == "pic_en"));
-
-		popup.OnBtnPostTwitter();
-		Assert.True(TestGame.RunUntil(() => strResult != null));
-		Assert.Equal("<rc>1</rc>", strResult);
-		Assert.Equal(7, objArg);
-		Assert.Contains(SocialServiceStandIn.Requests, r => r.StartsWith("TwitterPostStatusUpdate Hello image=") && !r.EndsWith("=0"));
-		Assert.DoesNotContain(popup, new object[] { SuperView.current.GetCurPopup() });
-	}
-
-	[Fact]
-	public void TheBackKeyOnTheLastViewOpensTheQuitPopupWhoseButtonsLinkAndQuit()
-	{
-		TestGame.StartLoggedIn();
-		SuperView.current.PopPopupAll();
-		while (SuperView.current.GetViewCount() > 1) SuperView.current.PopView();
-		TestGame.RunFrames(10);
-		EngineHost.PressKey(KeyCode.Escape);
-		TestGame.RunFrames(2);
-		UIPopupQuit popup = Assert.IsType<UIPopupQuit>(SuperView.current.GetCurPopup());
-
-		popup.OnBtnKakaoLink();
-		TestGame.RunFrames(2);
-		Assert.Contains("CallKakaoLink <Message>Play with me</Message>", NativePluginStandIn.Calls);
-		Assert.True(TestGame.RunUntil(() => TestGame.Alert() == "[Invite a friend] You got 500 gold!"));
-		popup.OnBtnQuit();
-		TestGame.RunFrames(2);
-		Assert.True(EngineHost.QuitRequested);
-	}
-
-	[Fact]
-	public void TheQuitAdPopupListsTheOtherAppsAndAClickOpensAndReportsIt()
-	{
-		TestGame.StartLoggedIn();
-		bool bDone = false;
-		GameObject.Find("2CatsManager").GetComponent<Common2catManager>().GetQADData((n, s) => bDone = true);
-		Assert.True(TestGame.RunUntil(() => bDone));
-		SuperView.current.PushQADPopup();
-		TestGame.RunFrames(2);
-		UIQuitAdPopup popup = Assert.IsType<UIQuitAdPopup>(SuperView.current.GetCurPopup());
-		Transform scroll = popup.Scroll.transform;
-		Assert.Equal(new[] { "Other game", "Another game" }, new[] { scroll.GetChild(0).Find("Text").GetComponent<Text>().text, scroll.GetChild(1).Find("Text").GetComponent<Text>().text });
-
-		scroll.GetChild(1).GetComponent<Button>().onClick.Invoke();
-		Assert.True(TestGame.RunUntil(() => TestGame.Server.Statistics.ContainsKey("QAD_LINK")));
-		Assert.Equal("market://details?id=com.example.another", EngineHost.LastOpenedURL);
 	}
 
 	[Fact]
@@ -295,53 +234,6 @@ public class PopupTests
 		UILobby.current.OnBtnEndingReward();
 		TestGame.RunFrames(2);
 		Assert.IsType<UIEndingReward>(SuperView.current.GetCurPopup());
-	}
-
-	[Fact]
-	public void AlertsShowOneOrTwoButtonsAndAnswerOnlyOnceOpened()
-	{
-		TestGame.StartLoggedIn();
-		SuperView.current.PopPopupAll();
-		int nButton = -9;
-		SuperView.current.PushPopupAlert("Sure?", (n, a) => nButton = n + (int)a, "OK", "Cancel", 10);
-		TestGame.RunFrames(1);
-		UIPopupAlert2 alert = (UIPopupAlert2)SuperView.current.GetCurPopup();
-		Assert.Equal(new[] { false, true }, Array.ConvertAll(alert.m_objType, o => o.activeSelf));
-		alert.OnBtnOK();
-		TestGame.RunFrames(10);
-		Assert.Same(alert, SuperView.current.GetCurPopup());
-		alert.OnBtnCancel();
-		TestGame.RunFrames(10);
-		Assert.Equal(11, nButton);
-		Assert.Null(SuperView.current.GetCurPopup());
-		SuperView.current.PushPopupAlert("Done");
-		TestGame.RunFrames(1);
-		Assert.Equal(new[] { true, false }, Array.ConvertAll(((UIPopupAlert2)SuperView.current.GetCurPopup()).m_objType, o => o.activeSelf));
-	}
-
-	[Fact]
-	public void TheDiceResultShowsTheHerosBackgroundAndVoiceAndClosesAfterItsAnimation()
-	{
-		Downloaded();
-		App.game.nHeroIndex = 3;
-		SuperView.current.PushLobbyView();
-		TestGame.RunFrames(2);
-		Sprite[] sprites = UIDice.current.m_objPopupDiceResult.m_sprItems;
-		for (int i = 0; i < sprites.Length; i++) sprites[i] = Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero);
-		UIDice.current.OnBtnDice();
-		Assert.True(TestGame.RunUntil(() => UIPopupDiceResult.current != null));
-		TestGame.RunFrames(1);
-		UIPopupDiceResult popup = UIPopupDiceResult.current;
-		popup.OnBtnBack();
-		TestGame.RunFrames(10);
-		Assert.Same(popup, SuperView.current.GetCurPopup());
-		Assert.Same(sprites[2], popup.m_imagePopupBG.sprite);
-		Assert.Contains(SoundManager.current.Voice.clip.name, new[] { "dice_voice_4", "dice_voice_5" });
-		popup.OnBtnBack();
-		TestGame.RunFrames(1);
-		Assert.Same(popup, SuperView.current.GetCurPopup());
-		TestGame.RunFrames(10);
-		Assert.Null(SuperView.current.GetCurPopup());
 	}
 
 	[Fact]

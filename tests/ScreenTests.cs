@@ -243,6 +243,7 @@ public class ScreenTests
 		prolog.gameObject.SendMessage("OnCilck");	// the card's animation event lets its tap through
 		prolog.Onbtn();
 		Assert.Equal(Language.GetString("HERO_1_NAME"), UIGame.current.m_textName.text);
+		int nFads = 0;	// a scene's end shows the interstitial once loaded, else loads it; a closed one loads the next
 		for(int nScene = 1; nScene < 6; nScene++) {
 			if(nScene > 1) {
 				UISelectHero.current.OnStartBtn();
@@ -253,10 +254,12 @@ public class ScreenTests
 				Assert.Equal((Color)new Color32(0xFC, 0xCC, 0xE7, 255), GameObject.Find("SceneInfoManager(Clone)").GetComponent<SceneInfoManager>().ShadowImg.color);
 			for(int i = 0; i < 5 && UISelectHero.current == null; i++) UIGame.current.OnBtnNext();
 			Assert.Equal(nScene + 1, App.game.HeroInfos[0].nScene);
+			if(AdStandIn.LastInterstitial.Showing) nFads++;
 			TestGame.RunFrames(2);
 		}
 		UISelectHero.current.OnStartBtn();
 		Assert.Equal(Language.GetString("SELECT_2") + " : 30%", UISelectHero.current.DatePopup.transform.Find("Okay").GetComponent<Text>().text);
+		Assert.True(nFads > 0);
 		Assert.True(TestGame.RunUntil(() => AdStandIn.LastInterstitial.IsLoaded()));
 	}
 
@@ -314,14 +317,13 @@ public class ScreenTests
 	}
 
 	[Fact]
-	public void OptionsStoreAndApplyVolumesPushNameLinksAndLanguage()
+	public void OptionsStoreAndApplyVolumesPushNameLinksAndLanguageAndTheyAndTheSaveSurviveARestart()
 	{
 		Updated();
-		Text textMain = new GameObject("Lang").AddComponent<Text>();
-		textMain.transform.SetParent(UIMain.current.transform);
-		LanguageSelector selector = textMain.gameObject.AddComponent<LanguageSelector>();
-		selector.TargetText = textMain;
-		selector.LanguageStrings = new string[] { "ko", "en", "tw", "jp" };
+		int nUserNo = App.user.nUserNo;
+		App.game.nHeroIndex = 2;
+		App.game.HeroInfos[1].nScene = 3;
+		App.game.SetLovePoint(2, 40);
 		SuperView.current.PushOptionPopup();
 		TestGame.RunFrames(2);
 		UIPopupOption popup = UIPopupOption.current;
@@ -348,9 +350,11 @@ public class ScreenTests
 		popup.OnVoiceSample();
 		Assert.StartsWith("lobby_voice_", SoundManager.current.Voice.clip.name);
 
+		popup.SelectLanguage(0);
+		Assert.Equal("확인", Language.GetString("POPUP_OK"));
 		popup.SelectLanguage(3);
 		Assert.Equal(3, DataManager.GetInt("SELECTED_LANGUAGE", -1));
-		Assert.Equal("jp", textMain.text);
+		Assert.Equal("レオ", Language.GetString("HERO_1_NAME"));
 
 		popup.NameField.text = "Al'i\"ce";
 		popup.OnChangeName();
@@ -359,8 +363,18 @@ public class ScreenTests
 		TestGame.RunFrames(2);
 		Assert.Null(UIPopupOption.current);
 		Assert.Equal("Alice", App.game.strPlayerName);
+		Assert.True(TestGame.RunUntil(() => TestGame.Server.GetUser(nUserNo).strExtra.Contains("Alice")));
+
 		TestGame.Restart();
-		Assert.Equal("Alice", DataManager.shared().appData.game.strPlayerName);
+		Assert.True(TestGame.RunUntil(() => App.user.bLogin));
+		Assert.Equal("レオ", Language.GetString("HERO_1_NAME"));
+		Assert.Equal("Alice", App.game.strPlayerName);
+		Assert.Equal(2, App.game.nHeroIndex);
+		Assert.Equal(3, App.game.HeroInfos[1].nScene);
+		Assert.Equal(40, App.game.GetLovePoint(2, true));
+		Assert.Equal(0.25f, App.option.BGMVolume);
+		Assert.Equal(0.25f, SoundManager.current.BGM.volume);
+		Assert.False(App.option.bPushEnable);
 	}
 
 	[Fact]

@@ -5,14 +5,23 @@ using Xunit;
 public class StartTests
 {
 	[Fact]
-	public void TheLaunchReachesTheLogoViewThroughTheServer()
+	public void TheLaunchReachesTheLogoViewThroughTheServerAndTwoLaunchesOnOneDayCountTwoAndAreBothReported()
 	{
 		TestGame.Fresh();
 		Assert.True(TestGame.RunUntil(() => SuperView.current != null && SuperView.current.GetCurView() is UILogo));
 		Assert.Contains("getAppData", TestGame.Server.Calls);
-		Assert.Contains("userAppLaunch", TestGame.Server.Calls);
-		DataTable launches = DataManager.shared().appData.dbItem.dbItem.ExecuteQuery("SELECT * FROM AppLaunchLog");
-		Assert.Equal(1, launches.Rows.Count);
+		TestGame.Restart();
+		Assert.True(TestGame.RunUntil(() => SuperView.current != null && SuperView.current.GetCurView() is UILogo));
+		DBItem db = DataManager.shared().appData.dbItem;
+		DataTable days = db.dbItem.ExecuteQuery("SELECT LaunchCount FROM AppLaunch");
+		Assert.Equal(1, days.Rows.Count);
+		Assert.Equal("2", days.Rows[0]["LaunchCount"].ToString());
+		DataTable log = db.dbItem.ExecuteQuery("SELECT TodayFirstLaunch, Reported FROM AppLaunchLog ORDER BY AppLaunchLogNo");
+		Assert.Equal(2, log.Rows.Count);
+		Assert.Equal("1", log.Rows[0]["TodayFirstLaunch"].ToString());
+		Assert.Equal("0", log.Rows[1]["TodayFirstLaunch"].ToString());
+		Assert.Equal("", db.GetNotReportedLaunchData());
+		Assert.Equal(2, TestGame.Server.Calls.FindAll(c => c == "userAppLaunch").Count);
 	}
 
 	[Fact]

@@ -74,11 +74,16 @@ public static class TestGame
 		return alert != null ? alert.AlertMessage : null;
 	}
 
-	// The navigator's loading overlay is showing.
+	// The navigator's loading overlay, its child "PopupLoading", is showing. The engine stand-in now fills the
+	// navigator's private overlay field with a blank child named "m_objPopupLoading", so both names are read;
+	// children are read one by one, as Find on the scene's placeholder would make a blank child of the name.
 	public static bool Loading()
 	{
-		GameObject obj = (GameObject)typeof(HSuperView).GetField("m_objPopupLoading", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(SuperView.current);
-		return obj != null && obj.activeInHierarchy;
+		Transform tranView = SuperView.current.transform;
+		for (int i = 0; i < tranView.childCount; i++)
+			if (tranView.GetChild(i).name.EndsWith("PopupLoading"))
+				return tranView.GetChild(i).gameObject.activeInHierarchy;
+		return false;
 	}
 
 	static void Assert(bool a_b, string a_strWhat)

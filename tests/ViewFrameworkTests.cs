@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
@@ -11,10 +12,12 @@ public class ViewFrameworkTests
 	}
 
 	// From the login view (whose terms popup the back key cannot close) through the guest button to
-	// the main view, then the "download complete" alert and the attendance popup are closed.
-	static SuperView ToMain()
+	// the main view (the server's app values may turn the banner on), then the "download complete" alert and the attendance popup are closed.
+	static SuperView ToMain(bool a_bBanner = false)
 	{
 		TestGame.Fresh();
+		if (a_bBanner)
+			TestGame.Server.SetAppValue("ADMOB_USE_BANNER", "1");
 		Assert.True(TestGame.RunUntil(() => SuperView.current != null && SuperView.current.GetCurPopup() is UIPopupTerm));
 		TestGame.RunFrames(7);
 		Escape();
@@ -49,8 +52,19 @@ public class ViewFrameworkTests
 		Assert.IsType<UIMain>(sv.GetCurView());
 		TestGame.RunFrames(7);
 		Escape();
-		Assert.IsType<UIPopupQuit>(sv.GetCurPopup());
+		UIPopupQuit popup = Assert.IsType<UIPopupQuit>(sv.GetCurPopup());
 		Assert.Equal(1, sv.GetViewCount());
+
+		// The quit popup's buttons: the invite link pays its event, quit quits.
+		TestGame.RunFrames(7);
+		popup.OnBtnKakaoLink();
+		TestGame.RunFrames(2);
+		Assert.Contains("CallKakaoLink <Message>Play with me</Message>", NativePluginStandIn.Calls);
+		Assert.True(TestGame.RunUntil(() => TestGame.Alert() == "[Invite a friend] You got 500 gold!"));
+		Assert.True(TestGame.RunUntil(() => TestGame.Server.Statistics.ContainsKey("KAKAO_LINK_TOTAL")));
+		popup.OnBtnQuit();
+		TestGame.RunFrames(2);
+		Assert.True(EngineHost.QuitRequested);
 	}
 
 	[Fact]
@@ -78,8 +92,7 @@ public class ViewFrameworkTests
 	[Fact]
 	public void TheBannerShowsOnTheMainViewOnlyWithoutAPopupAndUnlessTurnedOff()
 	{
-		SuperView sv = ToMain();
-		AdManager.current.InitAds(true, false, "banner-id", "fad-id");
+		SuperView sv = ToMain(true);
 		sv.PushOptionPopup();
 		TestGame.RunFrames(3);
 		Assert.False(BannerShown());
@@ -112,6 +125,7 @@ public class ViewFrameworkTests
 		sv.PushPopupAlert("Sure?", cb, "OK", "Cancel", "a");
 		TestGame.RunFrames(1);
 		UIPopupAlert2 alert = (UIPopupAlert2)sv.GetCurPopup();
+		Assert.Equal(new[] { false, true }, Array.ConvertAll(alert.m_objType, o => o.activeSelf));	// two buttons
 		alert.OnBtnOK();
 		TestGame.RunFrames(5);
 		Assert.Empty(results);
@@ -127,6 +141,7 @@ public class ViewFrameworkTests
 		TestGame.RunFrames(5);
 		sv.PushPopupAlert("Sure?", cb, "OK", "", "c");
 		TestGame.RunFrames(6);
+		Assert.Equal(new[] { true, false }, Array.ConvertAll(((UIPopupAlert2)sv.GetCurPopup()).m_objType, o => o.activeSelf));	// one button
 		Escape();
 		TestGame.RunFrames(5);
 		Assert.Equal(new[] { "0:a:False", "1:b:False", "-1:c:False" }, results);
