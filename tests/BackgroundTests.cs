@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -8,16 +9,16 @@ public class BackgroundTests
 	static SuperView SV => SuperView.current;
 	static DataManager.AppData App => DataManager.shared().appData;
 	static GameServer.ServerStandIn Srv => TestGame.Server;
-	static void Wait(System.Func<bool> a_cond) { Assert.True(TestGame.RunUntil(a_cond)); }
-	static int Count(string a_f) { return Srv.Calls.Count(c => c == a_f); }
+	static void Wait(System.Func<bool> a_funcDone) { Assert.True(TestGame.RunUntil(a_funcDone)); }
+	static int Count(string a_strF) { return Srv.Calls.Count(c => c == a_strF); }
 	static void Shown() { Wait(() => SV != null && SV.GetCurView() != null); }
 	static void Launch(System.Action a_before)
 	{
 		Shown();
 		a_before?.Invoke();
-		bool b = false;
-		AppManager.current.TryGuestLogin(r => b = r);
-		Wait(() => b);
+		bool bDone = false;
+		AppManager.current.TryGuestLogin(bResult => bDone = bResult);
+		Wait(() => bDone);
 		SV.PopPopupAll();
 	}
 
@@ -26,34 +27,34 @@ public class BackgroundTests
 	{
 		TestGame.Fresh();
 		NativeManager.CallToast("early");
-		var calls = NativePluginStandIn.Calls;
-		Launch(() => Assert.Equal("CallGameLoadComplete", calls[0]));
-		Assert.DoesNotContain("CallToast early", calls);
+		List<string> ltCalls = NativePluginStandIn.Calls;
+		Launch(() => Assert.Equal("CallGameLoadComplete", ltCalls[0]));
+		Assert.DoesNotContain("CallToast early", ltCalls);
 
 		NativeManager.CallToast("a"); NativeManager.CallToast("b");
 		TestGame.RunFrames(1);
-		Assert.Equal(new[] { "CallToast a", "CallToast b" }, calls.Skip(calls.Count - 2));
+		Assert.Equal(new[] { "CallToast a", "CallToast b" }, ltCalls.Skip(ltCalls.Count - 2));
 
-		var nm = NativeManager.share();
+		NativeManager native = NativeManager.share();
 		int nPush = Count("updatePushInfo");
-		for (int i = 0; i < 2; i++) nm.OnPushInfo("<enable>Y</enable><key>key2</key><uuid>u2</uuid>");
+		for (int i = 0; i < 2; i++) native.OnPushInfo("<enable>Y</enable><key>key2</key><uuid>u2</uuid>");
 		Wait(() => Count("updatePushInfo") == nPush + 1);
-		nm.OnProcessIABReport("<pid>gold1</pid><orderid>o-1</orderid>");
+		native.OnProcessIABReport("<pid>gold1</pid><orderid>o-1</orderid>");
 		Wait(() => Srv.ReportedPurchases.Contains("gold1`o-1"));
 
-		nm.OnShowLoadingPopup("1"); Assert.True(TestGame.Loading());
-		nm.OnShowLoadingPopup("0");
+		native.OnShowLoadingPopup("1"); Assert.True(TestGame.Loading());
+		native.OnShowLoadingPopup("0");
 		// The offer wall pauses the app; the plugin's resume hides the free-charge loading.
 		AppManager.current.CallFreeCharge(0);
 		Assert.True(TestGame.Loading());
 		Wait(() => !TestGame.Loading());
 
 		bool? bYes = null; int nGoogle = 0; string strImage = null;
-		NativeManager.CallYesNoAlert("q", "y", "n", b => bYes = b);
-		NativeManager.CallGoogleLogin(s => nGoogle++);
-		NativeManager.CallSelectImage(p => strImage = p);
+		NativeManager.CallYesNoAlert("q", "y", "n", bResult => bYes = bResult);
+		NativeManager.CallGoogleLogin(strResult => nGoogle++);
+		NativeManager.CallSelectImage(strPath => strImage = strPath);
 		Wait(() => bYes == true && nGoogle == 1 && strImage?.EndsWith("select_image.png") == true);
-		nm.OnGoogleLoginResult("<rc>1</rc>");
+		native.OnGoogleLoginResult("<rc>1</rc>");
 		Assert.Equal(1, nGoogle);
 	}
 
@@ -66,14 +67,14 @@ public class BackgroundTests
 		Launch(null);
 		Wait(() => SV.GetCurPopup() is UIFADManager);
 		UIFADManager fad = (UIFADManager)SV.GetCurPopup();
-		Common2catManager c2 = GameObject.Find("2CatsManager").GetComponent<Common2catManager>();
-		Assert.Same(c2.m_fadFileSprite, fad.m_imgAd.sprite);
+		Common2catManager cats = GameObject.Find("2CatsManager").GetComponent<Common2catManager>();
+		Assert.Same(cats.m_fadFileSprite, fad.m_imgAd.sprite);
 		Assert.NotNull(fad.m_imgAd.sprite);
 		fad.OnBtnAd();
 		Assert.Equal("market://details?id=com.example.another", EngineHost.LastOpenedURL);
 		Assert.IsNotType<UIFADManager>(SV.GetCurPopup());
 
-		Wait(() => c2.qad != null);
+		Wait(() => cats.qad != null);
 		SV.PopPopupAll();
 		while (SV.GetViewCount() > 1) SV.PopView();
 		TestGame.RunFrames(10);
@@ -99,7 +100,8 @@ public class BackgroundTests
 		Assert.Equal("Minjun\nSeojun\nDoyun\nHaru\nJiho\n", view.m_textList.text);
 		view.OnBtnAvatar(3);
 		MessageVoiceItem voice = view.GetComponentInChildren<MessageVoiceItem>();
-		Assert.Equal(("", "Haru"), (view.m_textMessages.text, voice.Namelabel.text));
+		Assert.Equal("", view.m_textMessages.text);
+		Assert.Equal("Haru", voice.Namelabel.text);
 		voice.Play();
 		Assert.True(SoundManager.current.Voice.isPlaying);
 		voice.PlayBtn.GetComponent<Button>().onClick.Invoke();
@@ -140,19 +142,22 @@ public class BackgroundTests
 		SaveDataItem game = App.game;
 		game.nHeroIndex = 2; game.HeroInfos[1].nLovePoint = 40;
 		game.SaveData();
-		var user = Srv.GetUser(App.user.nUserNo);
+		GameServer.ServerStandIn.User user = Srv.GetUser(App.user.nUserNo);
 		Wait(() => App.user.saveVersion == 1);
-		Assert.Equal((2, "1`40`0`0`0"), (user.nHeroNum, user.arrPoints[1]));
+		Assert.Equal(2, user.nHeroNum);
+		Assert.Equal("1`40`0`0`0", user.arrPoints[1]);
 
 		int nRc = 0;
 		user.arrPoints[1] = "5`70`0`0`0";
-		App.server.GetGameData(user.nUserNo, (rc, s) => nRc = rc);
+		App.server.GetGameData(user.nUserNo, (nRcode, strData) => nRc = nRcode);
 		Wait(() => nRc == 1);
 		Assert.Equal(40, game.HeroInfos[1].nLovePoint);
 		user.nSaveVersion = 2; nRc = 0;
-		App.server.GetGameData(user.nUserNo, (rc, s) => nRc = rc);
+		App.server.GetGameData(user.nUserNo, (nRcode, strData) => nRc = nRcode);
 		Wait(() => nRc == 1);
-		Assert.Equal((70, 5, 2), (game.HeroInfos[1].nLovePoint, game.HeroInfos[1].nScene, App.user.saveVersion));
+		Assert.Equal(70, game.HeroInfos[1].nLovePoint);
+		Assert.Equal(5, game.HeroInfos[1].nScene);
+		Assert.Equal(2, App.user.saveVersion);
 		Assert.Contains("<lp2>5`70", DataManager.GetString("GAME_DATA", ""));
 	}
 
@@ -165,14 +170,14 @@ public class BackgroundTests
 		NativeManager.CallKakaoStory("msg", "http://img");
 		DataManager.ReportRenletoStatistics("RENLETO_OPEN");
 		string strUpload = null;
-		App.server.FileUpload("shot.png", new byte[] { 1, 2, 3 }, "cap", (rc, s) => strUpload = rc + s);
+		App.server.FileUpload("shot.png", new byte[] { 1, 2, 3 }, "cap", (nRcode, strData) => strUpload = nRcode + strData);
 		Wait(() => Srv.Logs.Count > 0 && strUpload != null
 			&& new[] { "KAKAO_LINK_TOTAL", "KAKAO_STORY_TOTAL", "RENLETO_OPEN" }.All(Srv.Statistics.ContainsKey));
 		Assert.EndsWith(": hello log", Srv.Logs[0]);
 		Assert.Matches("^1.*/files/upload/cap/shot.png", strUpload);
 
 		App.dbItem.WriteLog("a b", "", "");
-		var row = App.dbItem.dbItem.ExecuteQuery("SELECT * FROM UserLog").Rows[0];
+		System.Data.DataRow row = App.dbItem.dbItem.ExecuteQuery("SELECT * FROM UserLog").Rows[0];
 		Assert.Equal("info none a%20b", row["UserLogName"] + " " + row["UserLogCat"] + " " + row["UserLogData"]);
 	}
 
@@ -184,39 +189,43 @@ public class BackgroundTests
 		SceneSetup.Build();
 		TestGame.RunFrames(1);
 		Assert.Equal(3, Language.LANGUAGE_TYPE);
-		AppValues v = App.appValue;
+		AppValues values = App.appValue;
 		string strTiers = "";
-		foreach (string k in "RESOLUTION SCALE_BG SCALE_ACTOR SCALE_EXTRA SCALE_ILLUST SPRITE_CACHE_SIZE AUDIO_CACHE_SIZE PRELOAD_LINE_COUNT".Split(' '))
-			strTiers += "<RES_FILE_" + k + ">" + (k == "RESOLUTION" ? "450,720,1080" : "2,1.5,0.75") + "</RES_FILE_" + k + ">";
-		v.FromRenletoDataString("<CDN_URL>http://cdn.test</CDN_URL><FILE_URL>http://file.test</FILE_URL>");
-		foreach (var t in new[] { (1000, 0.75f, "900"), (700, 1.5f, "720"), (2000, 1.5f, "720") })
+		foreach (string strKey in "RESOLUTION SCALE_BG SCALE_ACTOR SCALE_EXTRA SCALE_ILLUST SPRITE_CACHE_SIZE AUDIO_CACHE_SIZE PRELOAD_LINE_COUNT".Split(' '))
+			strTiers += "<RES_FILE_" + strKey + ">" + (strKey == "RESOLUTION" ? "450,720,1080" : "2,1.5,0.75") + "</RES_FILE_" + strKey + ">";
+		values.FromRenletoDataString("<CDN_URL>http://cdn.test</CDN_URL><FILE_URL>http://file.test</FILE_URL>");
+		int[] arrHeights = { 1000, 700, 2000 };
+		float[] arrScales = { 0.75f, 1.5f, 1.5f };
+		string[] arrTiers = { "900", "720", "720" };
+		for (int i = 0; i < arrHeights.Length; i++)
 		{
-			Screen.SetResolution(450, t.Item1, true);
-			v.FromDataString(strTiers);
-			Assert.Equal(t.Item2, v.fSprRenScaleActor);
-			Assert.Equal("http://cdn.test/" + v.strAppPackageName + "/" + t.Item3 + "/a.png", v.ConvertUrl("http://cdn.storyhost.example/[PKG_NAME]/[RESOLUTION]/a.png"));
+			Screen.SetResolution(450, arrHeights[i], true);
+			values.FromDataString(strTiers);
+			Assert.Equal(arrScales[i], values.fSprRenScaleActor);
+			Assert.Equal("http://cdn.test/" + values.strAppPackageName + "/" + arrTiers[i] + "/a.png", values.ConvertUrl("http://cdn.storyhost.example/[PKG_NAME]/[RESOLUTION]/a.png"));
 		}
-		v.FromDataString("<NOTICE_LIST>3`5</NOTICE_LIST><FREE_CHARGE_MAIN_INDEX>2</FREE_CHARGE_MAIN_INDEX><FREE_CHARGE_INDEX_1>4</FREE_CHARGE_INDEX_1>"
+		values.FromDataString("<NOTICE_LIST>3`5</NOTICE_LIST><FREE_CHARGE_MAIN_INDEX>2</FREE_CHARGE_MAIN_INDEX><FREE_CHARGE_INDEX_1>4</FREE_CHARGE_INDEX_1>"
 			+ "<FREE_CHARGE_MAIN_INDEX_IOS>3</FREE_CHARGE_MAIN_INDEX_IOS><SHARE_REPLACE_STRINGS><repstr>a`b`c`d</repstr></SHARE_REPLACE_STRINGS>"
 			+ "<FileUrlItems><fileurlitem><Name>g</Name><Url>[FILE_URL]/g</Url><Extra>x</Extra></fileurlitem></FileUrlItems>");
 		Assert.Equal(new[] { 3, 5 }, App.tmp.ltRemainNotices);
-		Assert.Equal((2, 4, 2), (v.nFreeChargeMainIndex, v.nFreeChargeIndex[0], v.nFreeChargeIndex[1]));
-		Assert.Equal(("http://file.test/g", "x", ""), (v.GetFileUrl("g"), v.GetFileExtra("g"), v.GetFileUrl("h")));
-		Assert.Equal("d!", v.ConvertShareReplaceString("a!"));
+		Assert.Equal(new[] { 2, 4, 2 }, new[] { values.nFreeChargeMainIndex, values.nFreeChargeIndex[0], values.nFreeChargeIndex[1] });
+		Assert.Equal(new[] { "http://file.test/g", "x", "" }, new[] { values.GetFileUrl("g"), values.GetFileExtra("g"), values.GetFileUrl("h") });
+		Assert.Equal("d!", values.ConvertShareReplaceString("a!"));
 		Language.LANGUAGE_TYPE = 0;
-		Assert.Equal("a!", v.ConvertShareReplaceString("a!"));
+		Assert.Equal("a!", values.ConvertShareReplaceString("a!"));
 
 		DataManager.bIsIOS = true; DataManager.bIsAndroid = false;
-		v.FromDataString("<FREE_CHARGE_MAIN_INDEX_IOS>3</FREE_CHARGE_MAIN_INDEX_IOS>");
-		Assert.Equal((3, 1), (v.nFreeChargeMainIndex, v.nFreeChargeIndex[0]));
+		values.FromDataString("<FREE_CHARGE_MAIN_INDEX_IOS>3</FREE_CHARGE_MAIN_INDEX_IOS>");
+		Assert.Equal(new[] { 3, 1 }, new[] { values.nFreeChargeMainIndex, values.nFreeChargeIndex[0] });
 		EventBannerItem banner = new EventBannerItem();
 		banner.FromDataString("1`2`x`10`p"); Assert.False(banner.bActive);
 		banner.FromDataString("1`2`x`20`p"); Assert.True(banner.bActive);
 
 		AppInfoDBItem db = new AppInfoDBItem();
 		db.Init("appinfo-test.db", new System.Net.Http.HttpClient().GetByteArrayAsync(Srv.Url + "/files/appinfo.db").Result);
-		var pos = db.GetPosInfo("class_bg");
-		Assert.Equal(("sliced/class_bg", 450f, 800f), (pos.strResPath, pos.fWidth, pos.fHeight));
+		AppInfoDBItem.PosInfo pos = db.GetPosInfo("class_bg");
+		Assert.Equal("sliced/class_bg", pos.strResPath);
+		Assert.Equal(new[] { 450f, 800f }, new[] { pos.fWidth, pos.fHeight });
 		Assert.Equal(db.dbItem.ExecuteQuery("SELECT ResNo FROM SlicedInfo").Rows.Count, db.GetPosDataItemCount());
 	}
 }

@@ -25,10 +25,10 @@ public static class TestGame
 		Directory.CreateDirectory(EngineHost.DataFolder);
 		EngineHost.Reset();
 		RestoreStatics();
-		foreach (Type t in typeof(EngineHost).Assembly.GetTypes())
+		foreach (Type type in typeof(EngineHost).Assembly.GetTypes())
 		{
-			MethodInfo reset = t.GetMethod("Reset", BindingFlags.Public | BindingFlags.Static, null, Type.EmptyTypes, null);
-			if (reset != null && t != typeof(EngineHost)) reset.Invoke(null, null);
+			MethodInfo reset = type.GetMethod("Reset", BindingFlags.Public | BindingFlags.Static, null, Type.EmptyTypes, null);
+			if (reset != null && type != typeof(EngineHost)) reset.Invoke(null, null);
 		}
 		if (a_bServer)
 		{
@@ -61,7 +61,7 @@ public static class TestGame
 		Fresh();
 		Assert(RunUntil(() => SuperView.current != null && SuperView.current.GetCurView() != null), "launch");
 		bool bDone = false, bResult = false;
-		AppManager.current.TryGuestLogin(b => { bDone = true; bResult = b; });
+		AppManager.current.TryGuestLogin(bLogin => { bDone = true; bResult = bLogin; });
 		Assert(RunUntil(() => bDone) && bResult, "guest log-in");
 		RunFrames(3);
 		SuperView.current.PopPopupAll();
@@ -86,14 +86,14 @@ public static class TestGame
 		return false;
 	}
 
-	static void Assert(bool a_b, string a_strWhat)
+	static void Assert(bool a_bDone, string a_strWhat)
 	{
-		if (!a_b) throw new Exception("TestGame: " + a_strWhat + " did not finish");
+		if (!a_bDone) throw new Exception("TestGame: " + a_strWhat + " did not finish");
 	}
 
-	public static bool RunUntil(Func<bool> a_cond, float a_fSeconds = 20f)
+	public static bool RunUntil(Func<bool> a_funcDone, float a_fSeconds = 20f)
 	{
-		return EngineHost.RunUntil(a_cond, a_fSeconds);
+		return EngineHost.RunUntil(a_funcDone, a_fSeconds);
 	}
 
 	public static void RunFrames(int a_nCount)
@@ -104,21 +104,21 @@ public static class TestGame
 
 	static IEnumerable<FieldInfo> GameStatics()
 	{
-		foreach (Type t in typeof(AppManager).Assembly.GetTypes())
+		foreach (Type type in typeof(AppManager).Assembly.GetTypes())
 		{
-			if (t.IsGenericTypeDefinition) continue;
-			foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-				if (!f.IsLiteral && !f.IsInitOnly) yield return f;
+			if (type.IsGenericTypeDefinition) continue;
+			foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				if (!field.IsLiteral && !field.IsInitOnly) yield return field;
 		}
 	}
 
 	static Dictionary<FieldInfo, object> SnapshotStatics()
 	{
 		Dictionary<FieldInfo, object> dic = new Dictionary<FieldInfo, object>();
-		foreach (FieldInfo f in GameStatics())
+		foreach (FieldInfo field in GameStatics())
 		{
-			object v = f.GetValue(null);
-			dic[f] = v is Array ? ((Array)v).Clone() : v;
+			object value = field.GetValue(null);
+			dic[field] = value is Array ? ((Array)value).Clone() : value;
 		}
 		return dic;
 	}
@@ -126,14 +126,14 @@ public static class TestGame
 	// Every static field goes back to its first value; collections start empty again.
 	static void RestoreStatics()
 	{
-		foreach (KeyValuePair<FieldInfo, object> kv in s_dicInitialStatics)
+		foreach (KeyValuePair<FieldInfo, object> pair in s_dicInitialStatics)
 		{
-			object v = kv.Value;
-			if (v is Array)
-				v = ((Array)v).Clone();
-			else if (v is ICollection)
-				v = Activator.CreateInstance(v.GetType());
-			kv.Key.SetValue(null, v);
+			object value = pair.Value;
+			if (value is Array)
+				value = ((Array)value).Clone();
+			else if (value is ICollection)
+				value = Activator.CreateInstance(value.GetType());
+			pair.Key.SetValue(null, value);
 		}
 	}
 }
