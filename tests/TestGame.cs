@@ -74,16 +74,11 @@ public static class TestGame
 		return alert != null ? alert.AlertMessage : null;
 	}
 
-	// The navigator's loading overlay, its child "PopupLoading", is showing. The engine stand-in now fills the
-	// navigator's private overlay field with a blank child named "m_objPopupLoading", so both names are read;
-	// children are read one by one, as Find on the scene's placeholder would make a blank child of the name.
+	// The navigator's loading overlay, its child "PopupLoading", is showing.
 	public static bool Loading()
 	{
-		Transform tranView = SuperView.current.transform;
-		for (int i = 0; i < tranView.childCount; i++)
-			if (tranView.GetChild(i).name.EndsWith("PopupLoading"))
-				return tranView.GetChild(i).gameObject.activeInHierarchy;
-		return false;
+		Transform tranLoading = SuperView.current.transform.Find("PopupLoading");
+		return tranLoading != null && tranLoading.gameObject.activeInHierarchy;
 	}
 
 	static void Assert(bool a_bDone, string a_strWhat)

@@ -282,6 +282,7 @@ namespace UnityEngine
 				foreach (FieldInfo fi in t.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
 				{
 					Type ft = fi.FieldType;
+					if (!fi.IsPublic && !fi.IsDefined(typeof(SerializeField), false)) continue;
 					if (!ft.IsClass || ft.IsArray || !IsEngineType(ft) || fi.GetValue(a_c) != null) continue;
 					object val = null;
 					if (ft == typeof(Sprite)) val = Sprite.Blank(fi.Name);
