@@ -16,9 +16,7 @@ public class BackgroundTests
 	{
 		Shown();
 		a_before?.Invoke();
-		bool bDone = false;
-		AppManager.current.TryGuestLogin(bResult => bDone = bResult);
-		Wait(() => bDone);
+		TestGame.LogIn();
 		SV.PopPopupAll();
 	}
 
@@ -74,7 +72,7 @@ public class BackgroundTests
 		Assert.Equal("market://details?id=com.example.another", EngineHost.LastOpenedURL);
 		Assert.IsNotType<UIFADManager>(SV.GetCurPopup());
 
-		Wait(() => cats.qad != null);
+		Wait(() => cats.qad != null && UIMain.current != null && UIUpdate.current == null);
 		SV.PopPopupAll();
 		while (SV.GetViewCount() > 1) SV.PopView();
 		TestGame.RunFrames(10);

@@ -25,8 +25,6 @@ public class EconomyTests
 	static void Ready()
 	{
 		TestGame.StartLoggedIn();
-		Assert.Equal("Download complete.", NextAlert());
-		TestGame.RunFrames(3);
 	}
 
 	static int ServerCalls(string a_strF)

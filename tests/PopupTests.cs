@@ -9,11 +9,6 @@ public class PopupTests
 	static void Downloaded()
 	{
 		TestGame.StartLoggedIn();
-		SuperView.current.PushUpdateView();
-		// Long in game time: a frame waits only 5 ms for the server, and the machine may be busy.
-		Assert.True(TestGame.RunUntil(() => TestGame.Alert() == Language.GetString("DOWNLOAD_COMPLETE_POPUP_MESSAGE"), 120f));
-		SuperView.current.PopPopupAll();
-		TestGame.RunFrames(2);
 	}
 
 	// Downloaded, with the lobby open.

@@ -12,10 +12,6 @@ public class ScreenTests
 	static void Updated()
 	{
 		TestGame.StartLoggedIn();
-		SuperView.current.PushUpdateView();
-		Assert.True(TestGame.RunUntil(() => UIMain.current != null && UIUpdate.current == null));
-		AlertOK();
-		TestGame.RunFrames(3);
 	}
 
 	// The OK of the alert on top, once its opening animation lets it be tapped.
@@ -36,8 +32,8 @@ public class ScreenTests
 	[Fact]
 	public void UpdateDownloadsTheBundlesThenShowsTheMainView()
 	{
-		TestGame.StartLoggedIn();
-		SuperView.current.PushUpdateView();
+		TestGame.Fresh();
+		TestGame.LogIn();
 		TestGame.RunFrames(1);
 		UIUpdate view = UIUpdate.current;
 		// The animation events: a hint of DOWNLOAD_LOADING_MESSAGE, no repeat within a round.
@@ -71,9 +67,9 @@ public class ScreenTests
 	[Fact]
 	public void UpdateWithABundleMissingOnTheServerFailsAndOkCallsTheNativeBack()
 	{
-		TestGame.StartLoggedIn();
+		TestGame.Fresh();
 		TestGame.Server.DroppedFiles.Add("voice");
-		SuperView.current.PushUpdateView();
+		TestGame.LogIn();
 		Assert.True(TestGame.RunUntil(() => TestGame.Alert() != null));
 		Assert.Equal(Language.GetString("UPDATE_FAILED_MESSAGE"), TestGame.Alert());
 		Assert.Null(UIMain.current);

@@ -55,14 +55,21 @@ public static class TestGame
 		SceneSetup.Build();
 	}
 
-	// The launch up to the logo view, then a guest log-in as the login view's button does it; the attendance popup closed.
+	// The launch up to the login view and its guest log-in button, on to the update view.
+	public static void LogIn()
+	{
+		Assert(RunUntil(() => UILogin.current != null), "launch");
+		UILogin.current.OnBtnGuestLogin();
+		Assert(RunUntil(() => UIUpdate.current != null), "guest log-in");
+	}
+
+	// Logged in, the update view's download run to the main view; its alert and the attendance popup closed.
 	public static void StartLoggedIn()
 	{
 		Fresh();
-		Assert(RunUntil(() => SuperView.current != null && SuperView.current.GetCurView() != null), "launch");
-		bool bDone = false, bResult = false;
-		AppManager.current.TryGuestLogin(bLogin => { bDone = true; bResult = bLogin; });
-		Assert(RunUntil(() => bDone) && bResult, "guest log-in");
+		LogIn();
+		// Long in game time: a frame waits only 5 ms for the server, and the machine may be busy.
+		Assert(RunUntil(() => UIMain.current != null && UIUpdate.current == null, 120f), "update");
 		RunFrames(3);
 		SuperView.current.PopPopupAll();
 	}
