@@ -122,27 +122,9 @@ namespace GameServer
 		/// <summary>Event numbers that a test has ended: eventReward answers 103 for them.</summary>
 		public HashSet<int> EndedEvents { get; } = new HashSet<int>();
 
-		public List<User> Users { get { lock(m_lock) return new List<User>(m_ltUsers); } }
-
 		public User GetUser(int a_nUserNo)
 		{
 			lock(m_lock) return m_ltUsers.FirstOrDefault(u => u.nUserNo == a_nUserNo);
-		}
-
-		/// <summary>Puts a gift in the user's gift box.</summary>
-		public Gift AddGift(int a_nUserNo, string a_strType, string a_strData, string a_strMessage)
-		{
-			lock(m_lock)
-			{
-				User user = m_ltUsers.FirstOrDefault(u => u.nUserNo == a_nUserNo);
-				return user == null ? null : NewGift(user, a_strType, a_strData, string.Empty, a_strMessage, "GM", 30);
-			}
-		}
-
-		/// <summary>Whether the coupon code was used.</summary>
-		public bool IsCouponUsed(string a_strCode)
-		{
-			lock(m_lock) return m_dicCouponUsed.ContainsKey(a_strCode.Trim().ToUpperInvariant());
 		}
 
 		/// <summary>Replaces an app value of the data file (KEY=value in [app]) for the next launches.</summary>

@@ -63,7 +63,6 @@ namespace UnityEngine
 		public static void PressKey(KeyCode a_key) { Input.s_pendingKeys.Add(a_key); }
 		public static void SetTouches(params Touch[] a_touches) { Input.s_pendingTouches = a_touches; }
 		public static void SetMouse(Vector3 a_pos, bool a_bDown) { Input.s_pendingMousePos = a_pos; Input.s_bPendingMouse = a_bDown; }
-		public static void SetScreenSize(int a_nWidth, int a_nHeight) { Screen.width = a_nWidth; Screen.height = a_nHeight; }
 		public static void Pause(bool a_bPause)
 		{
 			foreach (MonoBehaviour mb in s_behaviours.ToArray())

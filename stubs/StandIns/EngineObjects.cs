@@ -29,8 +29,6 @@ namespace UnityEngine
 
 		public static T Instantiate<T>(T a_original) where T : Object { return (T)EngineHost.Clone(a_original, null, null); }
 		public static T Instantiate<T>(T a_original, Vector3 a_pos, Quaternion a_rot) where T : Object { return (T)EngineHost.Clone(a_original, a_pos, a_rot); }
-		public static Object Instantiate(Object a_original) { return EngineHost.Clone(a_original, null, null); }
-		public static Object Instantiate(Object a_original, Vector3 a_pos, Quaternion a_rot) { return EngineHost.Clone(a_original, a_pos, a_rot); }
 		public static void Destroy(Object a_obj) { EngineHost.Destroy(a_obj, 0f); }
 		public static void Destroy(Object a_obj, float a_fDelay) { EngineHost.Destroy(a_obj, a_fDelay); }
 		public static void DontDestroyOnLoad(Object a_obj) { }
@@ -45,14 +43,11 @@ namespace UnityEngine
 		public GameObject gameObject { get { return m_go; } }
 		public Transform transform { get { return m_go.transform; } }
 		public override string name { get { return m_go.name; } set { m_go.name = value; } }
-		public string tag { get { return m_go.tag; } set { m_go.tag = value; } }
 
 		public T GetComponent<T>() { return m_go.GetComponent<T>(); }
-		public Component GetComponent(Type a_type) { return m_go.GetComponent(a_type); }
 		public T GetComponentInChildren<T>() { return m_go.GetComponentInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>() { return m_go.GetComponentsInChildren<T>(false); }
 		public T[] GetComponentsInChildren<T>(bool a_bIncludeInactive) { return m_go.GetComponentsInChildren<T>(a_bIncludeInactive); }
-		public void SendMessage(string a_strMethod) { m_go.SendMessage(a_strMethod); }
 		public void SendMessage(string a_strMethod, object a_arg) { m_go.SendMessage(a_strMethod, a_arg); }
 	}
 
@@ -77,8 +72,6 @@ namespace UnityEngine
 	public class MonoBehaviour : Behaviour
 	{
 		public Coroutine StartCoroutine(IEnumerator a_routine) { return EngineHost.StartCoroutine(this, a_routine); }
-		public void StopCoroutine(Coroutine a_routine) { EngineHost.StopCoroutine(a_routine); }
-		public void StopAllCoroutines() { EngineHost.StopAllCoroutines(this); }
 	}
 
 	public sealed class GameObject : Object
@@ -91,10 +84,6 @@ namespace UnityEngine
 
 		public GameObject() : this("New Game Object") { }
 		public GameObject(string a_strName) : this(a_strName, false) { }
-		public GameObject(string a_strName, params Type[] a_types) : this(a_strName, false)
-		{
-			foreach (Type t in a_types) AddComponent(t);
-		}
 		internal GameObject(string a_strName, bool a_bPrefab)
 		{
 			name = a_strName;
@@ -106,7 +95,6 @@ namespace UnityEngine
 		}
 
 		public Transform transform { get { return m_transform; } }
-		public GameObject gameObject { get { return this; } }
 		public string tag { get; set; } = "Untagged";
 		public bool activeSelf { get { return m_bActiveSelf; } }
 		public bool activeInHierarchy
@@ -154,7 +142,6 @@ namespace UnityEngine
 			T[] arr = GetComponentsInChildren<T>(false);
 			return arr.Length > 0 ? arr[0] : default(T);
 		}
-		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
 		public T[] GetComponentsInChildren<T>(bool a_bIncludeInactive)
 		{
 			List<T> lt = new List<T>();
@@ -181,7 +168,6 @@ namespace UnityEngine
 		public Quaternion localRotation { get; set; } = Quaternion.identity;
 		public Vector3 localScale { get; set; } = Vector3.one;
 
-		public Transform parent { get { return m_parent; } set { SetParent(value); } }
 		public int childCount { get { return m_children.Count; } }
 
 		public Quaternion rotation
@@ -277,15 +263,7 @@ namespace UnityEngine
 		public WaitForSeconds(float a_fSeconds) { m_fSeconds = a_fSeconds; }
 	}
 	public sealed class WaitForEndOfFrame : YieldInstruction { }
-	public class AsyncOperation : YieldInstruction
-	{
-		public bool isDone { get { return true; } }
-		public float progress { get { return 1f; } }
-	}
+	public class AsyncOperation : YieldInstruction { }
 
 	[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class HeaderAttribute : Attribute { public HeaderAttribute(string a_str) { } }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class TooltipAttribute : Attribute { public TooltipAttribute(string a_str) { } }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class RangeAttribute : Attribute { public RangeAttribute(float a_fMin, float a_fMax) { } }
 }

@@ -81,16 +81,12 @@ namespace UnityEngine
 	public static class Application
 	{
 		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
-		public static bool isEditor { get { return false; } }
 		public static SystemLanguage systemLanguage { get { return EngineHost.SystemLanguage; } }
 		public static NetworkReachability internetReachability
 		{
 			get { return EngineHost.InternetReachable ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable; }
 		}
 		public static string persistentDataPath { get { return Folder("persistent"); } }
-		public static string temporaryCachePath { get { return Folder("cache"); } }
-		public static int targetFrameRate { get; set; } = -1;
-		public static bool runInBackground { get; set; }
 
 		private static string Folder(string a_strName)
 		{
@@ -114,7 +110,6 @@ namespace UnityEngine
 			Console.WriteLine(a_strLine);
 		}
 		public static void Log(object a_msg) { Write(a_msg == null ? "Null" : a_msg.ToString()); }
-		public static void LogWarning(object a_msg) { Write("[Warning] " + a_msg); }
 		public static void LogError(object a_msg) { Write("[Error] " + a_msg); }
 	}
 
@@ -165,16 +160,12 @@ namespace UnityEngine
 		public static float GetFloat(string a_strKey, float a_fDefault = 0f) { return Get(a_strKey, a_fDefault); }
 		public static string GetString(string a_strKey, string a_strDefault = "") { return Get(a_strKey, a_strDefault); }
 		public static bool HasKey(string a_strKey) { return Prefs.ContainsKey(a_strKey); }
-		public static void DeleteKey(string a_strKey) { if (Prefs.Remove(a_strKey)) Save(); }
-		public static void DeleteAll() { Prefs.Clear(); Save(); }
 	}
 
 	public static class Resources
 	{
 		private static readonly string[] s_textExts = { ".xml", ".txt", ".bytes", ".json" };
 
-		public static T Load<T>(string a_strPath) where T : Object { return (T)Load(a_strPath, typeof(T)); }
-		public static Object Load(string a_strPath) { return Load(a_strPath, typeof(Object)); }
 		public static Object Load(string a_strPath, Type a_type)
 		{
 			string strName = Path.GetFileName(a_strPath);
@@ -199,14 +190,6 @@ namespace UnityEngine
 		public static T FromJson<T>(string a_strJson)
 		{
 			using (JsonDocument doc = JsonDocument.Parse(a_strJson)) return (T)Read(doc.RootElement, typeof(T));
-		}
-		public static string ToJson(object a_obj)
-		{
-			using (MemoryStream ms = new MemoryStream())
-			{
-				using (Utf8JsonWriter w = new Utf8JsonWriter(ms)) Write(w, a_obj);
-				return Encoding.UTF8.GetString(ms.ToArray());
-			}
 		}
 
 		private static IEnumerable<FieldInfo> Fields(Type a_type)
@@ -247,23 +230,6 @@ namespace UnityEngine
 				if (a_el.TryGetProperty(fi.Name, out v)) fi.SetValue(obj, Read(v, fi.FieldType));
 			}
 			return obj;
-		}
-
-		private static void Write(Utf8JsonWriter a_w, object a_val)
-		{
-			if (a_val == null) { a_w.WriteNullValue(); return; }
-			Type t = a_val.GetType();
-			if (a_val is string s) a_w.WriteStringValue(s);
-			else if (a_val is bool b) a_w.WriteBooleanValue(b);
-			else if (t.IsEnum) a_w.WriteNumberValue(Convert.ToInt64(a_val));
-			else if (t.IsPrimitive || a_val is decimal) a_w.WriteRawValue(Convert.ToString(a_val, System.Globalization.CultureInfo.InvariantCulture));
-			else if (a_val is IList lt) { a_w.WriteStartArray(); foreach (object e in lt) Write(a_w, e); a_w.WriteEndArray(); }
-			else
-			{
-				a_w.WriteStartObject();
-				foreach (FieldInfo fi in Fields(t)) { a_w.WritePropertyName(fi.Name); Write(a_w, fi.GetValue(a_val)); }
-				a_w.WriteEndObject();
-			}
 		}
 	}
 

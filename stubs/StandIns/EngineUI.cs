@@ -24,14 +24,11 @@ namespace UnityEngine.Events
 	public class UnityEvent : UnityEventBase
 	{
 		public void AddListener(UnityAction a_call) { m_listeners.Add(a_call); }
-		public void RemoveListener(UnityAction a_call) { m_listeners.Remove(a_call); }
 		public void Invoke() { foreach (Delegate d in m_listeners.ToArray()) ((UnityAction)d)(); }
 	}
 
 	public class UnityEvent<T0> : UnityEventBase
 	{
-		public void AddListener(UnityAction<T0> a_call) { m_listeners.Add(a_call); }
-		public void RemoveListener(UnityAction<T0> a_call) { m_listeners.Remove(a_call); }
 		public void Invoke(T0 a_arg) { foreach (Delegate d in m_listeners.ToArray()) ((UnityAction<T0>)d)(a_arg); }
 	}
 }
@@ -50,7 +47,6 @@ namespace UnityEngine.EventSystems
 	public interface IEventSystemHandler { }
 	public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData a_data); }
 	public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData a_data); }
-	public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData a_data); }
 	public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData a_data); }
 	public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData a_data); }
 }
@@ -86,10 +82,8 @@ namespace UnityEngine.UI
 
 	public class Image : MaskableGraphic
 	{
-		public enum Type { Simple, Sliced, Tiled, Filled }
 		public Sprite sprite { get; set; }
 		public float fillAmount { get; set; } = 1f;
-		public Type type { get; set; }
 		public override void SetNativeSize()
 		{
 			if (sprite != null) rectTransform.sizeDelta = new Vector2(sprite.rect.width, sprite.rect.height);
@@ -107,14 +101,6 @@ namespace UnityEngine.UI
 	{
 		public class ButtonClickedEvent : UnityEvent { }
 		public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
-	}
-
-	public class Toggle : Selectable
-	{
-		public class ToggleEvent : UnityEvent<bool> { }
-		private bool m_bIsOn;
-		public ToggleEvent onValueChanged { get; set; } = new ToggleEvent();
-		public bool isOn { get { return m_bIsOn; } set { if (m_bIsOn == value) return; m_bIsOn = value; onValueChanged.Invoke(value); } }
 	}
 
 	public class Slider : Selectable
@@ -200,10 +186,6 @@ namespace UnityEngine
 	{
 		internal AudioClip(string a_strName, float a_fLength) { name = a_strName; length = a_fLength; }
 		public float length { get; private set; }
-		public static AudioClip Create(string a_strName, int a_nLengthSamples, int a_nChannels, int a_nFrequency, bool a_bStream)
-		{
-			return new AudioClip(a_strName, a_nFrequency > 0 ? (float)a_nLengthSamples / a_nFrequency : 0f);
-		}
 	}
 
 	public class TextAsset : Object
@@ -219,15 +201,11 @@ namespace UnityEngine
 	{
 		public AudioClip clip { get; set; }
 		public float volume { get; set; } = 1f;
-		public bool loop { get; set; }
 		public bool isPlaying { get; private set; }
 		public void Play() { isPlaying = clip != null; }
 		public void Stop() { isPlaying = false; }
 		public void Pause() { isPlaying = false; }
 		public void UnPause() { isPlaying = clip != null; }
-		public void PlayOneShot(AudioClip a_clip) { }
-		public void PlayOneShot(AudioClip a_clip, float a_fVolume) { }
-		public static void PlayClipAtPoint(AudioClip a_clip, Vector3 a_pos, float a_fVolume) { }
 	}
 
 	public class Animator : Behaviour { }

@@ -20,7 +20,6 @@ namespace UnityEngine
 
 		public WWW(string a_strUrl) : this(a_strUrl, null, null) { }
 		public WWW(string a_strUrl, WWWForm a_form) : this(a_strUrl, a_form.data, a_form.headers) { }
-		public WWW(string a_strUrl, byte[] a_postData) : this(a_strUrl, a_postData, null) { }
 		public WWW(string a_strUrl, byte[] a_postData, Dictionary<string, string> a_headers)
 		{
 			url = a_strUrl;
@@ -29,14 +28,8 @@ namespace UnityEngine
 
 		public string url { get; private set; }
 		public bool isDone { get { return m_bDone; } }
-		public float progress { get { return m_bDone ? 1f : 0f; } }
 		public string error { get { return m_bDone ? m_strError : null; } }
 		public byte[] bytes { get { return m_bDone ? m_bytes : new byte[0]; } }
-		public string text { get { return Encoding.UTF8.GetString(bytes).TrimStart('\uFEFF'); } }
-		public Texture2D texture
-		{
-			get { Texture2D tex = new Texture2D(2, 2); tex.LoadImage(bytes); return tex; }
-		}
 		public void Dispose() { }
 		internal void Wait(int a_nMilliseconds) { m_task.Wait(a_nMilliseconds); }
 
@@ -89,7 +82,6 @@ namespace UnityEngine
 		private readonly string m_strBoundary = "----EngineFormBoundary" + Guid.NewGuid().ToString("N");
 
 		public void AddField(string a_strName, string a_strValue) { m_fields.Add(new[] { a_strName, a_strValue ?? "" }); }
-		public void AddField(string a_strName, int a_nValue) { AddField(a_strName, a_nValue.ToString()); }
 		public void AddBinaryData(string a_strName, byte[] a_data, string a_strFileName = null, string a_strMime = null)
 		{
 			m_files.Add(new object[] { a_strName, a_data, a_strFileName ?? "file.dat", a_strMime ?? "application/octet-stream" });

@@ -25,11 +25,6 @@ namespace Mono.Data.SqliteClient
 
 		public string ConnectionString { get; private set; }
 
-		public ConnectionState State
-		{
-			get { return m_connection.State; }
-		}
-
 		private static string ParsePath(string a_strConnectionString)
 		{
 			string[] arrParts = (a_strConnectionString ?? string.Empty).Split(',');
@@ -93,11 +88,6 @@ namespace Mono.Data.SqliteClient
 			m_command = a_connection.Inner.CreateCommand();
 		}
 
-		public SqliteCommand(string a_strCommandText, SqliteConnection a_connection) : this(a_connection)
-		{
-			CommandText = a_strCommandText;
-		}
-
 		public string CommandText
 		{
 			get { return m_command.CommandText; }
@@ -112,11 +102,6 @@ namespace Mono.Data.SqliteClient
 		public IDataReader ExecuteReader()
 		{
 			return m_command.ExecuteReader();
-		}
-
-		public object ExecuteScalar()
-		{
-			return m_command.ExecuteScalar();
 		}
 
 		public void Dispose()
