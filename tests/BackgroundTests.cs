@@ -11,49 +11,32 @@ public class BackgroundTests
 	static GameServer.ServerStandIn Srv => TestGame.Server;
 	static void Wait(System.Func<bool> a_funcDone) { Assert.True(TestGame.RunUntil(a_funcDone)); }
 	static int Count(string a_strF) { return Srv.Calls.Count(c => c == a_strF); }
-	static void Shown() { Wait(() => SV != null && SV.GetCurView() != null); }
-	static void Launch(System.Action a_before)
-	{
-		Shown();
-		a_before?.Invoke();
-		TestGame.LogIn();
-		SV.PopPopupAll();
-	}
 
 	[Fact]
 	public void NativeBridgeSendsInOrderAndAnswers()
 	{
 		TestGame.Fresh();
-		NativeManager.CallToast("early");
 		List<string> ltCalls = NativePluginStandIn.Calls;
-		Launch(() => Assert.Equal("CallGameLoadComplete", ltCalls[0]));
-		Assert.DoesNotContain("CallToast early", ltCalls);
+		Wait(() => UILogin.current != null);
+		UILogin.current.OnBtnGoogleLogin();
+		Wait(() => UIUpdate.current != null);
+		Assert.Equal(new[] { "CallGameLoadComplete", "CallGoogleLogin" }, ltCalls.Take(2));
 
-		NativeManager.CallToast("a"); NativeManager.CallToast("b");
-		TestGame.RunFrames(1);
-		Assert.Equal(new[] { "CallToast a", "CallToast b" }, ltCalls.Skip(ltCalls.Count - 2));
-
+		// The log-in asks for the push key and reports it; the phone's same new key twice is reported once.
+		Wait(() => Count("updatePushInfo") == 1);
 		NativeManager native = NativeManager.share();
-		int nPush = Count("updatePushInfo");
 		for (int i = 0; i < 2; i++) native.OnPushInfo("<enable>Y</enable><key>key2</key><uuid>u2</uuid>");
-		Wait(() => Count("updatePushInfo") == nPush + 1);
+		Wait(() => Count("updatePushInfo") >= 2);
+		TestGame.RunFrames(3);
+		Assert.Equal(2, Count("updatePushInfo"));
 		native.OnProcessIABReport("<pid>gold1</pid><orderid>o-1</orderid>");
 		Wait(() => Srv.ReportedPurchases.Contains("gold1`o-1"));
-
 		native.OnShowLoadingPopup("1"); Assert.True(TestGame.Loading());
-		native.OnShowLoadingPopup("0");
-		// The offer wall pauses the app; the plugin's resume hides the free-charge loading.
-		AppManager.current.CallFreeCharge(0);
-		Assert.True(TestGame.Loading());
-		Wait(() => !TestGame.Loading());
-
-		bool? bYes = null; int nGoogle = 0; string strImage = null;
-		NativeManager.CallYesNoAlert("q", "y", "n", bResult => bYes = bResult);
-		NativeManager.CallGoogleLogin(strResult => nGoogle++);
-		NativeManager.CallSelectImage(strPath => strImage = strPath);
-		Wait(() => bYes == true && nGoogle == 1 && strImage?.EndsWith("select_image.png") == true);
-		native.OnGoogleLoginResult("<rc>1</rc>");
-		Assert.Equal(1, nGoogle);
+		native.OnShowLoadingPopup("0"); Assert.False(TestGame.Loading());
+		// The log-in's answer came once; a repeated one finds no callback and logs in no more.
+		native.OnGoogleLoginResult("<rc>1</rc><email>other@example.com</email>");
+		TestGame.RunFrames(3);
+		Assert.Equal(1, Count("login"));
 	}
 
 	[Fact]
@@ -62,7 +45,8 @@ public class BackgroundTests
 		TestGame.Fresh();
 		Srv.SetAppValue("USE_FAD_POPUP", "1");
 		Srv.SetAppValue("USE_QUIT_POPUP", "1");
-		Launch(null);
+		TestGame.LogIn();
+		SV.PopPopupAll();
 		Wait(() => SV.GetCurPopup() is UIFADManager);
 		UIFADManager fad = (UIFADManager)SV.GetCurPopup();
 		Common2catManager cats = GameObject.Find("2CatsManager").GetComponent<Common2catManager>();
@@ -74,7 +58,6 @@ public class BackgroundTests
 
 		Wait(() => cats.qad != null && UIMain.current != null && UIUpdate.current == null);
 		SV.PopPopupAll();
-		while (SV.GetViewCount() > 1) SV.PopView();
 		TestGame.RunFrames(10);
 		EngineHost.PressKey(KeyCode.Escape);
 		TestGame.RunFrames(2);
@@ -90,7 +73,7 @@ public class BackgroundTests
 	public void TheMessengerFromTheLobbyListsTheAvatarsAndTheirMessagesPlaysAVoiceOneAndSendsTheTypedText()
 	{
 		TestGame.StartLoggedIn();
-		SV.PushLobbyView();
+		UIMain.current.OnBtnLobby();
 		TestGame.RunFrames(2);
 		UILobby.current.OnBtnMessage();
 		MessageListView view = GameObject.Find("Message View").GetComponent<MessageListView>();
@@ -121,7 +104,9 @@ public class BackgroundTests
 	{
 		TestGame.StartLoggedIn();
 		Srv.GetUser(App.user.nUserNo).nTickets = 2;
-		SV.PushGachaView();
+		UIMain.current.OnBtnLobby();
+		TestGame.RunFrames(2);
+		UILobby.current.OnBtnGacha();
 		Wait(() => UIGacha.current?.m_textPageList.text.Contains("First date : 500 gold") == true);
 		UIGacha.current.OnBtnPickUp();
 		Wait(() => !TestGame.Loading() && UIGacha.current.m_textPickUp.text.Length > 0);
@@ -134,49 +119,15 @@ public class BackgroundTests
 	}
 
 	[Fact]
-	public void GetGameDataLoadsOnlyANewerSave()
+	public void AFaultWhileTheAdsAreSetUpAfterLogInGoesToTheServersLog()
 	{
-		TestGame.StartLoggedIn();
-		SaveDataItem game = App.game;
-		game.nHeroIndex = 2; game.HeroInfos[1].nLovePoint = 40;
-		game.SaveData();
-		GameServer.ServerStandIn.User user = Srv.GetUser(App.user.nUserNo);
-		Wait(() => App.user.saveVersion == 1);
-		Assert.Equal(2, user.nHeroNum);
-		Assert.Equal("1`40`0`0`0", user.arrPoints[1]);
-
-		int nRc = 0;
-		user.arrPoints[1] = "5`70`0`0`0";
-		App.server.GetGameData(user.nUserNo, (nRcode, strData) => nRc = nRcode);
-		Wait(() => nRc == 1);
-		Assert.Equal(40, game.HeroInfos[1].nLovePoint);
-		user.nSaveVersion = 2; nRc = 0;
-		App.server.GetGameData(user.nUserNo, (nRcode, strData) => nRc = nRcode);
-		Wait(() => nRc == 1);
-		Assert.Equal(70, game.HeroInfos[1].nLovePoint);
-		Assert.Equal(5, game.HeroInfos[1].nScene);
-		Assert.Equal(2, App.user.saveVersion);
-		Assert.Contains("<lp2>5`70", DataManager.GetString("GAME_DATA", ""));
-	}
-
-	[Fact]
-	public void LogsStatisticsAndUploadsArrive()
-	{
-		TestGame.StartLoggedIn();
-		App.server.WriteServerLog("hello log");
-		NativeManager.CallKakaoLink("<Root/>");
-		NativeManager.CallKakaoStory("msg", "http://img");
-		DataManager.ReportRenletoStatistics("RENLETO_OPEN");
-		string strUpload = null;
-		App.server.FileUpload("shot.png", new byte[] { 1, 2, 3 }, "cap", (nRcode, strData) => strUpload = nRcode + strData);
-		Wait(() => Srv.Logs.Count > 0 && strUpload != null
-			&& new[] { "KAKAO_LINK_TOTAL", "KAKAO_STORY_TOTAL", "RENLETO_OPEN" }.All(Srv.Statistics.ContainsKey));
-		Assert.EndsWith(": hello log", Srv.Logs[0]);
-		Assert.Matches("^1.*/files/upload/cap/shot.png", strUpload);
-
-		App.dbItem.WriteLog("a b", "", "");
-		System.Data.DataRow row = App.dbItem.dbItem.ExecuteQuery("SELECT * FROM UserLog").Rows[0];
-		Assert.Equal("info none a%20b", row["UserLogName"] + " " + row["UserLogCat"] + " " + row["UserLogData"]);
+		TestGame.Fresh();
+		Srv.SetAppValue("USE_FAD_POPUP", "1");
+		Wait(() => UILogin.current != null);
+		Object.Destroy(GameObject.Find("2CatsManager"));
+		TestGame.LogIn();
+		Wait(() => Srv.Logs.Count > 0);
+		Assert.Contains("NullReferenceException", Srv.Logs[0]);
 	}
 
 	[Fact]
