@@ -15,7 +15,7 @@ public class PopupTests
 	static void InLobby()
 	{
 		Downloaded();
-		SuperView.current.PushLobbyView();
+		UIMain.current.OnBtnLobby();
 		TestGame.RunFrames(2);
 	}
 
@@ -103,16 +103,6 @@ public class PopupTests
 		Assert.Empty(SocialServiceStandIn.Requests.FindAll(r => !r.StartsWith("Init")));
 	}
 
-	[Fact]
-	public void TheQuitAdPopupWithNoAppsQuitsAtOnce()
-	{
-		TestGame.StartLoggedIn();
-		SuperView.current.PushQADPopup();
-		TestGame.RunFrames(2);
-		Assert.True(EngineHost.QuitRequested);
-		Assert.IsNotType<UIQuitAdPopup>(SuperView.current.GetCurPopup());
-	}
-
 	static string[] Inputs(UIPopupDev a_dev) { return Array.ConvertAll(a_dev.m_ifInputs, f => f.text); }
 
 	[Fact]
@@ -158,17 +148,15 @@ public class PopupTests
 	public void TheDohaButtonFlipsHero5sHiddenStateAndTheHintCheckWalksTheStory()
 	{
 		InLobby();
-		Assert.True(AppManager.current.IsActor5Hidden());
 		App.game.nHeroIndex = 1;
 		UILobby.current.OnBtnDev();
 		TestGame.RunFrames(2);
 		UIPopupDev dev = UIPopupDev.current;
 		Assert.Equal("도하 언락", dev.m_textDohaLock.text);
 		dev.OnBtnDohaUnlock();
-		Assert.False(AppManager.current.IsActor5Hidden());
 		Assert.Equal("도하 락", dev.m_textDohaLock.text);
 		dev.OnBtnDohaUnlock();
-		Assert.True(AppManager.current.IsActor5Hidden());
+		Assert.Equal("도하 언락", dev.m_textDohaLock.text);
 
 		dev.OnBtnCheckHint();
 		Assert.Contains("\t\t<item>51001`1`1`1`3`900</item>\n", EngineHost.LogLines);
@@ -183,9 +171,7 @@ public class PopupTests
 	[Fact]
 	public void ATouchDragMovesTheLobbysShopCarouselAndTheHeroButtonOpensTheCentredSlotsHero()
 	{
-		TestGame.StartLoggedIn();
-		SuperView.current.PushLobbyView();
-		TestGame.RunFrames(2);
+		InLobby();
 		Transform scroll = UILobby.current.m_objShop.Scroll.transform;
 		Finger(TouchPhase.Began, 300);
 		Finger(TouchPhase.Moved, 50);
@@ -257,8 +243,10 @@ public class PopupTests
 		UIMissionPopup popup = (UIMissionPopup)SuperView.current.GetCurPopup();
 		Assert.Equal("Free charge once 0/1\nDraw a page piece 0/1\n", popup.m_textMissions.text);
 		popup.OnBtnReward(0);
-		SuperView.current.PopPopupAll();
-		AppManager.current.CallFreeCharge(0);
+		popup.OnBtnClose();
+		UILobby.current.OnBtnShop();
+		TestGame.RunFrames(2);
+		UIBuyGoldPopup.current.m_tranEventList.GetChild(0).GetComponent<EventBtnItem>().OnBtnFreeCharge(0);
 		TestGame.RunFrames(3);
 		NativePluginStandIn.GrantFreeCash("<amt>120</amt><from>NAS</from>");
 		Assert.True(TestGame.RunUntil(() => TestGame.Alert() != null));

@@ -14,6 +14,20 @@ public class ScreenTests
 		TestGame.StartLoggedIn();
 	}
 
+	// Updated, then the server's record of the user also holds illustrations 70002 and 70005 and voice page 1001:
+	// a restart's log-in reply brings them, and the update view runs to the main view again.
+	static void UpdatedOwningIllusts()
+	{
+		Updated();
+		GameServer.ServerStandIn.User user = TestGame.Server.GetUser(App.user.nUserNo);
+		user.ltItems.AddRange(new[] { 70002, 70005 });
+		user.ltPages.Add(1001);
+		TestGame.Restart();
+		Assert.True(TestGame.RunUntil(() => UIMain.current != null && UIUpdate.current == null, 120f));
+		TestGame.RunFrames(3);
+		SuperView.current.PopPopupAll();
+	}
+
 	// The OK of the alert on top, once its opening animation lets it be tapped.
 	static void AlertOK()
 	{
@@ -81,9 +95,8 @@ public class ScreenTests
 	[Fact]
 	public void AlbumShowsTheProfileLocksWhatIsNotOwnedAndOpensTheEnding()
 	{
-		Updated();
-		App.user.FromUserDataString("<uit>70002</uit><ups>1001</ups>");
-		SuperView.current.PushAlbumView();
+		UpdatedOwningIllusts();
+		UIMain.current.OnBtnAlbum();
 		TestGame.RunFrames(2);
 		UIAlbum album = UIAlbum.current;
 		album.Selecthero(1);
@@ -121,10 +134,11 @@ public class ScreenTests
 	[Fact]
 	public void EndingCyclesItsIllustrationsFadesItsButtonsAndShares()
 	{
-		Updated();
-		IllustItem item = ResManager.shared().IllustItems[4];
-		item.nIllustCount = 2;
-		SuperView.current.PushEndingPopup(item);
+		UpdatedOwningIllusts();
+		UIMain.current.OnBtnAlbum();
+		TestGame.RunFrames(2);
+		UIAlbum.current.Selecthero(1);
+		UIAlbum.current.CGBtns[4].onClick.Invoke();		// hero 1's fifth picture, the ending of two illustrations
 		TestGame.RunFrames(2);
 		UIPopupEnding popup = UIPopupEnding.current;
 		Assert.Equal("illust5", popup.m_imgEnding.sprite.name);
@@ -167,7 +181,7 @@ public class ScreenTests
 	{
 		Updated();
 		App.game.nHeroIndex = 2;
-		SuperView.current.PushSelectHeroView();
+		UIMain.current.OnBtnSelectHero();
 		TestGame.RunFrames(2);
 		UISelectHero view = UISelectHero.current;
 		Assert.Equal(Color.white, view.Btns[1].image.color);
@@ -195,7 +209,7 @@ public class ScreenTests
 		view.OnPlusBtn();
 		TestGame.RunFrames(2);
 		Assert.IsType<UIBuyGoldPopup>(SuperView.current.GetCurPopup());
-		SuperView.current.PopPopup(SuperView.current.GetCurPopup());
+		UIBuyGoldPopup.current.OnBtnClose();
 		TestGame.RunFrames(2);
 
 		view.SelectHero(0);
@@ -209,7 +223,7 @@ public class ScreenTests
 	public void SelectHeroBackPopsIt()
 	{
 		Updated();
-		SuperView.current.PushSelectHeroView();
+		UIMain.current.OnBtnSelectHero();
 		TestGame.RunFrames(2);
 		PressBack();
 		Assert.Null(UISelectHero.current);
@@ -291,7 +305,7 @@ public class ScreenTests
 		Assert.Equal(Language.GetString("BUY_ITEM_SUCCESS_SUBSTORY"), TestGame.Alert());
 		Assert.Equal(nGold - 300, App.user.nUserGold);
 		AlertOK();
-		SuperView.current.PopPopup();
+		UIPackagePopup.current.OnBtnClose();
 		UILobby.current.OnBtnSubStory();
 		TestGame.RunFrames(2);
 		UISubStoryPopup view = UISubStoryPopup.current;
@@ -320,7 +334,7 @@ public class ScreenTests
 		App.game.nHeroIndex = 2;
 		App.game.HeroInfos[1].nScene = 3;
 		App.game.SetLovePoint(2, 40);
-		SuperView.current.PushOptionPopup();
+		UIMain.current.OnBtnOption();
 		TestGame.RunFrames(2);
 		UIPopupOption popup = UIPopupOption.current;
 
@@ -376,8 +390,8 @@ public class ScreenTests
 	[Fact]
 	public void TermsCloseOnlyOnceCheckedAndNotOnBack()
 	{
-		TestGame.StartLoggedIn();
-		SuperView.current.PushTermPopup();
+		TestGame.Fresh();
+		Assert.True(TestGame.RunUntil(() => SuperView.current != null && SuperView.current.GetCurPopup() is UIPopupTerm));
 		TestGame.RunFrames(2);
 		UIPopupTerm popup = (UIPopupTerm)SuperView.current.GetCurPopup();
 		Assert.False(popup.BtnOK.interactable);

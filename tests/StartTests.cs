@@ -20,7 +20,7 @@ public class StartTests
 		Assert.Equal(2, log.Rows.Count);
 		Assert.Equal("1", log.Rows[0]["TodayFirstLaunch"].ToString());
 		Assert.Equal("0", log.Rows[1]["TodayFirstLaunch"].ToString());
-		Assert.Equal("", db.GetNotReportedLaunchData());
+		Assert.Equal(new[] { "1", "1" }, new[] { log.Rows[0]["Reported"].ToString(), log.Rows[1]["Reported"].ToString() });
 		Assert.Equal(2, TestGame.Server.Calls.FindAll(c => c == "userAppLaunch").Count);
 	}
 

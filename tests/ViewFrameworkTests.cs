@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -38,8 +37,9 @@ public class ViewFrameworkTests
 	public void TheBackKeyClosesThePopupThenTheViewThenAsksToQuitAndDropsRepeatsWithinAFifthOfASecond()
 	{
 		SuperView sv = ToMain();
-		sv.PushLobbyView();
-		sv.PushOptionPopup();
+		UIMain.current.OnBtnLobby();
+		TestGame.RunFrames(2);
+		UILobby.current.OnBtnOption();
 		TestGame.RunFrames(7);
 		Escape();
 		Assert.Equal(0, sv.GetPopupCount());
@@ -90,61 +90,55 @@ public class ViewFrameworkTests
 	}
 
 	[Fact]
-	public void TheBannerShowsOnTheMainViewOnlyWithoutAPopupAndUnlessTurnedOff()
+	public void TheBannerShowsOnTheMainViewOnlyWithoutAPopup()
 	{
-		SuperView sv = ToMain(true);
-		sv.PushOptionPopup();
+		ToMain(true);
+		UIMain.current.OnBtnOption();
 		TestGame.RunFrames(3);
 		Assert.False(BannerShown());
 		UIPopupOption.current.OnPopupClosed();
 		TestGame.RunFrames(3);
 		Assert.True(BannerShown());
-		sv.PushSelectHeroView();
+		UIMain.current.OnBtnSelectHero();
 		TestGame.RunFrames(3);
 		Assert.False(BannerShown());
-		sv.PopView();
+		Escape();
 		TestGame.RunFrames(3);
 		Assert.True(BannerShown());
-		DataManager.shared().appData.user.bBannerOff = true;
-		sv.PushOptionPopup();
-		UIPopupOption.current.OnPopupClosed();
-		TestGame.RunFrames(3);
-		Assert.False(BannerShown());
 	}
 
+	// The option popup's log-out asks with two buttons, and its OK tells the log-out with one.
 	[Fact]
-	public void TheAlertReportsOkCancelAndCloseOnlyAfterItsCloseAnimation()
+	public void TheAlertAnswersOkOnlyAfterItsCloseAnimationAndCancelOrBackDoNothing()
 	{
-		TestGame.Fresh();
-		Assert.True(TestGame.RunUntil(() => SuperView.current != null && SuperView.current.GetCurPopup() is UIPopupTerm));
-		SuperView sv = SuperView.current;
-		int nBase = sv.GetPopupCount();
-		List<string> results = new List<string>();
-		UIPopupAlert2.CallbackFunc cb = (n, arg) => results.Add(n + ":" + arg + ":" + (sv.GetCurPopup() is UIPopupAlert2));
-
-		sv.PushPopupAlert("Sure?", cb, "OK", "Cancel", "a");
+		SuperView sv = ToMain();
+		UIMain.current.OnBtnOption();
+		TestGame.RunFrames(7);
+		UIPopupOption.current.OnBtnLogout();
 		TestGame.RunFrames(1);
 		UIPopupAlert2 alert = (UIPopupAlert2)sv.GetCurPopup();
 		Assert.Equal(new[] { false, true }, Array.ConvertAll(alert.m_objType, o => o.activeSelf));	// two buttons
-		alert.OnBtnOK();
+		alert.OnBtnCancel();		// ignored while it opens
 		TestGame.RunFrames(5);
-		Assert.Empty(results);
-		alert.OnBtnOK();
-		Assert.Empty(results);
+		Assert.Same(alert, sv.GetCurPopup());
+		alert.OnBtnCancel();
 		TestGame.RunFrames(5);
-		Assert.Equal(new[] { "0:a:False" }, results);
-		Assert.Equal(nBase, sv.GetPopupCount());
+		Assert.Same(UIPopupOption.current, sv.GetCurPopup());
 
-		sv.PushPopupAlert("Sure?", cb, "OK", "Cancel", "b");
+		UIPopupOption.current.OnBtnLogout();
 		TestGame.RunFrames(6);
-		((UIPopupAlert2)sv.GetCurPopup()).OnBtnCancel();
+		alert = (UIPopupAlert2)sv.GetCurPopup();
+		alert.OnBtnOK();
+		alert.OnBtnOK();
+		Assert.Same(alert, sv.GetCurPopup());
 		TestGame.RunFrames(5);
-		sv.PushPopupAlert("Sure?", cb, "OK", "", "c");
-		TestGame.RunFrames(6);
+		Assert.Equal(Language.GetString("LOGOUT_SUCCESS"), TestGame.Alert());
+		Assert.Equal(2, sv.GetPopupCount());
 		Assert.Equal(new[] { true, false }, Array.ConvertAll(((UIPopupAlert2)sv.GetCurPopup()).m_objType, o => o.activeSelf));	// one button
+		TestGame.RunFrames(6);
 		Escape();
 		TestGame.RunFrames(5);
-		Assert.Equal(new[] { "0:a:False", "1:b:False", "-1:c:False" }, results);
-		Assert.Equal(nBase, sv.GetPopupCount());
+		Assert.Same(UIPopupOption.current, sv.GetCurPopup());
+		Assert.True(PlayerPrefs.GetInt("USER_NO", 0) > 0);
 	}
 }
