@@ -3,10 +3,10 @@
 // server): one small HTTP server on 127.0.0.1 that answers from an in-memory user state and from
 // ServerData.txt beside it.
 //
-// Requests are POST forms (urlencoded or multipart); paths don't matter: API calls are dispatched on
+// Requests are POST forms (urlencoded); paths don't matter: API calls are dispatched on
 // the form's `f` argument, the gift API and the billing verification on the file name (gift_get.php,
 // gift_done.php, billing_aos_verify.php), and any other request serves a file by its name
-// (resinfo.txt, appinfo.db, list.txt, the bundles, uploaded files; other names under /files/ or
+// (resinfo.txt, appinfo.db, list.txt, the bundles; other names under /files/ or
 // /img/, and any .png or .jpg, get a blank PNG: missing art is a blank placeholder).
 //
 // Replies are the XML-like text the client reads with HString.ParsingXml (`rc` result code first).
@@ -14,8 +14,7 @@
 //   <uno>user number</uno> <uid>account id</uid> <uat>account type</uat> <ulk>login key</ulk>
 //   <ugd>gold</ugd> <uit>owned items, backtick separated</uit> <uev>events whose reward was received</uev>
 //   <ums>mission counts "no:count", backtick separated</ums> <ups>owned page pieces</ups>
-//   <usv>save version</usv>: only in ReportGameData replies, since GetGameData loads the server's
-//   game data only when the client's save version is lower than the reply's <version>.
+//   <usv>save version</usv>: only in ReportGameData replies.
 // Billing verification answers unpaid unless BillingPaid is set (by a test).
 using System;
 using System.Collections.Generic;
@@ -100,7 +99,6 @@ namespace GameServer
 		readonly HashSet<string> m_setProcessedOrders = new HashSet<string>();
 		readonly HashSet<string> m_setProcessedFreeCharges = new HashSet<string>();
 		readonly List<Message> m_ltMessages = new List<Message>();
-		readonly Dictionary<string, byte[]> m_dicUploadedFiles = new Dictionary<string, byte[]>();
 		int m_nNextUserNo = 1001;
 		int m_nNextGiftNo = 1;
 		int m_nNextMessageNo = 1;
@@ -299,7 +297,6 @@ namespace GameServer
 			public string strName = string.Empty;		// the path's last segment
 			public string strPath = string.Empty;
 			public Dictionary<string, string> args = new Dictionary<string, string>();
-			public Dictionary<string, KeyValuePair<string, byte[]>> files = new Dictionary<string, KeyValuePair<string, byte[]>>();
 
 			public string Arg(string a_strKey)
 			{
@@ -330,10 +327,7 @@ namespace GameServer
 				a_ctx.Request.InputStream.CopyTo(ms);
 				body = ms.ToArray();
 			}
-			string strContentType = a_ctx.Request.ContentType ?? string.Empty;
-			if(strContentType.StartsWith("multipart/form-data", StringComparison.OrdinalIgnoreCase))
-				ParseMultipart(body, strContentType, req);
-			else if(body.Length > 0)
+			if(body.Length > 0)
 				ParseUrlEncoded(Encoding.UTF8.GetString(body), req.args);
 
 			int nStatus = 200;
@@ -375,82 +369,6 @@ namespace GameServer
 			}
 		}
 
-		static void ParseMultipart(byte[] a_body, string a_strContentType, Request a_req)
-		{
-			string strBoundary = null;
-			foreach(string strPart in a_strContentType.Split(';'))
-			{
-				string str = strPart.Trim();
-				if(str.StartsWith("boundary=", StringComparison.OrdinalIgnoreCase))
-					strBoundary = str.Substring(9).Trim('"');
-			}
-			if(strBoundary == null)
-				return;
-
-			byte[] delim = Encoding.ASCII.GetBytes("--" + strBoundary);
-			int nPos = IndexOf(a_body, delim, 0);
-			while(nPos >= 0)
-			{
-				int nStart = nPos + delim.Length;
-				if(nStart + 1 < a_body.Length && a_body[nStart] == '-' && a_body[nStart + 1] == '-')
-					break;	// closing delimiter
-				if(nStart + 1 < a_body.Length && a_body[nStart] == '\r' && a_body[nStart + 1] == '\n')
-					nStart += 2;
-				int nNext = IndexOf(a_body, delim, nStart);
-				if(nNext < 0)
-					break;
-				int nHeadEnd = IndexOf(a_body, Encoding.ASCII.GetBytes("\r\n\r\n"), nStart);
-				if(nHeadEnd < 0 || nHeadEnd > nNext)
-					break;
-				string strHeaders = Encoding.UTF8.GetString(a_body, nStart, nHeadEnd - nStart);
-				int nDataStart = nHeadEnd + 4;
-				int nDataEnd = nNext;
-				if(nDataEnd - 2 >= nDataStart && a_body[nDataEnd - 2] == '\r' && a_body[nDataEnd - 1] == '\n')
-					nDataEnd -= 2;
-				byte[] data = new byte[Math.Max(0, nDataEnd - nDataStart)];
-				Array.Copy(a_body, nDataStart, data, 0, data.Length);
-
-				string strName = HeaderParam(strHeaders, "name");
-				string strFileName = HeaderParam(strHeaders, "filename");
-				if(strName != null)
-				{
-					if(strFileName != null)
-						a_req.files[strName] = new KeyValuePair<string, byte[]>(strFileName, data);
-					else
-						a_req.args[strName] = Encoding.UTF8.GetString(data);
-				}
-				nPos = nNext;
-			}
-		}
-
-		static string HeaderParam(string a_strHeaders, string a_strParam)
-		{
-			foreach(string strLine in a_strHeaders.Split(new[] { "\r\n" }, StringSplitOptions.None))
-			{
-				if(!strLine.StartsWith("Content-Disposition", StringComparison.OrdinalIgnoreCase))
-					continue;
-				foreach(string strPart in strLine.Split(';'))
-				{
-					string str = strPart.Trim();
-					if(str.StartsWith(a_strParam + "=", StringComparison.OrdinalIgnoreCase))
-						return str.Substring(a_strParam.Length + 1).Trim('"');
-				}
-			}
-			return null;
-		}
-
-		static int IndexOf(byte[] a_hay, byte[] a_needle, int a_nFrom)
-		{
-			for(int i = a_nFrom; i <= a_hay.Length - a_needle.Length; i++)
-			{
-				int j = 0;
-				while(j < a_needle.Length && a_hay[i + j] == a_needle[j])
-					j++;
-				if(j == a_needle.Length)
-					return i;
-			}
-			return -1;
-		}
 		#endregion
 
 		#region dispatch
@@ -486,7 +404,6 @@ namespace GameServer
 				case "procFreecharge": return ProcFreeCharge(a_req);
 				case "updatePushInfo": return UpdatePushInfo(a_req);
 				case "writeLog": Logs.Add(a_req.Arg("tag") + ": " + a_req.Arg("text")); Console.WriteLine("GameServer log " + a_req.Arg("tag") + ": " + a_req.Arg("text")); return Tag("rc", 1);
-				case "uploadFile": return UploadFile(a_req);
 				case "getUserGiftList": return GetUserGiftList(a_req);
 				case "recvGift": return RecvGift(a_req);
 				case "recvGiftAll": return RecvGiftAll(a_req);
@@ -496,7 +413,6 @@ namespace GameServer
 				case "sendGift": return SendGift(a_req);
 				// game data (HJ) API
 				case "ReportGameData": return ReportGameData(a_req);
-				case "GetGameData": return GetGameData(a_req);
 				// messenger API
 				case "getAppInfo": return Tag("rc", 1) + Tag("AppNo", Setting("MSG_APP_NO", 1)) + Tag("pkgname", a_req.Arg("pkgname"));
 				case "getAvatarList": return GetAvatarList();
@@ -898,20 +814,6 @@ namespace GameServer
 			return Tag("rc", 1);
 		}
 
-		string UploadFile(Request a_req)
-		{
-			if(a_req.files.Count < 1)
-				return Tag("rc", 101);
-			StringBuilder sb = new StringBuilder(Tag("rc", 1) + Tag("fc", a_req.files.Count));
-			foreach(KeyValuePair<string, KeyValuePair<string, byte[]>> file in a_req.files)
-			{
-				string strName = Path.GetFileName(file.Value.Key);
-				m_dicUploadedFiles[strName] = file.Value.Value;
-				sb.Append(Tag("url", Url + "/files/upload/" + a_req.Arg("dn") + "/" + strName));
-			}
-			return sb.ToString();
-		}
-
 		string GetUserGiftList(Request a_req)
 		{
 			User user = Auth(a_req);
@@ -1052,16 +954,6 @@ namespace GameServer
 			return Tag("rc", 1) + Tag("version", user.nSaveVersion) + UserBlock(user, true);
 		}
 
-		string GetGameData(Request a_req)
-		{
-			User user = Auth(a_req);
-			if(user == null)
-				return Tag("rc", 100);
-			StringBuilder sb = new StringBuilder(Tag("rc", 1) + Tag("version", user.nSaveVersion) + Tag("cn", user.nHeroNum) + Tag("extra", user.strExtra));
-			for(int i = 0; i < user.arrPoints.Length; i++)
-				sb.Append(Tag("lp" + (i + 1), user.arrPoints[i]));
-			return sb.Append(UserBlock(user)).ToString();
-		}
 		#endregion
 
 		#region messenger API
@@ -1207,12 +1099,6 @@ namespace GameServer
 			string[] bundle = Rows("bundle").FirstOrDefault(r => Col(r, 0) == strName);
 			if(bundle != null)
 				return BundleBytes(bundle);
-			byte[] uploaded;
-			if(m_dicUploadedFiles.TryGetValue(strName, out uploaded))
-			{
-				a_strType = "application/octet-stream";
-				return uploaded;
-			}
 			if(a_req.strPath.StartsWith("/files/") || a_req.strPath.StartsWith("/img/") || strName.EndsWith(".png") || strName.EndsWith(".jpg"))
 			{
 				a_strType = "image/png";

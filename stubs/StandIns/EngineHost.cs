@@ -22,7 +22,6 @@ namespace UnityEngine
 		private static int s_nFrame;
 		private static Vector2? s_pressPos;
 		private static bool s_bDragging;
-		internal static readonly HashSet<string> s_guiClicks = new HashSet<string>();
 
 		public static string DataFolder
 		{
@@ -59,7 +58,6 @@ namespace UnityEngine
 			go.m_bPlaceholder = true;
 			return go;
 		}
-		public static void ClickGUI(string a_strLabel) { s_guiClicks.Add(a_strLabel); }
 		public static void PressKey(KeyCode a_key) { Input.s_pendingKeys.Add(a_key); }
 		public static void SetTouches(params Touch[] a_touches) { Input.s_pendingTouches = a_touches; }
 		public static void SetMouse(Vector3 a_pos, bool a_bDown) { Input.s_pendingMousePos = a_pos; Input.s_bPendingMouse = a_bDown; }
@@ -73,7 +71,7 @@ namespace UnityEngine
 		public static void Reset()
 		{
 			foreach (GameObject go in s_objects.ToArray()) DestroyNow(go);
-			s_objects.Clear(); s_behaviours.Clear(); s_coroutines.Clear(); s_destroys.Clear(); s_guiClicks.Clear();
+			s_objects.Clear(); s_behaviours.Clear(); s_coroutines.Clear(); s_destroys.Clear();
 			Time.Reset();
 			s_nFrame = 0;
 			Input.Reset();

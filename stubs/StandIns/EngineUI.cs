@@ -260,7 +260,7 @@ namespace UnityEngine
 	}
 	public static class GUILayout
 	{
-		public static bool Button(string a_strText, GUIStyle a_style, params GUILayoutOption[] a_options) { return EngineHost.s_guiClicks.Remove(a_strText); }
+		public static bool Button(string a_strText, GUIStyle a_style, params GUILayoutOption[] a_options) { return false; }
 		public static GUILayoutOption Width(float a_f) { return new GUILayoutOption(); }
 		public static GUILayoutOption Height(float a_f) { return new GUILayoutOption(); }
 	}

@@ -4,7 +4,6 @@
 // Also holds StandInPump, the hidden object whose Update delivers the queued answers of every service stand-in.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using UnityEngine;
 
 public static class NativePluginStandIn
@@ -14,7 +13,6 @@ public static class NativePluginStandIn
 	public static string PushKey = DEFAULT_PUSH_KEY;
 	public static string PushUUID = DEFAULT_PUSH_UUID;
 	public static bool PushEnabled = true;
-	public static bool YesNoAnswer = true;
 	/// <summary>When set, the next CallBuyItemIAB is paid (rc 0 with pid, orderid and ptoken); one purchase consumes it.</summary>
 	public static bool NextPurchasePaid = false;
 
@@ -66,12 +64,6 @@ public static class NativePluginStandIn
 			EngineHost.Pause(true);
 			EngineHost.Pause(false);
 			break;
-		case "CallYesNoAlert":
-			AnswerYesNoAlert(strArg);
-			break;
-		case "CallSelectImage":
-			Send("OnSelectImage", "<p>" + Path.Combine(Application.persistentDataPath, "select_image.png") + "</p>");
-			break;
 		case "CallBackButtonInMain":
 			Application.Quit();
 			break;
@@ -97,7 +89,6 @@ public static class NativePluginStandIn
 		PushKey = DEFAULT_PUSH_KEY;
 		PushUUID = DEFAULT_PUSH_UUID;
 		PushEnabled = true;
-		YesNoAnswer = true;
 		NextPurchasePaid = false;
 		Calls.Clear();
 		m_nOrderCount = 0;
@@ -114,28 +105,14 @@ public static class NativePluginStandIn
 		return "<rc>0</rc><pid>" + a_strPID + "</pid><orderid>GPA.TEST-" + m_nOrderCount + "</orderid><ptoken>test-ptoken-" + m_nOrderCount + "</ptoken>";
 	}
 
-	// Payload: target object`reply method`yes label`no label`message.
-	static void AnswerYesNoAlert(string a_strArg)
-	{
-		string[] arr = (a_strArg ?? string.Empty).Split('`');
-		string strObject = (arr.Length > 1) ? arr[0] : TARGET_OBJECT;
-		string strMethod = (arr.Length > 1) ? arr[1] : "OnReceiveYesNoAlert";
-		Send(strObject, strMethod, YesNoAnswer ? "1" : "0");
-	}
-
 	static void Send(string a_strMethod, string a_strArg)
-	{
-		Send(TARGET_OBJECT, a_strMethod, a_strArg);
-	}
-
-	static void Send(string a_strObject, string a_strMethod, string a_strArg)
 	{
 		StandInPump.Post(() =>
 		{
-			GameObject go = GameObject.Find(a_strObject);
+			GameObject go = GameObject.Find(TARGET_OBJECT);
 			if (go == null)
 			{
-				Debug.Log("[native] no object " + a_strObject + " for " + a_strMethod);
+				Debug.Log("[native] no object " + TARGET_OBJECT + " for " + a_strMethod);
 				return;
 			}
 			go.SendMessage(a_strMethod, a_strArg);
