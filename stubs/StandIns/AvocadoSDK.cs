@@ -7,17 +7,10 @@ namespace AvocadoSDK_Unity
 {
 	public static class AvocadoSDK_Unity_Plugin
 	{
-		static bool m_bInitialized = false;
 		static bool m_bFlagABanner = false;
-
-		public static bool Initialized
-		{
-			get { return m_bInitialized; }
-		}
 
 		public static void InitAvocadoSDK()
 		{
-			m_bInitialized = true;
 			Debug.Log("[AvocadoSDK] InitAvocadoSDK");
 		}
 
@@ -45,7 +38,6 @@ namespace AvocadoSDK_Unity
 
 		public static void Reset()
 		{
-			m_bInitialized = false;
 			m_bFlagABanner = false;
 		}
 	}
