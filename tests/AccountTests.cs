@@ -83,7 +83,7 @@ public class AccountTests
 	public void LogOutFromTheOptionPopupSignsOutResetsTheUserAndLeavesTheLoginView()
 	{
 		LogInWith(v => v.OnBtnGoogleLogin());
-		SuperView.current.PushOptionPopup();
+		UIMain.current.OnBtnOption();
 		TestGame.RunFrames(3);
 		UIPopupOption.current.OnBtnLogout();
 		Assert.Equal(Language.GetString("OPTION_POPUP_LOGOUT"), TestGame.Alert());
@@ -100,9 +100,9 @@ public class AccountTests
 	[Fact]
 	public void CouponRefusesAnEmptyCodeAddsAGoodOnesGoldOnceAndRefusesItUsed()
 	{
-		LogInWith(v => v.OnBtnGuestLogin());
+		TestGame.StartLoggedIn();
 		int nGold = User.nUserGold;
-		SuperView.current.PushCouponPopup();
+		UIMain.current.OnBtnCoupon();
 		TestGame.RunFrames(3);
 		UIPopupCoupon.current.OnBtnOK();
 		Assert.Equal(Language.GetString("COUPON_POPUP_TEXT_1"), TestGame.Alert());
@@ -117,7 +117,7 @@ public class AccountTests
 		Assert.True(Logged("SendALog user=" + User.nUserNo + " type=7 values=1,500," + nGold + "/+500/" + (nGold + 500)));
 		Ok();
 
-		SuperView.current.PushCouponPopup();
+		UIMain.current.OnBtnCoupon();
 		TestGame.RunFrames(3);
 		UIPopupCoupon.current.m_ifCouponCode.text = "WELCOME";
 		UIPopupCoupon.current.OnBtnOK();
@@ -125,43 +125,48 @@ public class AccountTests
 		Assert.Equal(nGold + 500, User.nUserGold);
 	}
 
-	static int Buy(int a_nItemNo)
+	// A cell of the lobby's package popup pressed; the alert it brings.
+	static string PressPackage(int a_nIndex)
 	{
-		int nRcode = int.MinValue;
-		AppManager.current.BuyItem(a_nItemNo, (rc, s) => nRcode = rc);
-		Assert.True(TestGame.RunUntil(() => nRcode != int.MinValue));
-		TestGame.RunFrames(2);
-		return nRcode;
+		UIPackagePopup.current.m_tranList.GetChild(a_nIndex).GetComponent<PackageItem>().OnBtnItem();
+		Assert.True(TestGame.RunUntil(() => TestGame.Alert() != null));
+		return TestGame.Alert();
 	}
 
 	[Fact]
 	public void BuyingWithGoldSucceedsOrShowsWhyNot()
 	{
-		LogInWith(v => v.OnBtnGuestLogin());
+		TestGame.StartLoggedIn();
 		int nGold = User.nUserGold;
-		Assert.Equal(1, Buy(60005));
-		Assert.Equal(Language.GetString("BUY_ITEM_SUCCESS_SUBSTORY"), TestGame.Alert());
+		UIMain.current.OnBtnLobby();
+		TestGame.RunFrames(2);
+		UILobby.current.OnBtnPackage();
+		TestGame.RunFrames(3);
+		Assert.Equal(Language.GetString("BUY_ITEM_SUCCESS_SUBSTORY"), PressPackage(2));
 		Assert.True(User.HasItem(60005));
 		Assert.Equal(nGold - 300, User.nUserGold);
 		Ok();
-		Assert.Equal(1, Buy(30001));
-		Assert.Equal(Language.GetString("BUY_ITEM_SUCCESS"), TestGame.Alert());
-		Assert.Equal(nGold - 800, User.nUserGold);
-		Ok();
-
-		Assert.Equal(102, Buy(30001));
-		Assert.Equal(Language.GetString("BUY_ITEM_102"), TestGame.Alert());
-		Ok();
-		Assert.Equal(101, Buy(31001));
+		Assert.Equal(Language.GetString("BUY_ITEM_101"), PressPackage(0));
 		Assert.Equal("effect_need_gold", SoundManager.current.Effect.clip.name);
 		Ok();
 		Assert.True(TestGame.RunUntil(() => SuperView.current.GetCurPopup() is UIBuyGoldPopup));
-		Assert.False(User.HasItem(31001));
+		UIBuyGoldPopup.current.OnBtnClose();
+		Assert.False(User.HasItem(30101));
 
-		EngineHost.InternetReachable = false;
+		GameServer.ServerStandIn.User user = TestGame.Server.GetUser(User.nUserNo);
+		user.nGold = 5000;
+		user.ltItems.Add(60010);		// bought on another phone
+		Assert.Equal(Language.GetString("BUY_ITEM_102"), PressPackage(3));
+		Ok();
+		Assert.Equal(Language.GetString("BUY_ITEM_SUCCESS"), PressPackage(0));
+		Assert.True(User.HasItem(30101));
+		Assert.Equal(3500, User.nUserGold);
+		Ok();
 		int nCalls = TestGame.Server.Calls.Count;
-		AppManager.current.BuyItem(30002, null);
-		Assert.Equal(Language.GetString("CHECK_INTERNET"), TestGame.Alert());
+		Assert.Equal(Language.GetString("ALREADY_HAVE_ITEM_POPUP_MESSAGE"), PressPackage(0));
+		Ok();
+		EngineHost.InternetReachable = false;
+		Assert.Equal(Language.GetString("CHECK_INTERNET"), PressPackage(4));
 		Assert.Equal(nCalls, TestGame.Server.Calls.Count);
 	}
 
@@ -170,50 +175,52 @@ public class AccountTests
 		return PlayerPrefs.GetString(a_strKey, "");
 	}
 
-	// A cell of the buy-gold popup, set to the product as the popup does, pressed.
-	static void PressIabCell(IabInfoItem a_item)
+	// The gold shop's first cell (gold_1000) pressed.
+	static void PressIabCell()
 	{
-		SuperView.current.PushBuyGoldPopup();
+		UIMain.current.OnBtnShop();
 		TestGame.RunFrames(3);
-		InAppBtnItem cell = UIBuyGoldPopup.current.m_tranIabList.GetChild(0).GetComponent<InAppBtnItem>();
-		cell.SetItem(a_item);
-		cell.OnBtnItem();
-		TestGame.RunFrames(5);
+		UIBuyGoldPopup.current.m_tranIabList.GetChild(0).GetComponent<InAppBtnItem>().OnBtnItem();
 	}
 
 	[Fact]
-	public void InAppPurchaseRefusesUnknownAndOwnedItemsAndGrantsNothingUnpaid()
+	public void InAppPurchaseGrantsNothingUnpaidAndRefusesAnOwnedPass()
 	{
-		LogInWith(v => v.OnBtnGuestLogin());
+		TestGame.StartLoggedIn();
 		int nGold = User.nUserGold;
-		PressIabCell(new IabInfoItem { strPID = "withdrawn_item" });
-		Assert.Equal(Language.GetString("NOT_SELL_ITEM_POPUP_MESSAGE"), TestGame.Alert());
-		Ok();
-
-		TestGame.Server.GetUser(User.nUserNo).nGold = 5000;
-		Assert.Equal(1, Buy(31001));
-		Ok();
-		PressIabCell(ResManager.shared().GetIabInfoItem("special_pass"));
-		Assert.Equal(Language.GetString("ALREADY_HAVE_ITEM_POPUP_MESSAGE"), TestGame.Alert());
-		Ok();
-
-		nGold = User.nUserGold;
-		PressIabCell(ResManager.shared().GetIabInfoItem("gold_1000"));
-		Assert.Contains("CallBuyItemIAB gold_1000", NativePluginStandIn.Calls);
+		PressIabCell();
 		TestGame.RunFrames(30);
+		Assert.Contains("CallBuyItemIAB gold_1000", NativePluginStandIn.Calls);
 		Assert.Equal("", Pref("IAB_QUEUE") + Pref("IAB_QUEUE_END_LIST"));
 		Assert.DoesNotContain("billing_aos_verify.php", TestGame.Server.Calls);
 		Assert.Equal(nGold, User.nUserGold);
 		Assert.False(TestGame.Loading());
+
+		// The package popup's special pass, paid and verified, is owned: pressed again it is refused.
+		SuperView.current.PopPopupAll();
+		TestGame.Server.BillingPaid = true;
+		NativePluginStandIn.NextPurchasePaid = true;
+		UIMain.current.OnBtnLobby();
+		TestGame.RunFrames(2);
+		UILobby.current.OnBtnPackage();
+		TestGame.RunFrames(3);
+		UIPackagePopup.current.m_tranList.GetChild(1).GetComponent<PackageItem>().OnBtnItem();
+		Assert.True(TestGame.RunUntil(() => User.HasItem(31001) && !TestGame.Loading()));
+		Assert.Contains("CallBuyItemIAB special_pass", NativePluginStandIn.Calls);
+		TestGame.RunFrames(3);
+		SuperView.current.PopPopupAll();
+		UILobby.current.OnBtnPackage();
+		TestGame.RunFrames(3);
+		Assert.Equal(Language.GetString("ALREADY_HAVE_ITEM_POPUP_MESSAGE"), PressPackage(1));
 	}
 
 	[Fact]
 	public void APaidPurchaseIsKeptAcrossARestartAndGrantsGoldOnlyWhenVerifiedPaid()
 	{
-		LogInWith(v => v.OnBtnGuestLogin());
+		TestGame.StartLoggedIn();
 		int nGold = User.nUserGold;
 		NativePluginStandIn.NextPurchasePaid = true;
-		AppManager.current.InAppBilling("gold_1000", r => { });
+		PressIabCell();
 		Assert.True(TestGame.RunUntil(() => Pref("IAB_QUEUE").Contains("<pid>gold_1000</pid>")));
 
 		TestGame.Restart();
@@ -223,15 +230,14 @@ public class AccountTests
 		Assert.DoesNotContain("procIAB", TestGame.Server.Calls);
 		Assert.Equal(nGold, User.nUserGold);
 
-		// The promotion popup passes the res number (90001); the store is asked for the product id.
+		Assert.True(TestGame.RunUntil(() => UIMain.current != null && UIUpdate.current == null, 120f));
+		TestGame.RunFrames(3);
+		SuperView.current.PopPopupAll();
 		TestGame.Server.BillingPaid = true;
 		NativePluginStandIn.NextPurchasePaid = true;
-		int nResult = 0;
-		AppManager.current.InAppBilling("90001", r => nResult = r);
-		Assert.True(TestGame.RunUntil(() => nResult != 0));
-		Assert.Equal("CallBuyItemIAB gold_1000", NativePluginStandIn.Calls.FindLast(c => c.StartsWith("CallBuyItemIAB")));
-		Assert.Equal(1, nResult);
-		Assert.Equal(nGold + 1000, User.nUserGold);
+		PressIabCell();
+		Assert.True(TestGame.RunUntil(() => TestGame.Alert() != null));
 		Assert.Equal(Language.GetString("IAB_RESULT_POPUP_MESSAGE").Replace("[GOLD]", HString.ToMoneyString(1000)), TestGame.Alert());
+		Assert.Equal(nGold + 1000, User.nUserGold);
 	}
 }

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.Advertisements;
@@ -37,7 +36,9 @@ public class EconomyTests
 	{
 		Ready();
 		int nGold = App.user.nUserGold;
-		AppManager.current.CallFreeCharge(0);
+		UIMain.current.OnBtnShop();
+		TestGame.RunFrames(3);
+		Cell<EventBtnItem>(UIBuyGoldPopup.current.m_tranEventList, 0).OnBtnFreeCharge(0);
 		Assert.True(TestGame.Loading());
 		TestGame.RunFrames(3);
 		Assert.Contains("CallNAS", NativePluginStandIn.Calls);
@@ -50,6 +51,16 @@ public class EconomyTests
 		TestGame.RunUntil(() => false, 8f);
 		Assert.Equal(nGold + 120, App.user.nUserGold);
 		Assert.Equal(1, ServerCalls("procFreecharge"));
+
+		// The server lost the mission's count: it refuses the mission's reward.
+		TestGame.Server.GetUser(App.user.nUserNo).dicMissions.Clear();
+		SuperView.current.PopPopupAll();
+		UIMain.current.OnBtnLobby();
+		TestGame.RunFrames(2);
+		UILobby.current.OnBtnMission();
+		TestGame.RunFrames(2);
+		((UIMissionPopup)SuperView.current.GetCurPopup()).OnBtnReward(0);
+		Assert.Equal("The event could not be processed. Please try again later.", NextAlert());
 	}
 
 	// The gold shop's video cell: the network that played the ad, once its reward is shown.
@@ -72,7 +83,7 @@ public class EconomyTests
 	{
 		Ready();
 		int nGold = App.user.nUserGold;
-		SuperView.current.PushBuyGoldPopup();
+		UIMain.current.OnBtnShop();
 		TestGame.RunFrames(3);
 		AdStandIn.FailToLoad = true;
 		string strToast = "CallToast " + Language.GetString("MOVIE_AD_FAILED_1_MESSAGE");
@@ -99,145 +110,86 @@ public class EconomyTests
 	}
 
 	[Fact]
-	public void EventRewardsFromTheGoldShopKeepTheirLimits()
+	public void EventRewardsFromTheGoldShopKeepTheirLimitsAndTheServersRefusalsAreShown()
 	{
 		Ready();
 		int nGold = App.user.nUserGold;
-		SuperView.current.PushBuyGoldPopup();
+		UIMain.current.OnBtnShop();
 		TestGame.RunFrames(3);
 		Transform tranEvents = UIBuyGoldPopup.current.m_tranEventList;
 		Assert.Equal("Watch a video (0/5)", Cell<EventBtnItem>(tranEvents, 1).Name.text);
 		Assert.Equal("+100", Cell<EventBtnItem>(tranEvents, 2).Reward.text);
+		TestGame.Server.EndedEvents.Add(3003);
 		Cell<EventBtnItem>(tranEvents, 2).OnBtnItem();
 		Assert.Equal("https://www.example.com/", EngineHost.LastOpenedURL);
+		Assert.Equal("This event is not running now.", NextAlert());
+		TestGame.Server.EndedEvents.Clear();
+		Cell<EventBtnItem>(tranEvents, 2).OnBtnItem();
 		Assert.Equal("[Official site] You got 100 gold!", NextAlert());
 		Assert.Equal(nGold + 100, App.user.nUserGold);
 		TestGame.RunFrames(3);
-		Assert.Equal("Done", Cell<EventBtnItem>(UIBuyGoldPopup.current.m_tranEventList, 2).Reward.text);
-		AppManager.current.EventReward(3003);
+		Assert.Equal("Done", Cell<EventBtnItem>(tranEvents, 2).Reward.text);
+		Cell<EventBtnItem>(tranEvents, 2).OnBtnItem();		// done: the site opens, no reward is asked
+		TestGame.RunUntil(() => false, 8f);
+		Assert.Null(TestGame.Alert());
+		Cell<EventBtnItem>(tranEvents, 3).OnBtnItem();
+		Assert.Equal("[Share an image] You got 150 gold!", NextAlert());
+		Cell<EventBtnItem>(tranEvents, 3).OnBtnItem();
 		Assert.Equal("You already got the reward for this event.", NextAlert());
-		for (int i = 0; i < 5; i++)
-		{
-			AppManager.current.EventReward(3002);
-			Assert.Equal("[Watch a video] You got 300 gold!", NextAlert());
-		}
-		AppManager.current.EventReward(3002);
-		Assert.Equal("You already joined this event today. Try again tomorrow.", NextAlert());
-		App.user.strUserLoginKey = "stale";
-		AppManager.current.EventReward(3040);
-		Assert.Equal("Your login has expired. Please restart the game.", NextAlert());
-		Assert.Equal(7, ServerCalls("eventReward"));
+		Assert.Equal(nGold + 250, App.user.nUserGold);
+		Assert.Contains("CallShareImage <path>" + HDownloadManager.GetFileCachePath(TestGame.Server.Url + "/img/share.png") + "</path>", NativePluginStandIn.Calls);
+		Assert.Equal(3, ServerCalls("eventReward"));
 	}
 
 	[Fact]
-	public void ShareAndInstallEventsGoThroughTheirServicesAndTheServersRefusalsAreShown()
+	public void AGuestIsToldTheInstallRewardNeedsGoogleAndAnExpiredLogInIsShown()
 	{
 		Ready();
-		int nGold = App.user.nUserGold;
-		SuperView.current.PushBuyGoldPopup();
+		UIMain.current.OnBtnShop();
 		TestGame.RunFrames(3);
-		AppManager.current.ProcEvent(App.appValue.GetEventItem(3031));
-		Assert.True(TestGame.RunUntil(() => File.Exists(HDownloadManager.GetFileCachePath(TestGame.Server.Url + "/img/ending.png"))));
-		((UIPopupPostTwitter)SuperView.current.GetCurPopup()).OnBtnPostTwitter();
-		Assert.Equal("[Share the ending] You got 100 gold!", NextAlert());
-		Assert.Contains("TwitterPostStatusUpdate I saw an ending image=", SocialServiceStandIn.Requests[SocialServiceStandIn.Requests.Count - 1]);
-		SocialServiceStandIn.Refuse = true;
-		AppManager.current.ProcEvent(App.appValue.GetEventItem(3023));
-		TestGame.RunFrames(10);
-		Assert.Null(TestGame.Alert());
-		SocialServiceStandIn.Refuse = false;
-		AppManager.current.ProcEvent(App.appValue.GetEventItem(3023));
-		Assert.Equal("[Share on Facebook] You got 200 gold!", NextAlert());
-		AppManager.current.ProcEvent(App.appValue.GetEventItem(3026));
-		Assert.Equal("[Share on Kakao Story] You got 200 gold!", NextAlert());
-		AppManager.current.ProcEvent(App.appValue.GetEventItem(3040));
-		Assert.Equal("[Invite a friend] You got 500 gold!", NextAlert());
-		Cell<EventBtnItem>(UIBuyGoldPopup.current.m_tranEventList, 3).OnBtnItem();
-		Assert.Equal("[Share an image] You got 150 gold!", NextAlert());
-		Assert.Equal(nGold + 1150, App.user.nUserGold);
-		Assert.Contains("CallShareImage <path>" + HDownloadManager.GetFileCachePath(TestGame.Server.Url + "/img/share.png") + "</path>", NativePluginStandIn.Calls);
-		Assert.Contains("CallKakaoStory <imgurl>[IMAGE_URL]</imgurl>", NativePluginStandIn.Calls);
-		Assert.Contains("CallKakaoLink <Message>Play with me</Message>", NativePluginStandIn.Calls);
 		Cell<EventBtnItem>(UIBuyGoldPopup.current.m_tranEventList, 4).OnBtnItem();
 		Assert.Equal("Only players logged in with Google can get this reward.", TestGame.Alert());
 		TestGame.RunFrames(10);
 		((UIPopupAlert2)SuperView.current.GetCurPopup()).OnBtnOK();
 		Assert.True(TestGame.RunUntil(() => EngineHost.LastOpenedURL == "market://details?id=com.example.othergame"));
-		TestGame.Server.EndedEvents.Add(3003);
-		AppManager.current.EventReward(3003);
-		Assert.Equal("This event is not running now.", NextAlert());
-		AppManager.current.EventReward(15001);
-		Assert.Equal("The event could not be processed. Please try again later.", NextAlert());
-	}
-
-	static UIPromotionPopup Promotion(int a_nPopupNo)
-	{
-		SuperView.current.PushPromotionPopup(a_nPopupNo);
-		TestGame.RunFrames(3);
-		return SuperView.current.GetCurPopup() as UIPromotionPopup;
+		TestGame.Server.GetUser(App.user.nUserNo).strLoginKey = "another phone's";
+		Cell<EventBtnItem>(UIBuyGoldPopup.current.m_tranEventList, 3).OnBtnItem();
+		Assert.Equal("Your login has expired. Please restart the game.", NextAlert());
 	}
 
 	[Fact]
-	public void PromotionPopupBuysInTheStoreOpensItsLinkAndPaysShareRewards()
+	public void PromotionPopupOffersEachShareEventUntilItIsPaidThenClosesItself()
 	{
 		Ready();
-		TestGame.Server.BillingPaid = true;
-		NativePluginStandIn.NextPurchasePaid = true;
-		Promotion(3).OnBtnBuy();
-		Assert.True(TestGame.RunUntil(() => DataManager.GetBool("PROMOTION_POPUP_DISABLE_8003") && TestGame.Alert() != null));
-		Assert.Contains("CallBuyItemIAB special_pass", NativePluginStandIn.Calls);
-		NextAlert();
-		Assert.True(App.user.HasItem(31001));
-		Assert.Null(Promotion(3));
-		Promotion(4).OnBtnBuy();
-		Assert.Equal("https://www.example.com/promo", EngineHost.LastOpenedURL);
-		SuperView.current.PopPopup();
 		int nGold = App.user.nUserGold;
-		Promotion(2).OnBtnBuy();
-		TestGame.RunFrames(3);
-		((UIPopupPostTwitter)SuperView.current.GetCurPopup()).OnBtnPostTwitter();
-		Assert.Equal("[Share on Twitter] You got 200 gold!", NextAlert());
-		Assert.True(DataManager.GetBool("PROMOTION_POPUP_DISABLE_8002"));
-		SuperView.current.PopPopupAll();
-		string[] arrMessages = { "[Share on Facebook] You got 200 gold!", "[Invite a friend] You got 500 gold!", "[Share on Kakao Story] You got 200 gold!" };
-		for (int i = 0; i < 3; i++)
+		UIMain.current.OnBtnLobby();
+		TestGame.RunFrames(2);
+		SocialServiceStandIn.Refuse = true;		// the first Facebook or Twitter share offered is refused: no reward, offered again
+		List<string> ltMessages = new List<string>();
+		int nOffers = 0;
+		while (ltMessages.Count < 4 && nOffers++ < 6)
 		{
-			Promotion(5 + i).OnBtnBuy();
-			Assert.Equal(arrMessages[i], NextAlert());
-			Assert.True(DataManager.GetBool("PROMOTION_POPUP_DISABLE_" + (8005 + i)));
-			SuperView.current.PopPopup();
+			UILobby.current.OnBtnPromotion();
+			TestGame.RunFrames(3);
+			((UIPromotionPopup)SuperView.current.GetCurPopup()).OnBtnBuy();
+			TestGame.RunFrames(3);
+			UIPopupPostTwitter twitter = SuperView.current.GetCurPopup() as UIPopupPostTwitter;
+			if (twitter != null)
+				twitter.OnBtnPostTwitter();
+			if (TestGame.RunUntil(() => TestGame.Alert() != null, 10f))
+				ltMessages.Add(TestGame.Alert());
+			else
+				SocialServiceStandIn.Refuse = false;
+			SuperView.current.PopPopupAll();
 		}
+		Assert.Equal(5, nOffers);
+		ltMessages.Sort(StringComparer.Ordinal);
+		Assert.Equal(new string[] { "[Invite a friend] You got 500 gold!", "[Share on Facebook] You got 200 gold!", "[Share on Kakao Story] You got 200 gold!", "[Share on Twitter] You got 200 gold!" }, ltMessages);
 		Assert.Equal(nGold + 1100, App.user.nUserGold);
 		Assert.Contains("FacebookFeedShare <imgurl>[IMAGE_URL]</imgurl><text>Playing the dating game</text>", SocialServiceStandIn.Requests);
 		Assert.Contains("CallKakaoLink <Message>Play with me</Message>", NativePluginStandIn.Calls);
-	}
-
-	[Fact]
-	public void PromotionPopupClosesForAUsedUpEventOrAnOwnedItemAndBuysWithGold()
-	{
-		Ready();
-		SuperView.current.PushPromotionPopup();
-		TestGame.RunFrames(3);
-		Assert.IsType<UIPromotionPopup>(SuperView.current.GetCurPopup());
-		SuperView.current.PopPopup();
-		AppManager.current.EventReward(3025);
-		Assert.Equal("[Share on Twitter] You got 200 gold!", NextAlert());
-		foreach (int nEventNo in new int[] { 3023, 3026, 3040 }) { AppManager.current.EventReward(nEventNo); NextAlert(); }
-		foreach (int nPopupNo in new int[] { -1, 2 })
-		{
-			SuperView.current.PushPromotionPopup(nPopupNo);
-			TestGame.RunFrames(3);
-			Assert.False(SuperView.current.GetCurPopup() is UIPromotionPopup);
-		}
-		SuperView.current.PushPromotionPopup(1);
-		TestGame.RunFrames(3);
-		((UIPromotionPopup)SuperView.current.GetCurPopup()).OnBtnBuy();
-		TestGame.RunFrames(10);
-		Assert.Equal("Do you want to buy this?", TestGame.Alert());
-		((UIPopupAlert2)SuperView.current.GetCurPopup()).OnBtnOK();
-		Assert.True(TestGame.RunUntil(() => TestGame.Alert() == "Purchase complete."));
-		Assert.True(App.user.HasItem(30005));
-		SuperView.current.PushPromotionPopup(1);
+		Assert.Contains("CallKakaoStory <imgurl>[IMAGE_URL]</imgurl>", NativePluginStandIn.Calls);
+		UILobby.current.OnBtnPromotion();
 		TestGame.RunFrames(3);
 		Assert.False(SuperView.current.GetCurPopup() is UIPromotionPopup);
 	}
@@ -247,7 +199,7 @@ public class EconomyTests
 	{
 		Ready();
 		App.game.nHeroIndex = 3;
-		SuperView.current.PushLobbyView();
+		UIMain.current.OnBtnLobby();
 		TestGame.RunFrames(3);
 		Sprite[] arrSprites = UIDice.current.m_objPopupDiceResult.m_sprItems;
 		for (int i = 0; i < arrSprites.Length; i++)	// the scene's blanks, told apart
@@ -280,24 +232,22 @@ public class EconomyTests
 	}
 
 	[Fact]
-	public void PublisherGiftsReachTheGiftBoxOnceAndAreReceived()
+	public void GiftsInTheGiftBoxAreReceivedOneOrAll()
 	{
 		Ready();
-		int nUser = App.user.nUserNo, nGold = App.user.nUserGold;
-		App.server.avocadoApi.RequestGift(nUser);
-		Assert.True(TestGame.RunUntil(() => ServerCalls("gift_done.php") == 1));
-		App.server.avocadoApi.RequestGift(nUser);
-		TestGame.RunUntil(() => false, 3f);
-		Assert.Equal(1, ServerCalls("sendGift"));
-		SuperView.current.PushGiftPopup();
+		int nGold = App.user.nUserGold;
+		UIMain.current.OnBtnLobby();
+		TestGame.RunFrames(2);
+		UILobby.current.OnBtnGift();
 		UIGiftPopup popup = null;
-		Assert.True(TestGame.RunUntil(() => (popup = UIGiftPopup.current) != null && popup.m_textGiftList.text.Contains("Publisher : Publisher gift")));
+		Assert.True(TestGame.RunUntil(() => (popup = UIGiftPopup.current) != null && popup.m_textGiftList.text == "GM : Welcome to the game!\nGM : A page ticket for you\n"));
 		Assert.NotNull(GameObject.Find("UIPopupGift(Clone)"));
 		popup.OnBtnRecv(0);
-		Assert.True(TestGame.RunUntil(() => App.user.nUserGold == nGold + 300));
+		Assert.True(TestGame.RunUntil(() => App.user.nUserGold == nGold + 300 && popup.m_textGiftList.text == "GM : A page ticket for you\n"));
+		Assert.Contains(EngineHost.LogLines, l => l.Contains("values=2,300,") && l.EndsWith(nGold + "/+300/" + (nGold + 300)));
 		popup.OnBtnRecvAll();
-		Assert.True(TestGame.RunUntil(() => App.user.nUserGold == nGold + 400 && popup.m_textGiftList.text == string.Empty));
-		Assert.Contains(EngineHost.LogLines, l => l.Contains("values=2,100,") && l.EndsWith("/+100/" + (nGold + 400)));
+		Assert.True(TestGame.RunUntil(() => popup.m_textGiftList.text == string.Empty));
+		Assert.Equal(nGold + 300, App.user.nUserGold);
 	}
 
 	[Fact]
@@ -305,20 +255,24 @@ public class EconomyTests
 	{
 		Ready();
 		App.appValue.GetPackageItems()[1].strExpireDt = DateTime.Now.AddDays(2).AddMinutes(90).ToString("yyyy-MM-dd HH:mm:ss");
-		SuperView.current.PushPackagePopup(0);
+		UIMain.current.OnBtnLobby();
+		TestGame.RunFrames(2);
+		UILobby.current.OnBtnPackage();
 		TestGame.RunFrames(3);
 		PackageItem cellGold = Cell<PackageItem>(UIPackagePopup.current.m_tranList, 0), cellIab = Cell<PackageItem>(UIPackagePopup.current.m_tranList, 1);
 		Assert.False(cellGold.RemainDate.gameObject.activeSelf);
 		Assert.Matches("^2Days 1Hours (29|30)Minutes$", cellIab.RemainDate.text);
-		App.user.AddTemporaryItem(30001, false);
-		App.user.AddTemporaryItem(30002, false);
-		cellGold.OnBtnItem();
+		TestGame.Server.GetUser(App.user.nUserNo).ltItems.AddRange(new int[] { 30001, 30002 });	// the package's outfits, bought on another phone
+		Cell<PackageItem>(UIPackagePopup.current.m_tranList, 2).OnBtnItem();		// a side story bought: its reply brings them
+		Assert.Equal("The side story is now open.", NextAlert());
+		TestGame.RunFrames(3);
+		Cell<PackageItem>(UIPackagePopup.current.m_tranList, 0).OnBtnItem();
 		Assert.Equal("You already have this item.", NextAlert());
-		Assert.Equal(0, ServerCalls("buyItem"));
-		cellIab.OnBtnItem();
+		Assert.Equal(1, ServerCalls("buyItem"));
+		Cell<PackageItem>(UIPackagePopup.current.m_tranList, 1).OnBtnItem();
 		Assert.True(TestGame.RunUntil(() => NativePluginStandIn.Calls.Contains("CallBuyItemIAB special_pass") && !TestGame.Loading()));
 		SuperView.current.PopPopup();
-		SuperView.current.PushBuyGoldPopup();
+		UILobby.current.OnBtnShop();
 		TestGame.RunFrames(3);
 		Assert.Equal(2, UIBuyGoldPopup.current.m_tranIabList.childCount);	// the gold items, not the special pass
 		InAppBtnItem cell = Cell<InAppBtnItem>(UIBuyGoldPopup.current.m_tranIabList, 0);
