@@ -1,11 +1,9 @@
 // Stand-in for the game's servers (the common API, the game API, the game-data (HJ) API, the messenger
-// API, the cross-promotion ads API, the publisher's gift API, the billing verification and the file
-// server): one small HTTP server on 127.0.0.1 that answers from an in-memory user state and from
+// API, the cross-promotion ads API, the billing verification and the file server): one small HTTP server on 127.0.0.1 that answers from an in-memory user state and from
 // ServerData.txt beside it.
 //
 // Requests are POST forms (urlencoded); paths don't matter: API calls are dispatched on
-// the form's `f` argument, the gift API and the billing verification on the file name (gift_get.php,
-// gift_done.php, billing_aos_verify.php), and any other request serves a file by its name
+// the form's `f` argument, the billing verification on the file name (billing_aos_verify.php), and any other request serves a file by its name
 // (resinfo.txt, appinfo.db, list.txt, the bundles; other names under /files/ or
 // /img/, and any .png or .jpg, get a blank PNG: missing art is a blank placeholder).
 //
@@ -23,7 +21,6 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
-using System.Security.Cryptography;
 using System.Text;
 using System.Threading;
 
@@ -65,8 +62,6 @@ namespace GameServer
 			public Dictionary<int, int> dicMissions = new Dictionary<int, int>();
 			public List<int> ltPages = new List<int>();
 			public List<Gift> ltGifts = new List<Gift>();
-			public HashSet<int> setPublisherGiftsDone = new HashSet<int>();
-			public HashSet<int> setPublisherGiftsSent = new HashSet<int>();
 			public Dictionary<string, int> dicCounts = new Dictionary<string, int>();	// limits: "event:no", "dice:date", ...
 			public int nAttendanceDay;
 			public string strLastAttendance = string.Empty;
@@ -377,8 +372,6 @@ namespace GameServer
 		{
 			switch(a_req.strName)
 			{
-				case "gift_get.php": a_strType = "application/json"; return GiftGet(a_req);
-				case "gift_done.php": a_strType = "application/json"; return GiftDone(a_req);
 				case "billing_aos_verify.php": a_strType = "application/json"; return "{\"status\":" + (BillingPaid ? 1 : 0) + "}";
 			}
 			if(!a_req.Has("f"))
@@ -410,7 +403,6 @@ namespace GameServer
 				case "getPageList": return GetPageList();
 				case "gamblePiece": return GamblePiece(a_req);
 				case "selectPiece": return SelectPiece(a_req);
-				case "sendGift": return SendGift(a_req);
 				// game data (HJ) API
 				case "ReportGameData": return ReportGameData(a_req);
 				// messenger API
@@ -906,35 +898,6 @@ namespace GameServer
 			user.ltPages.Add(nPiece);
 			return Tag("rc", 1) + Tag("piece", nPiece) + "<UserInfo>" + UserBlock(user) + "</UserInfo>";
 		}
-
-		/// <summary>
-		/// The publisher's gifts (from gift_get.php) go into the gift box: itno (GOLD_ITEM_NO is gold,
-		/// else an item), amt, msg and gid are backtick lists; a gid already sent is skipped.
-		/// </summary>
-		string SendGift(Request a_req)
-		{
-			User user = Auth(a_req);
-			if(user == null)
-				return Tag("rc", 100);
-			string[] arrItems = a_req.Arg("itno").Split('`');
-			string[] arrAmounts = a_req.Arg("amt").Split('`');
-			string[] arrMessages = a_req.Arg("msg").Split('`');
-			string[] arrGids = a_req.Arg("gid").Split('`');
-			int nGoldItemNo = Setting("GOLD_ITEM_NO", 1);
-			for(int i = 0; i < arrGids.Length; i++)
-			{
-				int nGid = ToInt(arrGids[i]);
-				if(user.setPublisherGiftsSent.Contains(nGid))
-					continue;
-				user.setPublisherGiftsSent.Add(nGid);
-				int nItemNo = ToInt(Col(arrItems, i));
-				if(nItemNo == nGoldItemNo)
-					NewGift(user, "gold", Col(arrAmounts, i), string.Empty, Col(arrMessages, i), "Publisher", 30);
-				else
-					NewGift(user, "item", nItemNo.ToString(), Col(arrAmounts, i), Col(arrMessages, i), "Publisher", 30);
-			}
-			return Tag("rc", 1) + UserBlock(user) + GiftsXml(user);
-		}
 		#endregion
 
 		#region game data (HJ) API
@@ -1034,50 +997,6 @@ namespace GameServer
 				sb.Append("</result>");
 			}
 			return sb.Length > 0 ? sb.ToString() : "<result>" + Tag("rc", 0) + "</result>";
-		}
-		#endregion
-
-		#region publisher's gift API (JSON)
-		User GiftApiUser(Request a_req)
-		{
-			int nUserNo = a_req.Int("user_id");
-			User user = m_ltUsers.FirstOrDefault(u => u.nUserNo == nUserNo);
-			if(user == null)
-				return null;
-			byte[] hash = MD5.HashData(Encoding.UTF8.GetBytes(SettingString("GIFT_AUTH_KEY") + nUserNo));
-			string strKey = Convert.ToHexString(hash);
-			return string.Equals(strKey, a_req.Arg("secret_key"), StringComparison.OrdinalIgnoreCase) ? user : null;
-		}
-
-		string GiftGet(Request a_req)
-		{
-			User user = GiftApiUser(a_req);
-			if(user == null)
-				return "{\"STAT\":0,\"USER_ID\":" + a_req.Int("user_id") + ",\"DATA\":[]}";
-			List<string> ltData = new List<string>();
-			foreach(string[] r in Rows("pubgift"))
-			{
-				int nGid = ToInt(Col(r, 0));
-				if(user.setPublisherGiftsDone.Contains(nGid))
-					continue;
-				ltData.Add("{\"GID\":" + nGid + ",\"Type\":" + ToInt(Col(r, 1)) + ",\"Amount\":" + ToInt(Col(r, 2)) + ",\"Msg\":\"" + JsonEscape(Col(r, 3)) + "\"}");
-			}
-			return "{\"STAT\":1,\"USER_ID\":" + user.nUserNo + ",\"DATA\":[" + string.Join(",", ltData) + "]}";
-		}
-
-		string GiftDone(Request a_req)
-		{
-			User user = GiftApiUser(a_req);
-			if(user == null)
-				return "{\"STAT\":0,\"USER_ID\":" + a_req.Int("user_id") + "}";
-			foreach(string strGid in a_req.Arg("gid").Split(new[] { ',', '`' }, StringSplitOptions.RemoveEmptyEntries))
-				user.setPublisherGiftsDone.Add(ToInt(strGid));
-			return "{\"STAT\":1,\"USER_ID\":" + user.nUserNo + "}";
-		}
-
-		static string JsonEscape(string a_str)
-		{
-			return a_str.Replace("\\", "\\\\").Replace("\"", "\\\"");
 		}
 		#endregion
 
