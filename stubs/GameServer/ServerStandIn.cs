@@ -247,12 +247,6 @@ namespace GameServer
 			return m_dicServer.TryGetValue(a_strKey, out str) ? ToInt(str, a_nDef) : a_nDef;
 		}
 
-		string SettingString(string a_strKey)
-		{
-			string str;
-			return m_dicServer.TryGetValue(a_strKey, out str) ? str : string.Empty;
-		}
-
 		int AppSetting(string a_strKey, int a_nDef)
 		{
 			foreach(string strLine in Lines("app"))

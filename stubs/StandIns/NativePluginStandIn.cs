@@ -8,10 +8,7 @@ using UnityEngine;
 
 public static class NativePluginStandIn
 {
-	// Settings a test may change (Reset restores them).
-	public static string GoogleEmail = DEFAULT_GOOGLE_EMAIL;
-	public static string PushKey = DEFAULT_PUSH_KEY;
-	public static string PushUUID = DEFAULT_PUSH_UUID;
+	// The phone's push setting (CallSetPushEnable changes it; Reset restores it).
 	public static bool PushEnabled = true;
 	/// <summary>When set, the next CallBuyItemIAB is paid (rc 0 with pid, orderid and ptoken); one purchase consumes it.</summary>
 	public static bool NextPurchasePaid = false;
@@ -39,7 +36,7 @@ public static class NativePluginStandIn
 		switch (a_strMethod)
 		{
 		case "CallGoogleLogin":
-			Send("OnGoogleLoginResult", "<rc>1</rc><email>" + GoogleEmail + "</email>");
+			Send("OnGoogleLoginResult", "<rc>1</rc><email>" + DEFAULT_GOOGLE_EMAIL + "</email>");
 			break;
 		case "CallGoogleLogout":
 			Send("OnGoogleLogoutResult", "<rc>1</rc>");
@@ -48,7 +45,7 @@ public static class NativePluginStandIn
 			Send("OnGoogleWithdrawResult", "<rc>1</rc>");
 			break;
 		case "CallGetPushInfo":
-			Send("OnPushInfo", "<enable>" + (PushEnabled ? "Y" : "N") + "</enable><key>" + PushKey + "</key><uuid>" + PushUUID + "</uuid>");
+			Send("OnPushInfo", "<enable>" + (PushEnabled ? "Y" : "N") + "</enable><key>" + DEFAULT_PUSH_KEY + "</key><uuid>" + DEFAULT_PUSH_UUID + "</uuid>");
 			break;
 		case "CallSetPushEnable":
 			PushEnabled = (strArg == "Y");
@@ -85,9 +82,6 @@ public static class NativePluginStandIn
 
 	public static void Reset()
 	{
-		GoogleEmail = DEFAULT_GOOGLE_EMAIL;
-		PushKey = DEFAULT_PUSH_KEY;
-		PushUUID = DEFAULT_PUSH_UUID;
 		PushEnabled = true;
 		NextPurchasePaid = false;
 		Calls.Clear();
