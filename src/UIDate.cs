@@ -11,6 +11,7 @@ public class UIDate : HView
 	public Text m_textGold;
 	public PreviewActor m_actor;
 	public GameObject m_objPreview;
+	public CoupleItem m_coupleItem;
 	private DataManager.AppData m_appData;
 
 	void Awake() {

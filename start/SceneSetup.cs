@@ -78,6 +78,7 @@ public static class SceneSetup
 		new object[] { "UILobby", typeof(UIDice) },
 		new object[] { "SceneInfoManager", typeof(Animator) },
 		new object[] { "UILobby", typeof(Canvas) },
+		new object[] { "UIDate", typeof(Canvas) },
 	};
 
 	// Game component types whose fields hold a separate prefab (instantiated by the code) rather than a child.

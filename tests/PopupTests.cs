@@ -186,6 +186,19 @@ public class PopupTests
 	}
 
 	[Fact]
+	public void HoldingTheDateViewsCoupleItemPreviewsItUntilReleased()
+	{
+		InLobby();
+		UILobby.current.OnBtnDate();
+		TestGame.RunFrames(2);
+		Assert.False(UIDate.current.m_objPreview.activeSelf);
+		Finger(TouchPhase.Began, 100);
+		Assert.True(UIDate.current.m_objPreview.activeSelf);
+		Finger(TouchPhase.Ended, 100);
+		Assert.False(UIDate.current.m_objPreview.activeSelf);
+	}
+
+	[Fact]
 	public void SmallPopupsOpenFromTheLobbyAndTheOptionsShowTheirContentAndAnswerTheirButtons()
 	{
 		InLobby();

@@ -123,7 +123,7 @@ namespace UnityEngine
 				if (mb.m_bStarted && Object.Alive(mb) && mb.isActiveAndEnabled) CallMessage(mb, a_strMethod);
 		}
 
-		// ---- pointer drags, as the event system sends them (no hit test: every active handler under a canvas) ----
+		// ---- pointer presses and drags, as the event system sends them (no hit test: every active handler under a canvas) ----
 		private static void DeliverDrag()
 		{
 			bool bTouch = Input.touchCount > 0;
@@ -131,6 +131,10 @@ namespace UnityEngine
 			bool bSeen = bTouch || bDown || Input.GetMouseButtonUp(0);
 			Vector2 pos = bTouch ? Input.GetTouch(0).position : (Vector2)Input.mousePosition;
 			PointerEventData data = new PointerEventData(null) { position = pos, delta = s_pressPos.HasValue ? pos - s_pressPos.Value : Vector2.zero };
+			if (bDown && !s_pressPos.HasValue)
+				foreach (MonoBehaviour mb in UnderCanvas(typeof(IPointerDownHandler))) CallMessage(mb, "OnPointerDown", data);
+			if (!bDown && s_pressPos.HasValue)
+				foreach (MonoBehaviour mb in UnderCanvas(typeof(IPointerUpHandler))) CallMessage(mb, "OnPointerUp", data);
 			if (s_pressPos.HasValue && bSeen && data.delta != Vector2.zero)
 			{
 				s_bDragging = true;
