@@ -99,7 +99,7 @@ namespace UnityEngine
 			s_nFrame++;
 			Time.Advance(a_fDeltaTime);
 			Input.BeginFrame();
-			DeliverDrag();
+			DeliverPointer();
 			foreach (MonoBehaviour mb in s_behaviours.ToArray())
 				if (!mb.m_bStarted && Object.Alive(mb) && mb.isActiveAndEnabled)
 				{
@@ -124,7 +124,7 @@ namespace UnityEngine
 		}
 
 		// ---- pointer presses and drags, as the event system sends them (no hit test: every active handler under a canvas) ----
-		private static void DeliverDrag()
+		private static void DeliverPointer()
 		{
 			bool bTouch = Input.touchCount > 0;
 			bool bDown = bTouch ? Input.GetTouch(0).phase < TouchPhase.Ended : Input.GetMouseButton(0);
