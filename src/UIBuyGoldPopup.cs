@@ -10,7 +10,7 @@ public class UIBuyGoldPopup : HPopup
 {
 	public static UIBuyGoldPopup current = null;
 	/// <summary>
-	/// Set when an app-install event was started, so the list is rebuilt on the next check.
+	/// Set when an app-install event was started: the checks look for its app until an install is found.
 	/// </summary>
 	public static bool RefreshAppList = false;
 	public Text m_textGold;
@@ -62,8 +62,24 @@ public class UIBuyGoldPopup : HPopup
 	public void OnCheckInstalledAppList() {
 		if(!RefreshAppList)
 			return;
-		RefreshAppList = false;
-		UpdateView();
+		List<AppValues.EventItem> ltEventItems = m_appData.appValue.GetEventItems("FreeCharge");
+		for(int i = 0; i < ltEventItems.Count; i++) {
+			if(ltEventItems[i].nType != AppValues.EventItem.EVENT_TYPE_APP_INSTALL || m_appData.user.HasEvent(ltEventItems[i].nEventNo) || !IsInstalledApp(ltEventItems[i].strParams))
+				continue;
+			// One reward at a time: the server's answer has one callback.
+			RefreshAppList = false;
+			AppManager.current.EventReward(ltEventItems[i].nEventNo, OnEventRewardedEnd, true);
+			return;
+		}
+	}
+
+	// Asks the phone's package manager: it has a launch intent only for an installed app.
+	static bool IsInstalledApp(string a_strPackage) {
+		using(AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+		using(AndroidJavaObject activity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity"))
+		using(AndroidJavaObject packageManager = activity.Call<AndroidJavaObject>("getPackageManager"))
+		using(AndroidJavaObject intent = packageManager.Call<AndroidJavaObject>("getLaunchIntentForPackage", a_strPackage))
+			return intent != null;
 	}
 
 	/// <summary>

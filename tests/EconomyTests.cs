@@ -158,6 +158,30 @@ public class EconomyTests
 	}
 
 	[Fact]
+	public void TheInstallOfferPaysAGoogleUserOnceTheAppIsInstalled()
+	{
+		TestGame.StartLoggedIn(true);
+		int nGold = App.user.nUserGold;
+		UIMain.current.OnBtnShop();
+		TestGame.RunFrames(3);
+		Transform tranEvents = UIBuyGoldPopup.current.m_tranEventList;
+		Cell<EventBtnItem>(tranEvents, 4).OnBtnItem();		// not installed: the market opens and neither check pays
+		Assert.Equal("market://details?id=com.example.othergame", EngineHost.LastOpenedURL);
+		TestGame.RunUntil(() => false, 5f);
+		Assert.Null(TestGame.Alert());
+		Cell<EventBtnItem>(tranEvents, 4).OnBtnItem();
+		EngineHost.InstalledPackages.Add("com.example.othergame");		// installed from the market: the check 3 s later pays
+		Assert.Equal("[Install Other game] You got 300 gold!", NextAlert());
+		Assert.Equal(nGold + 300, App.user.nUserGold);
+		TestGame.RunFrames(3);
+		Cell<EventBtnItem>(tranEvents, 4).OnBtnItem();
+		TestGame.RunUntil(() => false, 5f);
+		Assert.Null(TestGame.Alert());
+		Assert.Equal(nGold + 300, App.user.nUserGold);
+		Assert.Equal(1, ServerCalls("eventReward"));
+	}
+
+	[Fact]
 	public void PromotionPopupOffersEachShareEventUntilItIsPaidThenClosesItself()
 	{
 		Ready();

@@ -55,19 +55,22 @@ public static class TestGame
 		SceneSetup.Build();
 	}
 
-	// The launch up to the login view and its guest log-in button, on to the update view.
-	public static void LogIn()
+	// The launch up to the login view and its guest (or Google) log-in button, on to the update view.
+	public static void LogIn(bool a_bGoogle = false)
 	{
 		Assert(RunUntil(() => UILogin.current != null), "launch");
-		UILogin.current.OnBtnGuestLogin();
-		Assert(RunUntil(() => UIUpdate.current != null), "guest log-in");
+		if (a_bGoogle)
+			UILogin.current.OnBtnGoogleLogin();
+		else
+			UILogin.current.OnBtnGuestLogin();
+		Assert(RunUntil(() => UIUpdate.current != null), "log-in");
 	}
 
 	// Logged in, the update view's download run to the main view; its alert and the attendance popup closed.
-	public static void StartLoggedIn()
+	public static void StartLoggedIn(bool a_bGoogle = false)
 	{
 		Fresh();
-		LogIn();
+		LogIn(a_bGoogle);
 		// Long in game time: a frame waits only 5 ms for the server, and the machine may be busy.
 		Assert(RunUntil(() => UIMain.current != null && UIUpdate.current == null, 120f), "update");
 		RunFrames(3);

@@ -43,6 +43,8 @@ namespace UnityEngine
 		public static string LastOpenedURL { get; internal set; }
 		public static List<string> LogLines { get; } = new List<string>();
 		public static bool QuitRequested { get; internal set; }
+		/// <summary>The phone's installed apps (package names): none unless a test adds one.</summary>
+		public static List<string> InstalledPackages { get; } = new List<string>();
 
 		private static string FindResources(string a_strDir)
 		{
@@ -80,6 +82,7 @@ namespace UnityEngine
 			SystemLanguage = SystemLanguage.English; InternetReachable = true;
 			Screen.width = 450; Screen.height = 800; Screen.sleepTimeout = SleepTimeout.SystemSetting;
 			lock (LogLines) LogLines.Clear();
+			InstalledPackages.Clear();
 			PlayerPrefs.s_prefs = null;
 		}
 

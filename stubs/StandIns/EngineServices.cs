@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine): Time, Input, Screen, Application, Debug, PlayerPrefs (a file in the run's data
-// folder), Resources (files under Resources/), JsonUtility (over System.Text.Json), AndroidJavaClass (to NativePluginStandIn).
+// folder), Resources (files under Resources/), JsonUtility (over System.Text.Json), AndroidJavaClass (to NativePluginStandIn; the
+// activity's package manager knows the packages in EngineHost.InstalledPackages).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -238,6 +239,14 @@ namespace UnityEngine
 		internal string m_strClass;
 		public AndroidJavaObject(string a_strClass, params object[] a_args) { m_strClass = a_strClass; }
 		public void CallStatic(string a_strMethod, params object[] a_args) { NativePluginStandIn.CallStatic(m_strClass, a_strMethod, a_args); }
+		// UnityPlayer.currentActivity.
+		public T GetStatic<T>(string a_strField) { return (T)(object)new AndroidJavaObject("android.app.Activity"); }
+		// The activity's getPackageManager, and the package manager's getLaunchIntentForPackage: an intent for an installed package, else null.
+		public T Call<T>(string a_strMethod, params object[] a_args)
+		{
+			if (a_strMethod == "getPackageManager") return (T)(object)new AndroidJavaObject("android.content.pm.PackageManager");
+			return EngineHost.InstalledPackages.Contains((string)a_args[0]) ? (T)(object)new AndroidJavaObject("android.content.Intent") : default(T);
+		}
 		public void Dispose() { }
 	}
 
