@@ -163,6 +163,7 @@ public class Common2catManager : MonoBehaviour
                         if (strActIos.CompareTo(Language.GetString("APP_PACKAGE_NAME")) == 0 || int.Parse(strActIos) == 1)
                         {
                             lsFAD.Add(new FAdvertise {
+                                No = int.Parse(strNo),
                                 ImgUrl = strImgUrl,
                                 LinkUrl = strIosUrl
                             });
@@ -173,6 +174,7 @@ public class Common2catManager : MonoBehaviour
                         if (strActAnd.CompareTo(Language.GetString("APP_PACKAGE_NAME")) == 0 || int.Parse(strActAnd) == 1)
                         {
                             lsFAD.Add(new FAdvertise {
+                                No = int.Parse(strNo),
                                 ImgUrl = strImgUrl,
                                 LinkUrl = strAndUrl
                             });
@@ -280,6 +282,7 @@ public class Common2catManager : MonoBehaviour
                         {
                             lsQAD.Add(new FAdvertise
                             {
+                                No = int.Parse(strNo),
                                 ImgUrl = strImgUrl,
                                 LinkUrl = strIosUrl,
                                 Name = strName
@@ -292,6 +295,7 @@ public class Common2catManager : MonoBehaviour
                         {
                             lsQAD.Add(new FAdvertise
                             {
+                                No = int.Parse(strNo),
                                 ImgUrl = strImgUrl,
                                 LinkUrl = strAndUrl,
                                 Name = strName

@@ -66,6 +66,7 @@ public class BackgroundTests
 		Assert.Equal(new[] { "Other game", "Another game" }, new[] { scroll.GetChild(0).Find("Text").GetComponent<Text>().text, scroll.GetChild(1).Find("Text").GetComponent<Text>().text });
 		scroll.GetChild(1).GetComponent<Button>().onClick.Invoke();
 		Assert.True(TestGame.RunUntil(() => TestGame.Server.Statistics.ContainsKey("QAD_LINK")));
+		Assert.Equal("2", TestGame.Server.StatisticLabels["QAD_LINK"]);
 		Assert.Equal("market://details?id=com.example.another", EngineHost.LastOpenedURL);
 	}
 

@@ -106,6 +106,8 @@ namespace GameServer
 		public List<string> Calls { get; } = new List<string>();
 		/// <summary>Counts reported with reportStatistics, by name.</summary>
 		public Dictionary<string, int> Statistics { get; } = new Dictionary<string, int>();
+		/// <summary>The label (`t`, or `tp`) last reported with reportStatistics, by name.</summary>
+		public Dictionary<string, string> StatisticLabels { get; } = new Dictionary<string, string>();
 		/// <summary>Lines sent with writeLog.</summary>
 		public List<string> Logs { get; } = new List<string>();
 		/// <summary>Purchases reported with reportIAB: "pid`orderId".</summary>
@@ -511,6 +513,7 @@ namespace GameServer
 			int n;
 			Statistics.TryGetValue(strName, out n);
 			Statistics[strName] = n + Math.Max(1, a_req.Int("ia", 1));
+			StatisticLabels[strName] = a_req.Arg(a_req.Has("rn") ? "tp" : "t");
 			return Tag("rc", 1);
 		}
 		#endregion

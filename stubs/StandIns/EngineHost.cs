@@ -117,10 +117,11 @@ namespace UnityEngine
 				if (co.m_wait is WWW www && !www.isDone) { www.Wait(200); break; }
 		}
 
+		// GUILayout starts afresh for each call, so each behaviour's OnGUI lays its buttons out from the screen's top-left.
 		private static void CallAll(string a_strMethod)
 		{
 			foreach (MonoBehaviour mb in s_behaviours.ToArray())
-				if (mb.m_bStarted && Object.Alive(mb) && mb.isActiveAndEnabled) CallMessage(mb, a_strMethod);
+				if (mb.m_bStarted && Object.Alive(mb) && mb.isActiveAndEnabled) { GUILayout.s_fTop = 0; CallMessage(mb, a_strMethod); }
 		}
 
 		// ---- pointer presses and drags, as the event system sends them (no hit test: every active handler under a canvas) ----

@@ -252,16 +252,25 @@ namespace UnityEngine
 		}
 	}
 
-	public sealed class GUILayoutOption { }
+	public sealed class GUILayoutOption { internal bool m_bWidth; internal float m_fValue; }
 	public class GUIStyle
 	{
 		public GUIStyle(string a_strStyleName) { }
 		public int fontSize { get; set; }
 	}
+	// Lays the buttons of an OnGUI pass out top to bottom from the screen's top-left; a button answers true in the pass of
+	// the frame in which the mouse is released inside it (the GUI's y goes from the top, Input.mousePosition's from the bottom).
 	public static class GUILayout
 	{
-		public static bool Button(string a_strText, GUIStyle a_style, params GUILayoutOption[] a_options) { return false; }
-		public static GUILayoutOption Width(float a_f) { return new GUILayoutOption(); }
-		public static GUILayoutOption Height(float a_f) { return new GUILayoutOption(); }
+		internal static float s_fTop;
+		public static bool Button(string a_strText, GUIStyle a_style, params GUILayoutOption[] a_options)
+		{
+			float fTop = s_fTop, fWidth = 0, fX = Input.mousePosition.x, fY = Screen.height - Input.mousePosition.y;
+			foreach (GUILayoutOption o in a_options)
+				if (o.m_bWidth) fWidth = o.m_fValue; else s_fTop += o.m_fValue;
+			return Input.GetMouseButtonUp(0) && fX >= 0 && fX < fWidth && fY >= fTop && fY < s_fTop;
+		}
+		public static GUILayoutOption Width(float a_f) { return new GUILayoutOption { m_bWidth = true, m_fValue = a_f }; }
+		public static GUILayoutOption Height(float a_f) { return new GUILayoutOption { m_fValue = a_f }; }
 	}
 }
