@@ -848,10 +848,18 @@ public class AppManager : MonoBehaviour
 				}
 				
 				NativeManager.CallGetPushInfo();
+				// The server's save is asked for before the screens read it; the log-in goes on whatever it answers.
+				m_appData.server.GetGameData(m_appData.user.nUserNo,OnGetGameDataResult);
+				return;
 			}
 			
 			m_cbLogin.Invoke((a_nResult == 1) ? true : false);
 		}
+	}
+	
+	private void OnGetGameDataResult(int a_nResult, string a_strResponse)
+	{
+		m_cbLogin.Invoke(true);
 	}
 	
 	private void OnCheckAppVersionPopupResult(int a_nResult, object a_objArg)

@@ -6,6 +6,7 @@ using Xunit;
 public class AccountTests
 {
 	static UserData User { get { return DataManager.shared().appData.user; } }
+	static DataManager.AppData App { get { return DataManager.shared().appData; } }
 
 	// The launch up to the login view, its button, the download up to the main view; the alert closed.
 	static void LogInWith(Action<UILogin> a_btn)
@@ -80,9 +81,23 @@ public class AccountTests
 	}
 
 	[Fact]
-	public void LogOutFromTheOptionPopupSignsOutResetsTheUserAndLeavesTheLoginView()
+	public void LogOutFromTheOptionPopupSignsOutResetsTheUserAndLogInAgainBringsTheServersSaveBack()
 	{
 		LogInWith(v => v.OnBtnGoogleLogin());
+		int nUserNo = User.nUserNo;
+		GameServer.ServerStandIn.User user = TestGame.Server.GetUser(nUserNo);
+		UIMain.current.OnBtnSelectHero();
+		TestGame.RunFrames(2);
+		UISelectHero.current.SelectHero(0);
+		App.game.HeroInfos[0].nScene = 3;
+		App.game.SetLovePoint(1, 40);
+		UISelectHero.current.OnStartBtn();
+		Assert.True(TestGame.RunUntil(() => UIGame.current != null));
+		TestGame.RunFrames(1);
+		for(int i = 0; i < 5 && UISelectHero.current == null; i++) UIGame.current.OnBtnNext();
+		Assert.True(TestGame.RunUntil(() => user.nSaveVersion == 1));
+		UISelectHero.current.OnBackBtn();
+		TestGame.RunFrames(2);
 		UIMain.current.OnBtnOption();
 		TestGame.RunFrames(3);
 		UIPopupOption.current.OnBtnLogout();
@@ -95,6 +110,23 @@ public class AccountTests
 		Assert.Equal(1, SuperView.current.GetViewCount());
 		Assert.True(SuperView.current.GetPopupCount() == 1 && SuperView.current.GetCurPopup() is UIPopupTerm);
 		Assert.Equal(0, PlayerPrefs.GetInt("USER_NO", -1));
+
+		// The same Google account again: its save comes back from the server and the next report is accepted.
+		UILogin.current.OnBtnGoogleLogin();
+		Assert.True(TestGame.RunUntil(() => UIMain.current != null && UIUpdate.current == null, 120f));
+		Assert.Equal(nUserNo, User.nUserNo);
+		Assert.True(App.game.nHeroIndex == 1 && App.game.HeroInfos[0].nScene == 4 && App.game.GetLovePoint(1) == 40);
+		SuperView.current.PopPopupAll();
+		UIMain.current.OnBtnOption();
+		TestGame.RunFrames(3);
+		UIPopupOption.current.OnPopupClosed();
+		Assert.True(TestGame.RunUntil(() => user.nSaveVersion == 2 && User.saveVersion == 2));
+
+		// A server save of the same version leaves the local save as it is.
+		user.nHeroNum = 5;
+		TestGame.Restart();
+		Assert.True(TestGame.RunUntil(() => UIUpdate.current != null));
+		Assert.Equal(1, App.game.nHeroIndex);
 	}
 
 	[Fact]

@@ -12,7 +12,8 @@
 //   <uno>user number</uno> <uid>account id</uid> <uat>account type</uat> <ulk>login key</ulk>
 //   <ugd>gold</ugd> <uit>owned items, backtick separated</uit> <uev>events whose reward was received</uev>
 //   <ums>mission counts "no:count", backtick separated</ums> <ups>owned page pieces</ups>
-//   <usv>save version</usv>: only in ReportGameData replies.
+//   <usv>save version</usv>: only in ReportGameData replies, since GetGameData loads the server's
+//   game data only when the client's save version is lower than the reply's <version>.
 // Billing verification answers unpaid unless BillingPaid is set (by a test).
 using System;
 using System.Collections.Generic;
@@ -399,6 +400,7 @@ namespace GameServer
 				case "selectPiece": return SelectPiece(a_req);
 				// game data (HJ) API
 				case "ReportGameData": return ReportGameData(a_req);
+				case "GetGameData": return GetGameData(a_req);
 				// messenger API
 				case "getAppInfo": return Tag("rc", 1) + Tag("AppNo", Setting("MSG_APP_NO", 1)) + Tag("pkgname", a_req.Arg("pkgname"));
 				case "getAvatarList": return GetAvatarList();
@@ -909,6 +911,18 @@ namespace GameServer
 			user.strExtra = a_req.Arg("extra");
 			user.nSaveVersion = user.nSaveVersion + 1;
 			return Tag("rc", 1) + Tag("version", user.nSaveVersion) + UserBlock(user, true);
+		}
+
+		/// <summary>The game data that ReportGameData saved, with its save version.</summary>
+		string GetGameData(Request a_req)
+		{
+			User user = Auth(a_req);
+			if(user == null)
+				return Tag("rc", 100);
+			StringBuilder sb = new StringBuilder(Tag("rc", 1) + Tag("version", user.nSaveVersion) + Tag("cn", user.nHeroNum) + Tag("extra", user.strExtra));
+			for(int i = 0; i < user.arrPoints.Length; i++)
+				sb.Append(Tag("lp" + (i + 1), user.arrPoints[i]));
+			return sb.Append(UserBlock(user)).ToString();
 		}
 
 		#endregion
