@@ -115,8 +115,8 @@ public class PrologProfileManager : MonoBehaviour {
 
 	public void Onbtn(){
 
-		// The first click only arms it through OnCilck; the next Onbtn call moves the game on and
-		// removes this card.
+		// OnCilck, the event at the end of the card's animation, arms it; after that Onbtn moves the
+		// game on and removes this card.
 		if (isDelete) {
 
 			GameObject.Find ("UIGame(Clone)").GetComponent<UIGame> ().ShowNext ();

@@ -115,6 +115,11 @@ public static class SceneSetup
 		Instantiate(EngineHost.CreatePrefab("Message View"), "Message View", typeof(MessageListView));
 
 		SuperView superView = (SuperView)GetPrefab(typeof(SuperView));
+		// The animations whose events the code waits for: the prologue card's end lets its tap through; the update view's avatar changes and blinks.
+		Animate(superView.m_objViewGame.m_objProlog.gameObject, 1f, false, new AnimationEvent { functionName = "OnCilck", time = 1f });
+		Animate(superView.m_objViewUpdate.m_animationCallback.gameObject, 3f, true,
+			new AnimationEvent { functionName = "OnAnimationCallback", stringParameter = "OnChangeAvatar", time = 0.1f },
+			new AnimationEvent { functionName = "OnAnimationCallback", stringParameter = "OnStartBlinkEye", time = 1.5f });
 
 		GameObject objApp = EngineHost.CreatePrefab("AppManager");
 		Fill(objApp.AddComponent<AdManager>());
@@ -134,6 +139,14 @@ public static class SceneSetup
 		GameObject obj = (GameObject)UnityEngine.Object.Instantiate(a_objTemplate);
 		obj.name = a_strName;
 		return obj;
+	}
+
+	/// <summary>
+	/// An Animator on the object playing one clip with the events.
+	/// </summary>
+	static void Animate(GameObject a_obj, float a_fLength, bool a_bLoop, params AnimationEvent[] a_events) {
+		AnimationClip clip = new AnimationClip { length = a_fLength, isLooping = a_bLoop, events = a_events };
+		a_obj.AddComponent<Animator>().runtimeAnimatorController = new RuntimeAnimatorController { animationClips = new AnimationClip[] { clip } };
 	}
 
 	/// <summary>

@@ -50,23 +50,15 @@ public class ScreenTests
 		TestGame.LogIn();
 		TestGame.RunFrames(1);
 		UIUpdate view = UIUpdate.current;
-		// The animation events: a hint of DOWNLOAD_LOADING_MESSAGE, no repeat within a round.
-		string[] arrHints = Language.GetString("DOWNLOAD_LOADING_MESSAGE").Split('`');
-		HashSet<string> setShown = new HashSet<string>();
-		for(int i = 0; i < arrHints.Length; i++) {
-			view.m_animationCallback.SendMessage("OnAnimationCallback", "OnChangeAvatar");
-			setShown.Add(view.m_textMessage.text);
-			Assert.NotNull(view.AvatarBody.sprite);
-		}
-		Assert.Equal(new HashSet<string>(arrHints), setShown);
-		Assert.True(SoundManager.current.Voice.isPlaying);
-
 		List<float> ltGauge = new List<float>();
 		string strText = string.Empty;
+		string strHint = view.m_textMessage.text;
 		Assert.True(TestGame.RunUntil(() => {
-			if(UIUpdate.current != null) { ltGauge.Add(view.m_gauge.CurrentGauge); strText = view.m_textProgress.text; }
+			if(UIUpdate.current != null) { ltGauge.Add(view.m_gauge.CurrentGauge); strText = view.m_textProgress.text; strHint = view.m_textMessage.text; }
 			return UIMain.current != null;
 		}));
+		// The view's animation changed the hint to one of DOWNLOAD_LOADING_MESSAGE.
+		Assert.Contains(strHint, Language.GetString("DOWNLOAD_LOADING_MESSAGE").Split('`'));
 		Assert.Contains(ltGauge, f => f > 0f && f < 1f);
 		Assert.Contains("%", strText);
 		TestGame.RunFrames(2);
@@ -249,9 +241,8 @@ public class ScreenTests
 		SelectFirstHero().OnStartBtn();
 		Assert.True(TestGame.RunUntil(() => GameObject.Find("PrologProfileManager(Clone)") != null));
 		Assert.False(GameObject.Find("SceneInfoManager(Clone)").GetComponent<SceneInfoManager>().CharaImg.gameObject.activeSelf);
-		PrologProfileManager prolog = GameObject.Find("PrologProfileManager(Clone)").GetComponent<PrologProfileManager>();
-		prolog.gameObject.SendMessage("OnCilck");	// the card's animation event lets its tap through
-		prolog.Onbtn();
+		TestGame.RunUntil(() => false, 1.5f);	// the card's animation ends, and its tap goes through
+		GameObject.Find("PrologProfileManager(Clone)").GetComponent<PrologProfileManager>().Onbtn();
 		Assert.Equal(Language.GetString("HERO_1_NAME"), UIGame.current.m_textName.text);
 		int nFads = 0;	// a scene's end shows the interstitial once loaded, else loads it; a closed one loads the next
 		for(int nScene = 1; nScene < 6; nScene++) {

@@ -16,6 +16,7 @@ namespace UnityEngine
 		private static string s_strServerUrl;
 		private static readonly List<GameObject> s_objects = new List<GameObject>();
 		private static readonly List<MonoBehaviour> s_behaviours = new List<MonoBehaviour>();
+		private static readonly List<Animator> s_animators = new List<Animator>();
 		private static readonly List<Coroutine> s_coroutines = new List<Coroutine>();
 		private static readonly List<KeyValuePair<Object, float>> s_destroys = new List<KeyValuePair<Object, float>>();
 		private static readonly Dictionary<Type, Dictionary<string, MethodInfo>> s_methods = new Dictionary<Type, Dictionary<string, MethodInfo>>();
@@ -71,7 +72,7 @@ namespace UnityEngine
 		public static void Reset()
 		{
 			foreach (GameObject go in s_objects.ToArray()) DestroyNow(go);
-			s_objects.Clear(); s_behaviours.Clear(); s_coroutines.Clear(); s_destroys.Clear();
+			s_objects.Clear(); s_behaviours.Clear(); s_animators.Clear(); s_coroutines.Clear(); s_destroys.Clear();
 			Time.Reset();
 			s_nFrame = 0;
 			Input.Reset();
@@ -108,6 +109,8 @@ namespace UnityEngine
 				}
 			CallAll("Update");
 			StepCoroutines(false);
+			foreach (Animator an in s_animators.ToArray())
+				if (Object.Alive(an) && an.isActiveAndEnabled) an.Step(Time.deltaTime);
 			CallAll("LateUpdate");
 			CallAll("OnGUI");
 			StepCoroutines(true);
@@ -235,6 +238,7 @@ namespace UnityEngine
 		{
 			if (a_c.m_bAwoken || a_c.m_bDestroyed) return;
 			a_c.m_bAwoken = true;
+			if (a_c is Animator an) s_animators.Add(an);
 			if (!(a_c is MonoBehaviour mb)) return;
 			s_behaviours.Add(mb);
 			CallMessage(mb, "Awake");
@@ -430,6 +434,7 @@ namespace UnityEngine
 				CallMessage(a_c, "OnDestroy");
 			}
 			a_c.m_bDestroyed = true;
+			if (a_c is Animator an) s_animators.Remove(an);
 			if (a_c is MonoBehaviour mb) { s_behaviours.Remove(mb); StopAllCoroutines(mb); }
 		}
 

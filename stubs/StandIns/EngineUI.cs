@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine: rendering and audio components and assets (UnityEngine), uGUI (UnityEngine.UI), UnityEngine.Events,
-// UnityEngine.EventSystems, immediate-mode GUI (GUILayout); plain state holders, nothing is drawn or played.
+// UnityEngine.EventSystems, immediate-mode GUI (GUILayout); plain state holders, nothing is drawn or played (an Animator only sends its clip's events).
 using System;
 using System.Collections.Generic;
 
@@ -208,7 +208,42 @@ namespace UnityEngine
 		public void UnPause() { isPlaying = clip != null; }
 	}
 
-	public class Animator : Behaviour { }
+	public sealed class AnimationEvent
+	{
+		public string functionName { get; set; }
+		public string stringParameter { get; set; }
+		public float time { get; set; }
+	}
+
+	public class AnimationClip : Object
+	{
+		public AnimationEvent[] events { get; set; }
+		public float length { get; set; }
+		public bool isLooping { get; set; }
+	}
+
+	public class RuntimeAnimatorController : Object { public AnimationClip[] animationClips { get; set; } }
+
+	// Plays the events of its controller's first clip: each is sent to its GameObject once the clip's time passes it.
+	public class Animator : Behaviour
+	{
+		private float m_fTime;
+		public RuntimeAnimatorController runtimeAnimatorController { get; set; }
+
+		internal void Step(float a_fDeltaTime)
+		{
+			if (runtimeAnimatorController == null) return;
+			AnimationClip clip = runtimeAnimatorController.animationClips[0];
+			float fEnd = m_fTime + a_fDeltaTime;
+			foreach (AnimationEvent e in clip.events)
+			{
+				// when the event is last due by fEnd: a looping clip's in its latest round
+				float fAt = clip.isLooping ? e.time + (float)Math.Floor((fEnd - e.time) / clip.length) * clip.length : e.time;
+				if (fAt >= m_fTime && fAt < fEnd) gameObject.SendMessage(e.functionName, e.stringParameter);
+			}
+			m_fTime = fEnd;
+		}
+	}
 
 	public class ParticleSystem : Component { }
 
