@@ -96,6 +96,8 @@ public class AdManager : MonoBehaviour
 	public void SetFadOn(bool a_bOn)
 	{
 		m_bUseFad = a_bOn;
+		// The interstitial is built here when InitAds ran with full-screen ads off.
+		InitAds(m_bUseBanner, m_bUseFad, m_strBannerAdid, m_strFadAdid);
 	}
 
 	public void ShowBanner()

@@ -26,7 +26,7 @@ public class AlarmInfoItem : ResItem
     public void FromDataString(string a_strData)
     {
         string[] oneDefData = a_strData.Split(new char[] { '`' });
-        if (oneDefData.Length > 0)
+        if (oneDefData.Length >= 6)
         {
             nResNo = HString.ToAtoi(oneDefData[0]);
             nAlarmNo = HString.ToAtoi(oneDefData[1]);

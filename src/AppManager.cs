@@ -526,7 +526,7 @@ public class AppManager : MonoBehaviour
 	{
 		if(a_strLinkParam.Length < 1)	return;
 		
-		if(a_strLinkParam.Contains("http://"))
+		if(a_strLinkParam.Contains("http://") || a_strLinkParam.Contains("https://"))
 		{
 			Application.OpenURL(a_strLinkParam);
 			return;
@@ -1012,7 +1012,7 @@ public class AppManager : MonoBehaviour
 	{
 		bool bResult = false;
 		
-		if(a_nIndex >= 1 && a_nIndex <= 5)
+		if(a_nIndex >= 1 && a_nIndex <= 4)
 		{
 			m_bFreeChargeLoading = true;
 			SuperView.current.ShowPopupLoading(true);

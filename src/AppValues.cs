@@ -1170,9 +1170,10 @@ public class AppValues
 		{
 			','
 		});
-		// Every comma list must have the same number of entries. If any count differs, none of the
-		// arrays are replaced, the defaults above stay, and no tier is chosen here.
-		if (arrResFileResolution.Length >= 1 && arrResFileResolution.Length == arrResFileScaleBG.Length && arrResFileResolution.Length == arrResFileScaleActor.Length && arrResFileResolution.Length == arrResFileScaleExtra.Length && arrResFileResolution.Length == arrResFileScaleIllust.Length && arrResFileResolution.Length == arrResFileSpriteCacheSize.Length && arrResFileResolution.Length == arrResFileAudioCacheSize.Length && arrResFileResolution.Length == arrResFilePreloadLineCount.Length)
+		// Every comma list must have the same number of entries. If any count differs, or no
+		// resolution is sent, none of the arrays are replaced, the defaults above stay, and no tier
+		// is chosen here.
+		if (strResFileResolution.Length > 0 && arrResFileResolution.Length == arrResFileScaleBG.Length && arrResFileResolution.Length == arrResFileScaleActor.Length && arrResFileResolution.Length == arrResFileScaleExtra.Length && arrResFileResolution.Length == arrResFileScaleIllust.Length && arrResFileResolution.Length == arrResFileSpriteCacheSize.Length && arrResFileResolution.Length == arrResFileAudioCacheSize.Length && arrResFileResolution.Length == arrResFilePreloadLineCount.Length)
 		{
 			this.nResFileResolution = new int[arrResFileResolution.Length];
 			for (int i = 0; i < arrResFileResolution.Length; i++)
@@ -1216,8 +1217,9 @@ public class AppValues
 			}
 			// Picks the first tier whose resolution is at least the screen height, so the tier
 			// list is expected in ascending order. With 450,720,1080 and a screen 800 high, the
-			// result is tier 2. If the screen is taller than every tier, nResFileType keeps the
-			// value it already had.
+			// result is tier 2. If the screen is taller than every tier, the last (highest) tier is
+			// used.
+			this.nResFileType = this.nResFileResolution.Length - 1;
 			for (int i = 0; i < this.nResFileResolution.Length; i++)
 			{
 				if (Screen.height <= this.nResFileResolution[i])

@@ -96,6 +96,7 @@ public class AvocadoApi
             
             if(item.STAT == 1 && item.USER_ID == m_appData.user.nUserNo && item.DATA.Length > 0)
             {
+                m_ltGiftItemQueue.Clear();
                 for(int i=0; i<item.DATA.Length; i++)
                 {
                     SendGiftItem one =              new SendGiftItem();
@@ -109,6 +110,9 @@ public class AvocadoApi
                 
                 SendGift();
             }
+
+            if(m_cbRequestGift != null)
+                m_cbRequestGift(item.STAT, strResult.ToString());
         }
         catch (Exception e)
         {

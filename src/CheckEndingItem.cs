@@ -20,7 +20,7 @@ public class CheckEndingItem : ResItem
     public void FromDataString(string a_strData)
     {
         string[] oneDefData = a_strData.Split(new char[] { '`' });
-        if (oneDefData.Length > 0)
+        if (oneDefData.Length >= 8)
         {
             nResNo = HString.ToAtoi(oneDefData[0]);
             nCheckEndingItemNo = HString.ToAtoi(oneDefData[1]);

@@ -17,7 +17,7 @@ public class EventBannerItem : ResItem
     public void FromDataString(string a_strData)
     {
         string[] oneDefData = a_strData.Split(new char[] { '`' });
-        if (oneDefData.Length > 0)
+        if (oneDefData.Length >= 5)
         {
             nResNo = HString.ToAtoi(oneDefData[0]);
             nEventBannerNo = HString.ToAtoi(oneDefData[1]);

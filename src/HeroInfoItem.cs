@@ -17,7 +17,7 @@ public class HeroInfoItem : ResItem
     public void FromDataString(string a_strData)
     {
         string[] oneDefData = a_strData.Split(new char[] { '`' });
-        if (oneDefData.Length > 0)
+        if (oneDefData.Length >= 6)
         {
             nResNo = HString.ToAtoi(oneDefData[0]);
             nHeroNo = HString.ToAtoi(oneDefData[1]);

@@ -23,7 +23,7 @@ public class IllustItem : ResItem
     public void FromDataString(string a_strData)
     {
         string[] oneDefData = a_strData.Split(new char[] { '`' });
-        if (oneDefData.Length > 0)
+        if (oneDefData.Length >= 8)
         {
             nResNo = HString.ToAtoi(oneDefData[0]);
             nIllustNo = HString.ToAtoi(oneDefData[1]);

@@ -31,7 +31,7 @@ public class ItemShopItem : ResItem
     public void FromDataString(string a_strData)
     {
         string[] oneDefData = a_strData.Split(new char[] { '`' });
-        if (oneDefData.Length > 0)
+        if (oneDefData.Length >= 9)
         {
             nResNo = HString.ToAtoi(oneDefData[0]);
             nShopItemNo = HString.ToAtoi(oneDefData[1]);

@@ -19,7 +19,7 @@ public class NativeManager : MonoBehaviour
 
     /// <summary>
     /// Static queue shared by all callers, so requests can be added before the singleton exists;
-    /// OnInit clears it, which drops anything enqueued before Start runs.
+    /// OnInit clears it when the component wakes, which drops anything enqueued before Init.
     /// </summary>
     private static List<NativeManagerItem> m_ltNativeItems = new List<NativeManagerItem>();
     private AppData m_appData;
@@ -76,12 +76,11 @@ public class NativeManager : MonoBehaviour
 
     void Awake()
     {
-
+        OnInit();
     }
 
     void Start()
     {
-        OnInit();
     }
 
     void OnDestroy()
@@ -101,8 +100,7 @@ public class NativeManager : MonoBehaviour
 
     void OnInit()
     {
-        // Reads app data only once Start runs; native callbacks that arrive before that find
-        // m_appData null.
+        // Reads app data when the component wakes, inside Init.
         m_appData = DataManager.shared().appData;
         
         // Clearing here runs before the load-complete request is queued, so that request is always

@@ -144,7 +144,7 @@ public class ServerData
 
         try
         {
-			string strUrl = "http://api.backend.example/api/common/common_api.php";
+			string strUrl = "https://api.backend.example/api/common/common_api.php";
 			
             HURLRequest request = new HURLRequest(strUrl);
             request.AddArgument("f", "getAppData");
@@ -204,6 +204,7 @@ public class ServerData
         catch (Exception e)
         {
             Debug.Log(e);
+            m_cbInitRenleto(false);
         }
     }
 
@@ -306,6 +307,7 @@ public class ServerData
         catch (Exception e)
         {
             Debug.Log(e);
+            m_cbAppLaunch(false);
         }
     }
 
@@ -999,8 +1001,8 @@ public class ServerData
 			string strUrl = m_appData.appValue.strGameApiURL;
 			HURLRequest request = new HURLRequest(strUrl);
 			request.AddArgument("f", "updatePushInfo");
-			request.AddArgument("uno", m_appData.user.nUserNo);
-			request.AddArgument("dvid", m_appData.device.strDeviceID);
+			request.AddArgument("uno", a_nUserNo);
+			request.AddArgument("dvid", a_strDeviceID);
 			request.AddArgument("dvif", m_appData.device.strDeviceInfo);
 			request.AddArgument("ptp", nPlatformType);
 			request.AddArgument("ptkn", a_strPushToken);
@@ -1230,7 +1232,11 @@ public class ServerData
         for (int i = 0; i < a_ltFiles.Count; i++)
         {
             if (a_ltFiles[i].strFileName.Length < 1 || a_ltFiles[i].byteData == null)
+            {
+                if (a_cb != null)
+                    a_cb(-1, string.Empty);
                 return null;
+            }
         }
 
         m_cbFileUpload = a_cb;
@@ -1718,9 +1724,9 @@ public class ServerData
 			if (nRcode == 1 || nRcode == 102)
 			{
 				Debug.Log("GetMSGUserInfoResponse");
+				m_appData.user.nUserMSGNo = res.ParsingXml("UserNo").ToAtoi();
+				m_appData.user.SaveData();
 			}
-			m_appData.user.nUserMSGNo = res.ParsingXml("UserNo").ToAtoi();
-			m_appData.user.SaveData();
 			Debug.Log("nRcode : " + nRcode);
 			if (m_cbGetMSGUserInfo != null)
 				m_cbGetMSGUserInfo(nRcode, res.ToString());

@@ -54,6 +54,9 @@ public class AccountTests
 		Assert.True(TestGame.RunUntil(() => User.bLogin));
 		Assert.Equal(nUserNo, User.nUserNo);
 		Assert.Equal(2, TestGame.Server.Calls.FindAll(c => c == "login").Count);
+		// The phone heard of the stored user at the start and at each log-in.
+		TestGame.RunFrames(2);
+		Assert.Equal(3, NativePluginStandIn.Calls.FindAll(c => c.StartsWith("CallUserLogin")).Count);
 		Assert.True(User.HasItem(30001) && !User.HasItem(30002));
 		Assert.True(User.HasEvent(3001) && !User.HasEvent(3002));
 		Assert.Equal(2, User.GetMissionCount(15001));

@@ -145,8 +145,8 @@ public class BackgroundTests
 			strTiers += "<RES_FILE_" + strKey + ">" + (strKey == "RESOLUTION" ? "450,720,1080" : "2,1.5,0.75") + "</RES_FILE_" + strKey + ">";
 		values.FromRenletoDataString("<CDN_URL>http://cdn.test</CDN_URL><FILE_URL>http://file.test</FILE_URL>");
 		int[] arrHeights = { 1000, 700, 2000 };
-		float[] arrScales = { 0.75f, 1.5f, 1.5f };
-		string[] arrTiers = { "900", "720", "720" };
+		float[] arrScales = { 0.75f, 1.5f, 0.75f };	// a screen taller than every tier takes the highest
+		string[] arrTiers = { "900", "720", "900" };
 		for (int i = 0; i < arrHeights.Length; i++)
 		{
 			Screen.SetResolution(450, arrHeights[i], true);
@@ -158,6 +158,7 @@ public class BackgroundTests
 			+ "<FREE_CHARGE_MAIN_INDEX_IOS>3</FREE_CHARGE_MAIN_INDEX_IOS><SHARE_REPLACE_STRINGS><repstr>a`b`c`d</repstr></SHARE_REPLACE_STRINGS>"
 			+ "<FileUrlItems><fileurlitem><Name>g</Name><Url>[FILE_URL]/g</Url><Extra>x</Extra></fileurlitem></FileUrlItems>");
 		Assert.Equal(new[] { 3, 5 }, App.tmp.ltRemainNotices);
+		Assert.Equal(0.75f, values.fSprRenScaleActor);	// values without the tier lists keep the tiers
 		Assert.Equal(new[] { 2, 4, 2 }, new[] { values.nFreeChargeMainIndex, values.nFreeChargeIndex[0], values.nFreeChargeIndex[1] });
 		Assert.Equal(new[] { "http://file.test/g", "x", "" }, new[] { values.GetFileUrl("g"), values.GetFileExtra("g"), values.GetFileUrl("h") });
 		Assert.Equal("d!", values.ConvertShareReplaceString("a!"));

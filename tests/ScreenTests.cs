@@ -68,6 +68,14 @@ public class ScreenTests
 		Assert.NotEmpty(ResManager.shared().HeroInfoItems);
 		// Each avatar's body came from the CDN's ui path in place of the bundled placeholder.
 		Assert.All(new[] { view.AvatarSprite1, view.AvatarSprite2, view.AvatarSprite3, view.AvatarSprite4, view.AvatarSprite5 }, arr => Assert.NotSame(arr[1], arr[0]));
+
+		// A truncated row in the downloaded table is read as an empty item; the rows after it still load.
+		int nHeroes = ResManager.shared().HeroInfoItems.Length;
+		string strTable = System.IO.Path.Combine(ResManager.shared().GetAppHomeDirPath(), "resinfo.txt");
+		System.IO.File.WriteAllText(strTable, "HeroInfoItem`1099`9\nPromotionPopupItem`8099\n" + System.IO.File.ReadAllText(strTable));
+		TestGame.Restart();
+		Assert.Equal(nHeroes + 1, ResManager.shared().HeroInfoItems.Length);
+		Assert.NotEmpty(ResManager.shared().PromotionPopupItems);
 	}
 
 	[Fact]
