@@ -145,13 +145,6 @@ public class HButton : HObject
                     m_plTouchArea.addPoint(vt.x, vt.y);
                     VectorCurTouchArea[i] = vt;
                 }
-
-                // Rotates around the world position; the block below then rotates again around the
-                // screen position.
-                if (transform.rotation.z != 0)
-                {
-                    m_plTouchArea.Rotate(transform.position, transform.rotation.eulerAngles.z);
-                }
             }
             else
             {
@@ -503,11 +496,6 @@ public class HButton : HObject
                         m_plTouchArea.addPoint(vt.x, vt.y);
                         VectorCurTouchArea[i] = vt;
                     }
-
-                    if (transform.rotation.z != 0)
-                    {
-                        m_plTouchArea.Rotate(transform.position, transform.rotation.eulerAngles.z);
-                    }
                 }
                 else
                 {
@@ -620,14 +608,15 @@ public class HButton : HObject
             }
             else
             {
-                // No touches at all: a tracked finger that vanished is treated as released.
+                // No touches at all: a tracked finger that vanished is treated as released, and the
+                // release below clears the press.
                 if (m_nCurFingerIndex >= 0)
                 {
                     bTouchUp = true;
                     m_nCurFingerIndex = -1;
                 }
-
-                m_bButtonDown = false;
+                else
+                    m_bButtonDown = false;
             }
         }
 
@@ -724,7 +713,7 @@ public class HButton : HObject
                     if (m_cbOnLongTouch != null && m_bLongTouchReady)    // 터치 딜레이에 따름
                     {
                         m_cbOnLongTouch();
-                        m_bLongTouchReady = false;
+                        m_bLongTouchReady = (m_cbOnLongTouchArg != null);
                     }
                     if (m_cbOnLongTouchArg != null && m_bLongTouchReady)    // 터치 딜레이에 따름
                     {

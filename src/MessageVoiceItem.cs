@@ -60,9 +60,9 @@ public class MessageVoiceItem : MonoBehaviour
             Voiceslider.value = 0;
             ResManager.shared().PlayAudioClipVoice("voice_b630");
             audio = SoundManager.current.Voice;
-            Debug.Log("audio.time : " + audio.clip.length);
             if (audio != null)
             {
+                Debug.Log("audio.time : " + (audio.clip != null ? audio.clip.length : 0f));
                 audio.Play();
             }
         }

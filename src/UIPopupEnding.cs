@@ -117,12 +117,12 @@ public class UIPopupEnding : HPopup
         NativeManager.CallKakaoStory(illustShareEventItem.strParams);
 
         // Kakao Story gives no result here, so the reward is granted after a fixed 7 second delay
-        // regardless of the outcome.
-        HProcManager.RunOnMainThread(OnKakaoStoryPostResult, 7.0f);
+        // regardless of the outcome, for the event of this tap.
+        HProcManager.RunOnMainThread(OnKakaoStoryPostResult, illustShareEventItem, 7.0f);
     }
 
-    void OnKakaoStoryPostResult() {
-		AppManager.current.EventReward(m_curEventItem.nEventNo);
+    void OnKakaoStoryPostResult(object a_objArg) {
+		AppManager.current.EventReward(((AppValues.EventItem)a_objArg).nEventNo);
 	}
 
     public void OnBtnBack()

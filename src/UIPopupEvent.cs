@@ -79,7 +79,7 @@ public class UIPopupEvent : HPopup
             go.transform.localScale = new Vector2(1.0f, 1.0f);
             ResLoader resLoader = go.GetComponent<ResLoader>();
 
-            if (empty1.Contains("http://"))
+            if (empty1.Contains("http://") || empty1.Contains("https://"))
             {
                 resLoader.ResourceUrl = new string[] {empty1};
             }

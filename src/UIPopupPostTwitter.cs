@@ -47,7 +47,7 @@ public class UIPopupPostTwitter : HPopup
 		// removed first. Example: "a_en.jpg" with type 3 becomes "a_jp.jpg".
 		string[] strLanguage = { string.Empty, "_en", "_tw", "_jp" };
 		for( int i = 1; i < strLanguage.Length; i++ )
-			UploadImageURL = UploadImageURL.Replace(strLanguage[i], string.Empty);
+			UploadImageURL = UploadImageURL.Replace(strLanguage[i] + ".jpg", ".jpg");
 		UploadImageURL = UploadImageURL.Replace(".jpg", strLanguage[Language.LANGUAGE_TYPE] + ".jpg");
 	
 		if( UploadImageURL.Length > 0 )

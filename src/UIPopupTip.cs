@@ -51,6 +51,6 @@ public class UIPopupTip : HPopup
 
 	public void OnBtnBack()
 	{
-		SuperView.current.PopPopup(current);
+		SuperView.current.PopPopup(this);
 	}
 }// end class UIPopupTip

@@ -199,6 +199,8 @@ public class UIPromotionPopup : HPopup
 	void OnProcRewardItem()
 	{
 		int nEventNo = HString.ParsingXml(m_promotionPopupItem.strExtra, "eno").ToAtoi(0);
+		if( nEventNo < 1 )
+			nEventNo = m_promotionPopupItem.nItemResNo;
 		AppValues.EventItem eventItem = m_appData.appValue.GetEventItem(nEventNo);
 		if( eventItem == null ) return;
 		
@@ -238,6 +240,8 @@ public class UIPromotionPopup : HPopup
 	void OnPostFacebookResult(string a_strData, object a_obj)
 	{
 		int nEventNo = HString.ParsingXml(m_promotionPopupItem.strExtra, "eno").ToAtoi(0);
+		if( nEventNo < 1 )
+			nEventNo = m_promotionPopupItem.nItemResNo;
 		int nRcode = HString.ParsingXml(a_strData, "rc").ToAtoi(0);
 		if( nRcode == 1 )
 		{	// 공유하기 성공
@@ -254,6 +258,8 @@ public class UIPromotionPopup : HPopup
 		{	// 트윗하기 성공
 			DataManager.SetBool("PROMOTION_POPUP_DISABLE_" + m_promotionPopupItem.nResNo, true);
 			int nEventNo = HString.ParsingXml(m_promotionPopupItem.strExtra, "eno").ToAtoi(0);
+			if( nEventNo < 1 )
+				nEventNo = m_promotionPopupItem.nItemResNo;
 			AppManager.current.EventReward(nEventNo, null, true);
 		}
 	}

@@ -166,13 +166,13 @@ public class UIShop : MonoBehaviour,IDragHandler, IEndDragHandler
         for (int i = 0; i < Items.Length; i++)
         {
             // The scale animation only starts when the item isn't already at its target scale, so
-            // it does not restart every change.
+            // it does not restart every change; the selected item is never shrunk.
             if ((i == tmpIndex-1 ) && Items[i].transform.GetChild(0).localScale != new Vector3(1f, 1f, 1f))
             {
                 Items[i].transform.GetChild(0).GetComponent<HScaleAnimation>().ScaleAnimation(0.8f, 0.8f, 1f, 0.1f, 0f);
                 Items[i].transform.GetChild(0).GetComponent<Button>().image.sprite = SelectedSprites[Language.LANGUAGE_TYPE + i * 4];
             }
-            else if (Items[i].transform.GetChild(0).localScale != new Vector3(0.8f, 0.8f, 1f))
+            else if ((i != tmpIndex-1) && Items[i].transform.GetChild(0).localScale != new Vector3(0.8f, 0.8f, 1f))
             {
                 Items[i].transform.GetChild(0).GetComponent<HScaleAnimation>().ScaleAnimation(1f, 1f, 0.8f, 0.1f, 0f);
                 Items[i].transform.GetChild(0).GetComponent<Button>().image.sprite = NotSelectedSprites[Language.LANGUAGE_TYPE + i * 4];

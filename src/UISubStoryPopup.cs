@@ -81,6 +81,7 @@ public class UISubStoryPopup : HView
 
 	public void SetItemList()
 	{
+		bool bFirstBuild = (subStoryItems == null);
 		subStoryItems = new List<SubStoryInfoItem>();
 		for (int i = 0; i < ResManager.shared().SubStoryInfoItems.Length; i++)
 		{
@@ -124,9 +125,9 @@ public class UISubStoryPopup : HView
                         SubStoryBtns[i].interactable = false;
                     }
                 }
-                // Removes the button's first child on every call; since SetItemList runs again
-                // after a purchase, each rebuild takes away one more child.
-                Destroy(SubStoryBtns[i].transform.GetChild(0).gameObject);
+                // Removes the button's first child on the first build only; SetItemList runs again
+                // after a purchase.
+                if (bFirstBuild) Destroy(SubStoryBtns[i].transform.GetChild(0).gameObject);
 
             }
             else
@@ -154,7 +155,7 @@ public class UISubStoryPopup : HView
                     }
                     SubStoryBtns[i].interactable = false;
                 }
-                Destroy(SubStoryBtns[i].transform.GetChild(0).gameObject);
+                if (bFirstBuild) Destroy(SubStoryBtns[i].transform.GetChild(0).gameObject);
 
             }
 		}

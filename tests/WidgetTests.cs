@@ -74,6 +74,34 @@ public class WidgetTests
 	}
 
 	[Fact]
+	public void ARotatedButtonsOutlineTurnsOnceAroundItsCentreAndAFingerLiftedOutsideEndsThePress()
+	{
+		TestGame.Fresh(false, false);
+		new GameObject("Main Camera").AddComponent<Camera>();
+		HButton button = Instance<HButton>();
+		Sprite sprite = Sprite.Create(new Texture2D(100, 100), new Rect(0, 0, 100, 100), Vector2.zero);
+		button.SpriteImages = new Sprite[] { sprite, sprite };
+		// A bar 200 wide and 20 high around the button's centre, the screen's centre (225, 400), turned a quarter.
+		button.VectorTouchAreaFromCenter = true;
+		button.VectorTouchArea = new Vector2[] { new Vector2(-100, -10), new Vector2(100, -10), new Vector2(100, 10), new Vector2(-100, 10) };
+		button.transform.rotation = new Quaternion(0, 0, 0.7071068f, 0.7071068f);
+		List<string> ltEvents = new List<string>();
+		button.SetCallbackFunc(null, null, () => ltEvents.Add("click"), null);
+		button.SetTouchUpFunc(() => ltEvents.Add("up"));
+		Mouse(225, 480, true, 1);
+		Mouse(225, 480, false, 1);
+		Assert.Equal(new[] { "click", "up" }, ltEvents);
+
+		HButton.HUIBUTTON_CHECK_MOUSE = false;
+		ltEvents.Clear();
+		EngineHost.SetTouches(new Touch { fingerId = 0, position = new Vector2(225, 480), phase = TouchPhase.Began });
+		TestGame.RunFrames(1);
+		EngineHost.SetTouches(new Touch { fingerId = 0, position = new Vector2(400, 480), phase = TouchPhase.Moved });
+		TestGame.RunFrames(2);
+		Assert.Equal(new[] { "up" }, ltEvents);
+	}
+
+	[Fact]
 	public void AToggleFlipsItsSpriteOnAClickAndReportsTheState()
 	{
 		TestGame.Fresh(false, false);
