@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using Xunit;
 
-// Issue 9, items 1-5: log-in, log-out, coupon, buying with gold, in-app purchase.
+// Log-in, log-out, coupon, buying with gold, in-app purchase.
 public class AccountTests
 {
 	static UserData User { get { return DataManager.shared().appData.user; } }

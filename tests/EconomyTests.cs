@@ -6,7 +6,7 @@ using UnityEngine.Advertisements;
 using GoogleMobileAds.Api;
 using Xunit;
 
-// Issue 9, items 6-12: free charge, movie ads, event rewards, dice, gifts, promotion popup, package and shop cells.
+// Free charge, movie ads, event rewards, dice, gifts, promotion popup, package and shop cells.
 public class EconomyTests
 {
 	static DataManager.AppData App { get { return DataManager.shared().appData; } }

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Screens of issue 10, items 1-7, each opened as the game opens it after a guest log-in.
+// Screens, each opened as the game opens it after a guest log-in.
 public class ScreenTests
 {
 	static DataManager.AppData App { get { return DataManager.shared().appData; } }
