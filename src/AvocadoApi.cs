@@ -219,7 +219,7 @@ public class AvocadoApi
             request.AddArgument("gid", strGIDs);
             request.AddArgument("dvif", m_appData.device.strDeviceInfo);
             request.AddArgument("pt", DataManager.nSystemType);
-            request.AddArgument("apiver", 2);
+            request.AddArgument("apiver", AppManager.ApiVer);
             if(DEBUG_MODE) Debug.Log("SendGift => " + request.ToArgumentsString());
             
             AppManager.current.StartCoroutine(request.RequestPost(OnSendGiftResponse));

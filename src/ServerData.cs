@@ -149,7 +149,7 @@ public class ServerData
             HURLRequest request = new HURLRequest(strUrl);
             request.AddArgument("f", "getAppData");
 			request.AddArgument("pn", Language.GetString ("APP_PACKAGE_NAME"));
-			request.AddArgument("apiver", 2);
+			request.AddArgument("apiver", AppManager.ApiVer);
 
 	        if (DEBUG_MODE) Debug.Log ("InitRenleto => " + request.ToArgumentsString());
             AppManager.current.StartCoroutine(request.RequestPost(OnInitRenletoResponse));
@@ -255,7 +255,7 @@ public class ServerData
             request.AddArgument("ld", strLaunchData);
 			request.AddArgument("aver", m_appData.appValue.strAppVer);
 			request.AddArgument("pt", DataManager.nSystemType);
-			request.AddArgument("apiver", 2);
+			request.AddArgument("apiver", AppManager.ApiVer);
 
             if (DEBUG_MODE) Debug.Log("AppLaunch => " + request.ToArgumentsString());
             AppManager.current.StartCoroutine(request.RequestPost(OnAppLaunchResponse));
@@ -332,7 +332,7 @@ public class ServerData
             request.AddArgument("dvid", m_appData.device.strDeviceID);
             request.AddArgument("dvif", m_appData.device.strDeviceInfo);
 			request.AddArgument("pt", DataManager.nSystemType);	// PlatformType, 0:AOS, 1:iOS, 2:Windows
-			request.AddArgument("apiver", 2);
+			request.AddArgument("apiver", AppManager.ApiVer);
 			
 			if (DEBUG_MODE) Debug.Log ("Login => " + request.ToArgumentsString());
 			AppManager.current.StartCoroutine(request.RequestPost(OnLoginResponse));
@@ -429,7 +429,7 @@ public class ServerData
             request.AddArgument("f", "writeLog");
             request.AddArgument("tag", strTag);
             request.AddArgument("text", a_strLogData);
-			request.AddArgument("apiver", 2);
+			request.AddArgument("apiver", AppManager.ApiVer);
 
 
             if (DEBUG_MODE) Debug.Log("WriteServerLog => " + request.ToArgumentsString());
@@ -475,7 +475,7 @@ public class ServerData
             HURLRequest request = new HURLRequest(strUrl);
             request.AddArgument("f", "getUserInfo");
             request.AddArgument("uno", m_appData.user.nUserNo);
-			request.AddArgument("apiver", 2);
+			request.AddArgument("apiver", AppManager.ApiVer);
 
             if (DEBUG_MODE) Debug.Log("UpdateUserInfo => " + request.ToArgumentsString());
             AppManager.current.StartCoroutine(request.RequestPost(OnUpdateUserInfoResponse));
@@ -534,7 +534,7 @@ public class ServerData
             request.AddArgument("uno", m_appData.user.nUserNo);
 			request.AddArgument("memo", a_strMemo);
 			request.AddArgument("pt", DataManager.nSystemType);	// PlatformType, 0:AOS, 1:iOS, 2:Windows
-			request.AddArgument("apiver", 2);
+			request.AddArgument("apiver", AppManager.ApiVer);
 
             if (DEBUG_MODE) Debug.Log("CheckCoupon => " + request.ToArgumentsString());
             AppManager.current.StartCoroutine(request.RequestPost(OnCheckCouponResponse));
@@ -592,7 +592,7 @@ public class ServerData
 			request.AddArgument("sino", a_nShopItemNo);
 			request.AddArgument("uno", m_appData.user.nUserNo);
 			request.AddArgument("pt", DataManager.nSystemType);	// PlatformType, 0:AOS, 1:iOS, 2:Windows
-			request.AddArgument("apiver", 2);
+			request.AddArgument("apiver", AppManager.ApiVer);
 
             if (DEBUG_MODE) Debug.Log("BuyItem => " + request.ToArgumentsString());
             AppManager.current.StartCoroutine(request.RequestPost(OnBuyItemResponse));
@@ -652,7 +652,7 @@ public class ServerData
 			request.AddArgument("dvif", m_appData.device.strDeviceInfo);
 			request.AddArgument("pt", DataManager.nSystemType);	// PlatformType, 0:AOS, 1:iOS, 2:Windows
 			request.AddArgument("clicked", a_bClicked ? 1 : 0);
-			request.AddArgument("apiver", 2);
+			request.AddArgument("apiver", AppManager.ApiVer);
 
             if (DEBUG_MODE) Debug.Log("MovieAdReward => " + request.ToArgumentsString());
             AppManager.current.StartCoroutine(request.RequestPost(OnMovieAdRewardResponse));
@@ -711,7 +711,7 @@ public class ServerData
 			request.AddArgument("ulk", m_appData.user.strUserLoginKey);
 			request.AddArgument("dvif", m_appData.device.strDeviceInfo);
 			request.AddArgument("pt", DataManager.nSystemType);	// PlatformType, 0:AOS, 1:iOS, 2:Windows
-			request.AddArgument("apiver", 2);
+			request.AddArgument("apiver", AppManager.ApiVer);
 
             if (DEBUG_MODE) Debug.Log("DiceReward => " + request.ToArgumentsString());
             AppManager.current.StartCoroutine(request.RequestPost(OnDiceRewardResponse));
@@ -771,7 +771,7 @@ public class ServerData
 			request.AddArgument("ulk", m_appData.user.strUserLoginKey);
 			request.AddArgument("dvif", m_appData.device.strDeviceInfo);
 			request.AddArgument("pt", DataManager.nSystemType);	// PlatformType, 0:AOS, 1:iOS, 2:Windows
-			request.AddArgument("apiver", 2);
+			request.AddArgument("apiver", AppManager.ApiVer);
 
             if (DEBUG_MODE) Debug.Log("EventReward => " + request.ToArgumentsString());
             AppManager.current.StartCoroutine(request.RequestPost(OnEventRewardResponse));
@@ -827,7 +827,7 @@ public class ServerData
             request.AddArgument("oid", a_strOID);
 			request.AddArgument("dvif", m_appData.device.strDeviceInfo);
 			request.AddArgument("st", DataManager.nSystemType);
-			request.AddArgument("apiver", 2);
+			request.AddArgument("apiver", AppManager.ApiVer);
 
             if (DEBUG_MODE) Debug.Log("ReportIAB => " + request.ToArgumentsString());
             AppManager.current.StartCoroutine(request.RequestPost(OnReportIABResponse));
@@ -869,7 +869,7 @@ public class ServerData
             request.AddArgument("oid", a_strOID);
 			request.AddArgument("dvif", m_appData.device.strDeviceInfo);
 			request.AddArgument("st", DataManager.nSystemType);
-			request.AddArgument("apiver", 2);
+			request.AddArgument("apiver", AppManager.ApiVer);
 
             if (DEBUG_MODE) Debug.Log("ProcIAB => " + request.ToArgumentsString());
             AppManager.current.StartCoroutine(request.RequestPost(OnProcIABResponse));
@@ -926,7 +926,7 @@ public class ServerData
             request.AddArgument("dvif", m_appData.device.strDeviceInfo);
 			request.AddArgument("data", a_strData);
 			request.AddArgument("st", DataManager.nSystemType);
-			request.AddArgument("apiver", 2);
+			request.AddArgument("apiver", AppManager.ApiVer);
 
             if (DEBUG_MODE) Debug.Log("ProcFreeCharge => " + request.ToArgumentsString());
             AppManager.current.StartCoroutine(request.RequestPost(OnProcFreeChargeResponse));
@@ -1007,7 +1007,7 @@ public class ServerData
 			request.AddArgument("ptp", nPlatformType);
 			request.AddArgument("ptkn", a_strPushToken);
 			request.AddArgument("pyn", a_nPushYn);
-			request.AddArgument("apiver", 2);
+			request.AddArgument("apiver", AppManager.ApiVer);
 
 			if (DEBUG_MODE) Debug.Log("UpdatePushInfo => " + request.ToArgumentsString());
 			AppManager.current.StartCoroutine(request.RequestPost(OnUpdatePushInfoResponse));
@@ -1056,7 +1056,7 @@ public class ServerData
             request.AddArgument("rn", a_strReportName);
             request.AddArgument("tp", a_strType.Length > 0 ? a_strType : HString.ToItoa(DataManager.nSystemType));
             request.AddArgument("ia", a_nIncCount);
-			request.AddArgument("apiver", 2);
+			request.AddArgument("apiver", AppManager.ApiVer);
 
             if (DEBUG_MODE) Debug.Log("ReportStatistics => " + request.ToArgumentsString());
             AppManager.current.StartCoroutine(request.RequestPost(OnReportStatisticsResponse));
@@ -1090,7 +1090,7 @@ public class ServerData
             request.AddArgument("n", a_strReportName);
             request.AddArgument("t", a_strType.Length > 0 ? a_strType : HString.ToItoa(DataManager.nSystemType));
             request.AddArgument("ia", a_nIncCount);
-			request.AddArgument("apiver", 2);
+			request.AddArgument("apiver", AppManager.ApiVer);
 
             if (DEBUG_MODE) Debug.Log("ReportRenletoStatistics => " + request.ToArgumentsString());
             AppManager.current.StartCoroutine(request.RequestPost(OnReportRenletoStatisticsResponse));
@@ -1181,7 +1181,7 @@ public class ServerData
 			request.AddArgument("signature", strDataSignature);
 			request.AddArgument("data", strData);
 			request.AddArgument("pkgname", Language.GetString ("APP_PACKAGE_NAME"));
-			request.AddArgument("apiver", 2);
+			request.AddArgument("apiver", AppManager.ApiVer);
 
 			if (DEBUG_MODE) Debug.Log("VerifyIAB => " + strUrl);
 			AppManager.current.StartCoroutine(request.RequestPost(OnVerifyIABResponse));
@@ -1248,7 +1248,7 @@ public class ServerData
             request.AddArgument("f", "uploadFile");
             request.AddArgument("dn", a_strDirName);
             request.AddArgument("fc", a_ltFiles.Count);
-			request.AddArgument("apiver", 2);
+			request.AddArgument("apiver", AppManager.ApiVer);
 
             for (int i = 0; i < a_ltFiles.Count; i++)
             {
@@ -1311,7 +1311,7 @@ public class ServerData
             request.AddArgument("extra", strExtra);
             request.AddArgument("version", m_appData.user.saveVersion);
             request.AddArgument("pt", DataManager.nSystemType);
-            request.AddArgument("apiver", 2);
+            request.AddArgument("apiver", AppManager.ApiVer);
             if (DEBUG_MODE) Debug.Log("ReportGameData => " + request.ToArgumentsString());
             AppManager.current.StartCoroutine(request.RequestPost(ReportGameDataResponse));
         }
@@ -1363,7 +1363,7 @@ public class ServerData
             request.AddArgument("f", "GetGameData");
             request.AddArgument("uno", a_userNo);
 			request.AddArgument("pt", DataManager.nSystemType);
-			request.AddArgument("apiver", 2);
+			request.AddArgument("apiver", AppManager.ApiVer);
             
             if (DEBUG_MODE) Debug.Log("GetGameData => " + request.ToArgumentsString());
             AppManager.current.StartCoroutine(request.RequestPost(GetGameDataResponse));
@@ -1436,7 +1436,7 @@ public class ServerData
 			request.AddArgument("appNo", Language.GetString ("MSG_APP_NUMBER"));
             request.AddArgument("recvUserNo", m_appData.user.nUserMSGNo);
 			request.AddArgument("lastDispatchMsgNo", DataManager.GetInt("MSG_ver", 0));
-			request.AddArgument("apiver", 2);
+			request.AddArgument("apiver", AppManager.ApiVer);
             Debug.Log("GetMessage => " + request.ToArgumentsString());
             AppManager.current.StartCoroutine(request.RequestPost(GetMessageResponse));
         }
@@ -1519,7 +1519,7 @@ public class ServerData
 			request.AddArgument("recvUserNo", a_message.RecIndex);
 			request.AddArgument("type", a_message.messageType );
 			request.AddArgument("data", a_message.message );
-			request.AddArgument("apiver", 2);
+			request.AddArgument("apiver", AppManager.ApiVer);
 			
 			Debug.Log("SetNewMessages => " + request.ToArgumentsString());
 			AppManager.current.StartCoroutine(request.RequestPost(SetNewMessagesResponse));
@@ -1573,7 +1573,7 @@ public class ServerData
 			HURLRequest request = new HURLRequest(strUrl);
 			request.AddArgument("f", "getAppInfo");
 			request.AddArgument("pkgname", Language.GetString ("APP_PACKAGE_NAME"));
-            request.AddArgument("apiver", 2);
+            request.AddArgument("apiver", AppManager.ApiVer);
             if (DEBUG_MODE) Debug.Log("GetMSGInfo => " + request.ToArgumentsString());
 			AppManager.current.StartCoroutine(request.RequestPost(GetMSGInfoResponse));
 		}
@@ -1625,7 +1625,7 @@ public class ServerData
 			HURLRequest request = new HURLRequest(strUrl);
 			request.AddArgument("f", "getAvatarList");
 			request.AddArgument("appNo", int.Parse(Language.GetString ("MSG_APP_NUMBER")));
-			request.AddArgument("apiver", 2);
+			request.AddArgument("apiver", AppManager.ApiVer);
             if(DEBUG_MODE) Debug.Log("GetMSGAvatarInfo => " + request.ToArgumentsString());
 			AppManager.current.StartCoroutine(request.RequestPost(GetMSGAvatarInfoResponse));
 		}
@@ -1700,7 +1700,7 @@ public class ServerData
 			request.AddArgument("f", "getUserInfo");
 			request.AddArgument("appNo", int.Parse(Language.GetString ("MSG_APP_NUMBER")));
 			request.AddArgument("appUserNo", m_appData.user.nUserNo );
-			request.AddArgument("apiver", 2);
+			request.AddArgument("apiver", AppManager.ApiVer);
             if(DEBUG_MODE) Debug.Log("GetMSGUserInfo => " + request.ToArgumentsString());
 			AppManager.current.StartCoroutine(request.RequestPost(GetMSGUserInfoResponse));
 		}
@@ -1754,7 +1754,7 @@ public class ServerData
 			HURLRequest request = new HURLRequest(strUrl);
 			request.AddArgument("f", "getUserGiftList");
 			request.AddArgument("UserNo", m_appData.user.nUserNo );
-			request.AddArgument("apiver", 2);
+			request.AddArgument("apiver", AppManager.ApiVer);
             if(DEBUG_MODE) Debug.Log("GetGiftList => " + request.ToArgumentsString());
 			AppManager.current.StartCoroutine(request.RequestPost(GetGiftListResponse));
 		}
@@ -1829,7 +1829,7 @@ public class ServerData
 			request.AddArgument("UserGiftNo", a_giftId );
 			request.AddArgument("dvif", m_appData.device.strDeviceInfo);
             request.AddArgument("pt", DataManager.nSystemType);
-			request.AddArgument("apiver", 2);
+			request.AddArgument("apiver", AppManager.ApiVer);
             if(DEBUG_MODE) Debug.Log("RecvGift => " + request.ToArgumentsString());
 			AppManager.current.StartCoroutine(request.RequestPost(RecvGiftResponse));
 		}
@@ -1898,7 +1898,7 @@ public class ServerData
             request.AddArgument("dvif", m_appData.device.strDeviceInfo);
             request.AddArgument("pt", DataManager.nSystemType);
             request.AddArgument("UserNo", m_appData.user.nUserNo);
-			request.AddArgument("apiver", 2);
+			request.AddArgument("apiver", AppManager.ApiVer);
             if (DEBUG_MODE) Debug.Log("RecvGiftAll => " + request.ToArgumentsString());
             AppManager.current.StartCoroutine(request.RequestPost(RecvGiftAllResponse));
         }
@@ -1954,7 +1954,7 @@ public class ServerData
             string strUrl = m_appData.appValue.strGameApiURL;
             HURLRequest request = new HURLRequest(strUrl);
             request.AddArgument("f", "getPageList");
-			request.AddArgument("apiver", 2);
+			request.AddArgument("apiver", AppManager.ApiVer);
             if (DEBUG_MODE) Debug.Log("GetPageList => " + request.ToArgumentsString());
             AppManager.current.StartCoroutine(request.RequestPost(GetPageListResponse));
         }
@@ -2024,7 +2024,7 @@ public class ServerData
             request.AddArgument("dvif", m_appData.device.strDeviceInfo);
             request.AddArgument("pt", DataManager.nSystemType);
             request.AddArgument("UserNo", m_appData.user.nUserNo);
-			request.AddArgument("apiver", 2);
+			request.AddArgument("apiver", AppManager.ApiVer);
             if (DEBUG_MODE) Debug.Log("PickUpPage => " + request.ToArgumentsString());
             AppManager.current.StartCoroutine(request.RequestPost(PickUpPageResponse));
         }
@@ -2095,7 +2095,7 @@ public class ServerData
             request.AddArgument("f", "selectPiece");
             request.AddArgument("PagePieceNo", a_num);
             request.AddArgument("UserNo", m_appData.user.nUserNo);
-			request.AddArgument("apiver", 2);
+			request.AddArgument("apiver", AppManager.ApiVer);
             if (DEBUG_MODE) Debug.Log("SelectPage => " + request.ToArgumentsString());
             AppManager.current.StartCoroutine(request.RequestPost(PickUpSelectPage));
         }
