@@ -1463,23 +1463,23 @@ public class AppManager : MonoBehaviour
 		m_selEventItem = a_eventItem;
 		if(m_selEventItem == null)	return;
 		
-		if(m_selEventItem.nType == 0)	// 외부링크 이벤트 진행.
+		if(m_selEventItem.nType == AppValues.EventItem.EVENT_TYPE_LINK_URL)	// 외부링크 이벤트 진행.
 		{
 			OnProcEventLink();
 		}
-		else if(m_selEventItem.nType == 10)	// 트위터 공유하기.
+		else if(m_selEventItem.nType == AppValues.EventItem.EVENT_TYPE_POST_TWITTER)	// 트위터 공유하기.
 		{
 			OnProcEventPostTwitter();
 		}
-		else if(m_selEventItem.nType == 11)	// 페이스북 공유하기.
+		else if(m_selEventItem.nType == AppValues.EventItem.EVENT_TYPE_POST_FACEBOOK)	// 페이스북 공유하기.
 		{
 			OnProcEventPostFacebook();
 		}
-		else if(m_selEventItem.nType == 12)	// 카카오스토리링크.
+		else if(m_selEventItem.nType == AppValues.EventItem.EVENT_TYPE_POST_KAKAO_STORY)	// 카카오스토리링크.
 		{
 			OnProcEventKakaoStoryLink();
 		}
-		else if(m_selEventItem.nType == 13)	// 카카오링크.
+		else if(m_selEventItem.nType == AppValues.EventItem.EVENT_TYPE_POST_KAKAO_TALK)	// 카카오링크.
 		{
 			OnProcEventKakaoLink();
 		}
@@ -1487,12 +1487,12 @@ public class AppManager : MonoBehaviour
 		{
 			OnProcEventImageShare();
 		}
-		else if(m_selEventItem.nType == 20)	// AppInstall 실행.
+		else if(m_selEventItem.nType == AppValues.EventItem.EVENT_TYPE_APP_INSTALL)	// AppInstall 실행.
 		{
 			UIBuyGoldPopup.RefreshAppList = true;
 			OnProcEventAppInstall();
 		}
-		else if(m_selEventItem.nType == 60)	// 동영상광고.
+		else if(m_selEventItem.nType == AppValues.EventItem.EVENT_TYPE_MOVIE_AD)	// 동영상광고.
 		{
 			OnProcEventMovieAd();
 		}

@@ -34,14 +34,14 @@ public class EventBtnItem : MonoBehaviour
 			}
 
 			// Type 50 entries use the second layout and show no reward text.
-			if(m_selEventItem.nType == 50) {
+			if(m_selEventItem.nType == AppValues.EventItem.EVENT_TYPE_FREECHARGE) {
 				Layout[0].SetActive(false);
 				Layout[1].SetActive(true);
 			} else {
 				bool	bIsUsedMovieAd = false;
 				// Type 60 entries append today's ad count to the name, for example "(3/5)", and
 				// count as done once the daily maximum is reached.
-				if(m_selEventItem.nType == 60) {
+				if(m_selEventItem.nType == AppValues.EventItem.EVENT_TYPE_MOVIE_AD) {
 					Name.text = Name.text + " (" + AppManager.current.GetMovieAdCountToday() + "/" + m_appData.appValue.nMovieAdMaxCountPerDay + ")";
 					if(AppManager.current.GetMovieAdCountToday() >= m_appData.appValue.nMovieAdMaxCountPerDay) {
 						bIsUsedMovieAd = true;
@@ -52,7 +52,7 @@ public class EventBtnItem : MonoBehaviour
 				Layout[1].SetActive(false);
 
 				if(m_appData.user.HasEvent(m_selEventItem.nEventNo) || 
-					(m_selEventItem.nType == 60 && bIsUsedMovieAd == true))
+					(m_selEventItem.nType == AppValues.EventItem.EVENT_TYPE_MOVIE_AD && bIsUsedMovieAd == true))
 				{
 					Reward.text = Language.GetString("DONE");
 					// The larger font applies only to the DONE label. Pooled items that are reused

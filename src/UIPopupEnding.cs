@@ -64,7 +64,7 @@ public class UIPopupEnding : HPopup
     {
         // Share type 11 is used for this share, 10 for Twitter and 12 for Kakao Story; events
         // without params count as inactive.
-        AppValues.EventItem eventItem = m_appData.appValue.GetIllustShareEventItem(EndingResName.nResNo, 11);
+        AppValues.EventItem eventItem = m_appData.appValue.GetIllustShareEventItem(EndingResName.nResNo, AppValues.EventItem.EVENT_TYPE_POST_FACEBOOK);
         if (eventItem == null || eventItem.strParams.Length < 1)
         {
             SuperView.current.PushPopupAlert(Language.GetString("EVENT_NOT_ACTIVE_MESSAGE"), null, "확인");
@@ -85,7 +85,7 @@ public class UIPopupEnding : HPopup
 
     public void OnTwitterBtn()
     {
-        AppValues.EventItem illustShareEventItem = m_appData.appValue.GetIllustShareEventItem(EndingResName.nResNo, 10);
+        AppValues.EventItem illustShareEventItem = m_appData.appValue.GetIllustShareEventItem(EndingResName.nResNo, AppValues.EventItem.EVENT_TYPE_POST_TWITTER);
         if (illustShareEventItem == null || illustShareEventItem.strParams.Length < 1)
         {
             SuperView.current.PushPopupAlert(Language.GetString("EVENT_NOT_ACTIVE_MESSAGE"), null, "확인");
@@ -107,7 +107,7 @@ public class UIPopupEnding : HPopup
 
     public void OnKakaoStoryBtn()
     {
-        AppValues.EventItem illustShareEventItem = m_appData.appValue.GetIllustShareEventItem(EndingResName.nResNo, 12);
+        AppValues.EventItem illustShareEventItem = m_appData.appValue.GetIllustShareEventItem(EndingResName.nResNo, AppValues.EventItem.EVENT_TYPE_POST_KAKAO_STORY);
         if (illustShareEventItem == null || illustShareEventItem.strParams.Length < 1)
         {
             SuperView.current.PushPopupAlert(Language.GetString("EVENT_NOT_ACTIVE_MESSAGE"), null, "확인");
