@@ -940,7 +940,7 @@ public class AppValues
 			});
 			if (Language.LANGUAGE_TYPE < arrCur.Length)
 			{
-				strOut = strOut.Replace(arrCur[0], arrCur[(int)Language.LANGUAGE_TYPE]);
+				strOut = strOut.Replace(arrCur[0], arrCur[Language.LANGUAGE_TYPE]);
 			}
 		}
 		return strOut;

@@ -138,7 +138,7 @@ public class HButton : HObject
                     {
                         // Example: a 200x100 texture at scale 1 shifts each point by (-100, -50)
                         // to centre it on the screen position.
-                        Vector3 vtSpriteSize = new Vector3(((Texture)SpriteImages[0].texture).width * transform.lossyScale.x, ((Texture)SpriteImages[0].texture).height * transform.lossyScale.y, 0.0f);
+                        Vector3 vtSpriteSize = new Vector3(SpriteImages[0].texture.width * transform.lossyScale.x, SpriteImages[0].texture.height * transform.lossyScale.y, 0.0f);
                         vt.x -= vtSpriteSize.x / 2;
                         vt.y -= vtSpriteSize.y / 2;
                     }
@@ -148,7 +148,7 @@ public class HButton : HObject
             }
             else
             {
-                Vector3 vtSpriteSize = new Vector3(((Texture)SpriteImages[0].texture).width * transform.lossyScale.x, ((Texture)SpriteImages[0].texture).height * transform.lossyScale.y, 0.0f);
+                Vector3 vtSpriteSize = new Vector3(SpriteImages[0].texture.width * transform.lossyScale.x, SpriteImages[0].texture.height * transform.lossyScale.y, 0.0f);
                 Rect rcRect = new Rect(vtScreenPos.x, vtScreenPos.y, vtSpriteSize.x, vtSpriteSize.y);
 
                 // The fallback rectangle is scaled by screen scale over camera zoom. Example:
@@ -248,7 +248,7 @@ public class HButton : HObject
                     vt.y += vtScreenPos.y;
                     if (!VectorTouchAreaFromCenter)
                     {
-                        Vector3 vtSpriteSize = new Vector3(((Texture)SpriteImages[0].texture).width * transform.lossyScale.x, ((Texture)SpriteImages[0].texture).height * transform.lossyScale.y, 0.0f);
+                        Vector3 vtSpriteSize = new Vector3(SpriteImages[0].texture.width * transform.lossyScale.x, SpriteImages[0].texture.height * transform.lossyScale.y, 0.0f);
                         vt.x -= vtSpriteSize.x / 2;
                         vt.y -= vtSpriteSize.y / 2;
                     }
@@ -258,7 +258,7 @@ public class HButton : HObject
             }
             else
             {
-                Vector3 vtSpriteSize = new Vector3(((Texture)SpriteImages[0].texture).width * transform.lossyScale.x, ((Texture)SpriteImages[0].texture).height * transform.lossyScale.y, 0.0f);
+                Vector3 vtSpriteSize = new Vector3(SpriteImages[0].texture.width * transform.lossyScale.x, SpriteImages[0].texture.height * transform.lossyScale.y, 0.0f);
                 Rect rcRect = new Rect(vtScreenPos.x, vtScreenPos.y, vtSpriteSize.x, vtSpriteSize.y);
 
                 rcRect.width *= HScreen.GetScaleX() / HCamera.Scale;
@@ -489,7 +489,7 @@ public class HButton : HObject
                         vt.y += vtScreenPos.y;
                         if (!VectorTouchAreaFromCenter)
                         {
-                            Vector3 vtSpriteSize = new Vector3(((Texture)SpriteImages[0].texture).width * transform.lossyScale.x, ((Texture)SpriteImages[0].texture).height * transform.lossyScale.y, 0.0f);
+                            Vector3 vtSpriteSize = new Vector3(SpriteImages[0].texture.width * transform.lossyScale.x, SpriteImages[0].texture.height * transform.lossyScale.y, 0.0f);
                             vt.x -= vtSpriteSize.x / 2;
                             vt.y -= vtSpriteSize.y / 2;
                         }
@@ -499,7 +499,7 @@ public class HButton : HObject
                 }
                 else
                 {
-                    Vector3 vtSpriteSize = new Vector3(((Texture)SpriteImages[0].texture).width * transform.lossyScale.x, ((Texture)SpriteImages[0].texture).height * transform.lossyScale.y, 0.0f);
+                    Vector3 vtSpriteSize = new Vector3(SpriteImages[0].texture.width * transform.lossyScale.x, SpriteImages[0].texture.height * transform.lossyScale.y, 0.0f);
                     Rect rcRect = new Rect(vtScreenPos.x, vtScreenPos.y, vtSpriteSize.x, vtSpriteSize.y);
 
                     rcRect.width *= HScreen.GetScaleX() / HCamera.Scale;

@@ -45,7 +45,7 @@ public class HGauge : HSprite
                 {
                     // Cursor offset in units at 100 pixels per unit. Example: a 300-pixel-wide
                     // texture at 0.5 puts it at x = 1.5.
-                    float fPos = ((Texture)SpriteGauge.texture).width / 100.0f * CurrentGauge;
+                    float fPos = SpriteGauge.texture.width / 100.0f * CurrentGauge;
                     ObjectCursor.transform.localPosition = new Vector3(fPos, ObjectCursor.transform.localPosition.y, ObjectCursor.transform.localPosition.z);
                 }
             }
@@ -56,7 +56,7 @@ public class HGauge : HSprite
 
                 if (ObjectCursor != null)
                 {
-                    float fPos = ((Texture)SpriteGauge.texture).height / 100.0f * CurrentGauge;
+                    float fPos = SpriteGauge.texture.height / 100.0f * CurrentGauge;
                     ObjectCursor.transform.localPosition = new Vector3(ObjectCursor.transform.localPosition.x, fPos, ObjectCursor.transform.localPosition.z);
                 }
             }

@@ -133,7 +133,7 @@ public class HString
 	/// </summary>
 	public static int ToAtoi(string a_strData, int a_nDefault)
 	{
-		long lValue = ToAtol(a_strData, (long)a_nDefault);
+		long lValue = ToAtol(a_strData, a_nDefault);
 		if(lValue < int.MinValue || lValue > int.MaxValue)
 			return a_nDefault;
 		return (int)lValue;

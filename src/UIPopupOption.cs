@@ -22,7 +22,7 @@ public class UIPopupOption : HPopup
 		m_appData = DataManager.shared().appData;
 		// Only the latest instance is kept in current; OnDestroy clears it only if it still points
 		// here.
-		current = this as UIPopupOption;
+		current = this;
 		InitCanvas();
 	}
 

@@ -148,7 +148,7 @@ public class UISelectHero : HView {
 		if(n_clearIndex ==  m_appData.resManager.HeroInfoItems[n_selectNum].nLastScene){
 			EndingPopup.SetActive(true);
 			// lovePercent is capped at 100, so the fill stays within 0..1, e.g. 45 gives 0.45.
-			EndingPopup.transform.Find("heart").GetComponent<Image>().fillAmount = (float)(this.lovePercent(heroInfo.nHeroNo-1)/100f);
+			EndingPopup.transform.Find("heart").GetComponent<Image>().fillAmount = this.lovePercent(heroInfo.nHeroNo-1)/100f;
 			EndingPopup.transform.Find("LovePoint").GetComponent<Text>().text = Language.GetString("LOVEPOINT_TEXT_TITLE")+" "+( this.lovePercent(heroInfo.nHeroNo-1) > 100 ? 100 : this.lovePercent(heroInfo.nHeroNo-1) )+"%";
 		}
 		else if(n_clearIndex ==  6 || n_clearIndex == 16 || n_clearIndex == 12){ 
@@ -170,7 +170,7 @@ public class UISelectHero : HView {
 			DatePopup.transform.Find("Now").GetComponent<Text>().text = Language.GetString("SELECT_3")+" : "+m_appData.game.GetAtrractionPoint(true)+"%";
 
 			//Avatar디자인
-			string strAvatarImageName = 'a'.ToString();
+			string strAvatarImageName = "a";
 			// Maps the worn item id to a body sprite suffix. Above 31000 it is id-31000+3 (31002
 			// gives 5), 30004 gives 9, 0 stays 0, and any other id gives id-30000 (30002 gives 2).
 			int nItemCount = m_appData.game.nPlayerItem[0]; 

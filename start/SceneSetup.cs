@@ -136,7 +136,7 @@ public static class SceneSetup
 	static GameObject Instantiate(GameObject a_objTemplate, string a_strName, params Type[] a_types) {
 		foreach(Type t in a_types)
 			Fill(a_objTemplate.AddComponent(t));
-		GameObject obj = (GameObject)UnityEngine.Object.Instantiate(a_objTemplate);
+		GameObject obj = UnityEngine.Object.Instantiate(a_objTemplate);
 		obj.name = a_strName;
 		return obj;
 	}
