@@ -624,7 +624,7 @@ public class NativeManager : MonoBehaviour
 
     #region private functions
 
-    static void CallNative(string a_strClassName)
+    static void CallNative(string a_strFuncName)
     {
         // Native calls are made only on Android and only while CallExternFunc is true; elsewhere
         // queued items are consumed silently.
@@ -634,18 +634,18 @@ public class NativeManager : MonoBehaviour
             // The Java class handle is disposed after each call.
             using (AndroidJavaClass pluginClass = new AndroidJavaClass("com.common.appdata.AppDataManager"))
             {
-                pluginClass.CallStatic(a_strClassName);
+                pluginClass.CallStatic(a_strFuncName);
             }
         }
     }
 
-    static void CallNative(string a_strClassName, string a_strArgument)
+    static void CallNative(string a_strFuncName, string a_strArgument)
     {
         if (DataManager.bIsAndroid && CallExternFunc)
         {
             using (AndroidJavaClass pluginClass = new AndroidJavaClass("com.common.appdata.AppDataManager"))
             {
-                pluginClass.CallStatic(a_strClassName, a_strArgument);
+                pluginClass.CallStatic(a_strFuncName, a_strArgument);
             }
         }
     }

@@ -92,15 +92,15 @@ public class UIPopupEnding : HPopup
             return;
         }
         m_curEventItem = illustShareEventItem;
-        string str1 = HString.ParsingXml(illustShareEventItem.strParams, "imgurl", 0, -1, string.Empty).ToString();
-        string str2 = HString.ParsingXml(illustShareEventItem.strParams, "text", 0, -1, string.Empty).ToString();
-        SuperView.current.PushPostTwitterPopup(str2, str1, illustShareEventItem, OnPostTwitterResult);
+        string strImgUrl = HString.ParsingXml(illustShareEventItem.strParams, "imgurl", 0, -1, string.Empty).ToString();
+        string strText = HString.ParsingXml(illustShareEventItem.strParams, "text", 0, -1, string.Empty).ToString();
+        SuperView.current.PushPostTwitterPopup(strText, strImgUrl, illustShareEventItem, OnPostTwitterResult);
     }
 
     void OnPostTwitterResult(string a_strData, object a_obj)
     {
-        int num = HString.ParsingXml(a_strData, "rc", 0, -1, string.Empty).ToAtoi();
-        if (num != 1)
+        int nResult = HString.ParsingXml(a_strData, "rc", 0, -1, string.Empty).ToAtoi();
+        if (nResult != 1)
             return;
         AppManager.current.EventReward(m_curEventItem.nEventNo);
     }

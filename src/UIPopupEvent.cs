@@ -64,28 +64,27 @@ public class UIPopupEvent : HPopup
             // final i.
             int temp = i;
             string strParam = list[temp].strParams;
-            string empty1 = string.Empty;
+            string strImage = string.Empty;
             
-            string str1 = HString.ParsingXml(strParam, "img", 0, -1, string.Empty).ToString();
-            char[] chArray = new char[1] { ',' };
+            string strImgParam = HString.ParsingXml(strParam, "img", 0, -1, string.Empty).ToString();
             // The img parameter may list several comma-separated images, and one is picked at
             // random for each load.
-            string[] strArray = str1.Split(chArray);
-            if (strArray.Length > 0)
-                empty1 = strArray[Random.Range(0, strArray.Length)];   
+            string[] strImages = strImgParam.Split(',');
+            if (strImages.Length > 0)
+                strImage = strImages[Random.Range(0, strImages.Length)];   
 
             GameObject go = Instantiate(EventScrollItem, new Vector3(0, 0, 0), Quaternion.identity);
             go.transform.SetParent(Scroll.transform);
             go.transform.localScale = new Vector2(1.0f, 1.0f);
             ResLoader resLoader = go.GetComponent<ResLoader>();
 
-            if (empty1.Contains("http://") || empty1.Contains("https://"))
+            if (strImage.Contains("http://") || strImage.Contains("https://"))
             {
-                resLoader.ResourceUrl = new string[] {empty1};
+                resLoader.ResourceUrl = new string[] {strImage};
             }
             else
             {
-                resLoader.ResourceName = empty1;
+                resLoader.ResourceName = strImage;
             }
 
             resLoader.LoadImage();

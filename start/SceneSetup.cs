@@ -235,7 +235,7 @@ public static class SceneSetup
 	}
 
 	static Array MakeArray(Transform a_parent, string a_strName, Type a_elemType, int a_nSize, object a_extra) {
-		Type a_compType = a_extra as Type;
+		Type compType = a_extra as Type;
 		Array arr = Array.CreateInstance(a_elemType, a_nSize);
 		for(int i = 0; i < a_nSize; i++) {
 			string strName = a_strName + "_" + i;
@@ -246,8 +246,8 @@ public static class SceneSetup
 			else if(typeof(Texture).IsAssignableFrom(a_elemType))	value = s_blank.tex;
 			else if(a_elemType == typeof(GameObject)) {
 				GameObject obj = a_parent.Find(strName).gameObject;
-				if(a_compType != null)
-					AddChild(a_parent, strName, a_compType);
+				if(compType != null)
+					AddChild(a_parent, strName, compType);
 				value = obj;
 			}
 			else if(typeof(Component).IsAssignableFrom(a_elemType)) {
