@@ -46,15 +46,16 @@ public class BackgroundTests
 		Srv.SetAppValue("USE_FAD_POPUP", "1");
 		Srv.SetAppValue("USE_QUIT_POPUP", "1");
 		TestGame.LogIn();
-		SV.PopPopupAll();
-		Wait(() => SV.GetCurPopup() is UIFADManager);
-		UIFADManager fad = (UIFADManager)SV.GetCurPopup();
+		// The ad's image may arrive before or after the update view opens, under or over its alert.
+		Wait(() => GameObject.Find("UIFADManager(Clone)") != null);
+		UIFADManager fad = GameObject.Find("UIFADManager(Clone)").GetComponent<UIFADManager>();
 		Common2catManager cats = GameObject.Find("2CatsManager").GetComponent<Common2catManager>();
 		Assert.Same(cats.m_fadFileSprite, fad.m_imgAd.sprite);
 		Assert.NotNull(fad.m_imgAd.sprite);
 		fad.OnBtnAd();
 		Assert.Equal("market://details?id=com.example.another", EngineHost.LastOpenedURL);
-		Assert.IsNotType<UIFADManager>(SV.GetCurPopup());
+		TestGame.RunFrames(1);
+		Assert.Null(GameObject.Find("UIFADManager(Clone)"));
 
 		Wait(() => cats.qad != null && UIMain.current != null && UIUpdate.current == null);
 		SV.PopPopupAll();
